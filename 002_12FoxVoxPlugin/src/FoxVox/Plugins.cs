@@ -1,0 +1,13 @@
+namespace FoxVox.Plugins
+{
+    public enum ActionType
+    {
+        ResetVoiceCommands,
+        ResetVariables,
+        ResetStaticVars,
+        CancelCommands,
+        CancelResponse,
+        StartLogMessage,
+        StopLogMessage
+    }
+}

@@ -1,0 +1,773 @@
+using System;
+using System.Text;
+using System.IO;
+using System.Globalization;
+
+using BMSUtils.BMSUtils.Resources;
+using BMSUtils;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using Microsoft.VisualBasic.ApplicationServices;
+using System.Windows.Forms;
+
+namespace LoadIxleViks
+{
+    public partial class MyCamp
+    {
+        private void ReadMissionSqTex(string fName)
+        {
+            string[] arrLine = new string[1];
+            Array.Resize(ref MissionSqTexSets, 0);
+            NrOfMissionSqTexSets = 0;
+            MissionSqTexComment = "";
+
+            if (FalconVer == default(FalconType))
+            {
+                if (File.Exists(fName))
+                {
+                    FileStream aFile = new FileStream(fName, FileMode.Open);
+                    StreamReader sr = new StreamReader(aFile);
+                    try
+                    {
+                        while (!sr.EndOfStream)
+                        {
+                            arrLine[arrLine.Length - 1] = sr.ReadLine();
+                            Array.Resize(ref arrLine, arrLine.Length + 1);
+                        }
+                    }
+                    catch (Exception exc)
+                    {
+                        MessageBox.Show("An error has occurred with reading file:\r\n" + fName + "\r\nError: " + exc.Message, "Open File", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
+
+                    aFile.Flush();
+                    aFile.Close();
+
+                    NrOfMissionSqTexSets = Conversions.ToInteger(arrLine[0]);
+                    if (NrOfMissionSqTexSets > 256)
+                    {
+                        NrOfMissionSqTexSets = 256;
+                    }
+                    Array.Resize(ref MissionSqTexSets, NrOfMissionSqTexSets);
+                    int count = 0;
+                    for (int i = 1; i <= arrLine.Length - 1; i++)
+                    {
+                        if (count >= NrOfMissionSqTexSets)
+                        {
+                            break;
+                        }
+                        string strTemp = "";
+                        string strSubType = "";
+                        string strSpecific = "";
+                        if (arrLine[i] != null)
+                        {
+                            string strDump = arrLine[i];
+                            if (Operators.CompareString(strDump, "", false) != 0)
+                            {
+                                int Index = FirstSpace(strDump);
+                                string Team = Strings.Mid(strDump, 1, Index - 1);
+                                if (Versioned.IsNumeric(Team))
+                                {
+                                    strDump = Strings.Mid(strDump, Index, strDump.Length);
+                                    strDump = Strings.Trim(strDump);
+                                    if (Operators.CompareString(strDump, "", false) != 0)
+                                    {
+                                        Index = FirstSpace(strDump);
+                                        string strSq = Strings.Mid(strDump, 1, Index - 1);
+                                        if (Versioned.IsNumeric(strSq))
+                                        {
+                                            strDump = Strings.Mid(strDump, Index, strDump.Length);
+                                            strDump = Strings.Trim(strDump);
+                                            if (Operators.CompareString(strDump, "", false) != 0)
+                                            {
+                                                string strTex;
+                                                if (Conversions.ToDouble(MinorPart) >= 34.0 & Build >= 17716)
+                                                {
+                                                    Index = FirstSpace(strDump);
+                                                    strTex = Strings.Mid(strDump, 1, Index - 1);
+                                                    if (Conversions.ToDouble(MinorPart) >= 34.0 & Build >= 17875)
+                                                    {
+                                                        strDump = Strings.Mid(strDump, Index, strDump.Length);
+                                                        strDump = Strings.Trim(strDump);
+                                                        if (Operators.CompareString(strDump, "", false) == 0)
+                                                        {
+                                                            continue;
+                                                        }
+                                                        Index = FirstSpace(strDump);
+                                                        strTemp = Strings.Mid(strDump, 1, Index - 1);
+                                                    }
+                                                    else
+                                                    {
+                                                        strTemp = Conversions.ToString(1);
+                                                    }
+                                                    strDump = Strings.Mid(strDump, Index, strDump.Length);
+                                                    strDump = Strings.Trim(strDump);
+                                                    if (Operators.CompareString(strDump, "", false) == 0)
+                                                    {
+                                                        continue;
+                                                    }
+                                                    Index = FirstSpace(strDump);
+                                                    strSubType = Strings.Mid(strDump, 1, Index - 1);
+                                                    strDump = Strings.Mid(strDump, Index, strDump.Length);
+                                                    strDump = Strings.Trim(strDump);
+                                                    if (Operators.CompareString(strDump, "", false) == 0)
+                                                    {
+                                                        continue;
+                                                    }
+                                                    strSpecific = Strings.Mid(strDump, 1, strDump.Length);
+                                                }
+                                                else
+                                                {
+                                                    strTex = Strings.Mid(strDump, 1, strDump.Length);
+                                                }
+                                                if (Versioned.IsNumeric(Team))
+                                                {
+                                                    MissionSqTexSets[count].team = Conversions.ToInteger(Team);
+                                                }
+                                                if (Versioned.IsNumeric(strSq))
+                                                {
+                                                    MissionSqTexSets[count].sq = Conversions.ToInteger(strSq);
+                                                }
+                                                if (Versioned.IsNumeric(strTex))
+                                                {
+                                                    MissionSqTexSets[count].tex = Conversions.ToInteger(strTex);
+                                                }
+                                                if (Versioned.IsNumeric(strTemp))
+                                                {
+                                                    SqTexSets[count].type = Conversions.ToInteger(strTemp);
+                                                }
+                                                if (Versioned.IsNumeric(strSubType))
+                                                {
+                                                    SqTexSets[count].SubType = Conversions.ToInteger(strSubType);
+                                                }
+                                                if (Versioned.IsNumeric(strSpecific))
+                                                {
+                                                    SqTexSets[count].Specific = Conversions.ToInteger(strSpecific);
+                                                }
+                                                count++;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    int StartRem = NrOfMissionSqTexSets + 1;
+                    for (int i = StartRem; i <= arrLine.Length - 1; i++)
+                    {
+                        MissionSqTexComment += arrLine[i] + "\r\n";
+                    }
+                }
+            }
+        }
+
+        private void ReadPatchList()
+        {
+            string PatchDir = this.artdir + "patches\\";
+            string Patch_imgIDs = PatchDir + "imageids.id";
+            if (!File.Exists(Patch_imgIDs))
+            {
+                if (this.FalconVer == FalconType.BMS)
+                {
+                    PatchDir = this.artdir + this.Theater + "-art\\art\\patches\\";
+                }
+                else if (this.FalconVer == FalconType.AF)
+                {
+                    PatchDir = this.strFalconDir + "\\art\\patches\\";
+                }
+                else if (this.FalconVer == FalconType.FreeFalcon)
+                {
+                    PatchDir = this.artdir + this.Theater + "-art\\art\\patches\\";
+                }
+                else
+                {
+                    PatchDir = this.artdir + this.Theater + "-art\\art\\patches\\";
+                }
+                Patch_imgIDs = PatchDir + "imageids.id";
+            }
+            if (!File.Exists(Patch_imgIDs))
+            {
+                PatchDir = this.strFalconDir + "\\data\\art\\patches\\";
+                Patch_imgIDs = PatchDir + "imageids.id";
+            }
+
+            if (!File.Exists(Patch_imgIDs))
+            {
+                MessageBox.Show("Could NOT find file: " + Patch_imgIDs, "Message", MessageBoxButtons.OK);
+            }
+            else
+            {
+                FileStream afile = new FileStream(Patch_imgIDs, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                StreamReader sr = new StreamReader(afile);
+                char tChar = Conversions.ToChar("	");
+                char sChar = Conversions.ToChar(" ");
+                try
+                {
+                    while (!sr.EndOfStream)
+                    {
+                        string strLine = this.L.FixName(sr.ReadLine());
+                        if (!Information.IsNothing(strLine))
+                        {
+                            strLine = strLine.Replace(tChar.ToString(), " ");
+                            int Index = strLine.IndexOf(" ");
+                            string Name = Strings.Mid(strLine, 1, Index);
+                            string Nr = Strings.Trim(Strings.Mid(strLine, Index + 1, strLine.Length));
+                            if (Operators.CompareString(Name, null, false) != 0)
+                            {
+                                if (Versioned.IsNumeric(Nr))
+                                {
+                                    Array.Resize(ref this.PatchList, this.PatchList.Length + 1);
+                                    this.PatchList[this.PatchList.Length - 1].pName = Name;
+                                    this.PatchList[this.PatchList.Length - 1].ID = Conversions.ToInteger(Nr);
+                                }
+                            }
+                        }
+                    }
+                }
+                catch (System.Exception excep)
+                {
+                    MessageBox.Show("An error has occurred with reading the imageids.id file! Error: " + excep.Message, "Open System", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }
+                afile.Flush();
+                afile.Close();
+
+                string PatchIDX = this.artdir + "resource\\patches.idx";
+                if (!File.Exists(PatchIDX))
+                {
+                    if (this.FalconVer == FalconType.BMS)
+                    {
+                        PatchIDX = this.strFalconDir + "\\data\\art\\resource\\patches.idx";
+                    }
+                    else if (this.FalconVer == FalconType.AF)
+                    {
+                        PatchIDX = this.strFalconDir + "\\art\\resource\\patches.idx";
+                    }
+                    else if (this.FalconVer == FalconType.FreeFalcon)
+                    {
+                        PatchIDX = this.strFalconDir + "\\data\\art\\resource\\patches.idx";
+                    }
+                    else
+                    {
+                        PatchIDX = this.strFalconDir + "\\data\\art\\resource\\patches.idx";
+                    }
+                }
+                if (File.Exists(PatchIDX))
+                {
+                    this.PatchresourceBundleReader.Load(PatchIDX);
+                }
+                else
+
+                    MessageBox.Show("Could NOT find file: " + PatchIDX, "Message", MessageBoxButtons.OK);
+            }
+        }
+
+        private void ReadTeUnits(string fName)
+        {
+            if (Operators.CompareString(fName, "", false) == 0)
+            {
+                fName = campaigndir + "teunits.lst";
+            }
+            if (File.Exists(fName))
+            {
+                FileStream aFile = new FileStream(fName, FileMode.Open);
+                StreamReader sr = new StreamReader(aFile);
+                char tChar = "	".ToCharArray()[0];
+                char sChar = " ".ToCharArray()[0];
+                string[] arrWord = new string[0];
+                string strDescr = "";
+                Array.Resize(ref TeUnits, 0);
+
+                while (!sr.EndOfStream)
+                {
+                    string strLine = sr.ReadLine();
+                    strLine = strLine.Replace(tChar, sChar);
+                    strLine = Strings.Trim(strLine);
+                    if (String.Compare(strLine, "", false) != 0 && !IsComment(strLine))
+                    {
+                        Array.Resize(ref TeUnits, TeUnits.Length + 1);
+                        string[] arrDump = Strings.Split(strLine, " ");
+                        Array.Resize(ref arrWord, 0);
+                        int IterationsEnd = arrDump.Length - 1;
+                        for (int i = 0; i <= IterationsEnd; i++)
+                        {
+                            if (Operators.CompareString(arrDump[i], "", false) != 0)
+                            {
+                                Array.Resize(ref arrWord, arrWord.Length + 1);
+                                arrWord[arrWord.Length - 1] = arrDump[i];
+                            }
+                        }
+                        if (arrWord.Length > 2)
+                        {
+                            TeUnits[TeUnits.Length - 1].Name = strDescr;
+                            if (Versioned.IsNumeric(arrWord[0]))
+                            {
+                                TeUnits[TeUnits.Length - 1].Side = Conversions.ToInteger(arrWord[0]);
+                            }
+                            if (Versioned.IsNumeric(arrWord[1]))
+                            {
+                                TeUnits[TeUnits.Length - 1].SubType = Conversions.ToInteger(arrWord[1]);
+                            }
+                            if (Versioned.IsNumeric(arrWord[2]))
+                            {
+                                TeUnits[TeUnits.Length - 1].Specific = Conversions.ToInteger(arrWord[2]);
+                            }
+                        }
+                    }
+                }
+                aFile.Close();
+                aFile.Dispose();
+            }
+            else
+            {
+                MessageBox.Show("Could not find file: " + fName, "Warning");
+            }
+        }
+
+        private void SetSquadron()
+        {
+            this.SelUnit = 2;
+        }
+
+        private void SetAllUnits()
+        {
+            this.SelUnit = 0;
+        }
+
+        public bool IsComment(string Line)
+        {
+            bool functionReturnValue = false;
+            string check2chars = Strings.Mid(Line, 1, 2);
+            if (Operators.CompareString(check2chars, "//", false) == 0)
+            {
+                functionReturnValue = true;
+            }
+            if (Operators.CompareString(check2chars, @"\\", false) == 0)
+            {
+                functionReturnValue = true;
+            }
+            return functionReturnValue;
+        }
+
+        private int GetFileVersion(string FileName)
+        {
+            byte[] file = new byte[checked((int)(new FileInfo(FileName).Length - 1L) + 1)];
+
+            try
+            {
+                using (var stream = new System.IO.FileStream(FileName,
+                    System.IO.FileMode.Open))
+                {
+                    stream.Seek(0, System.IO.SeekOrigin.Begin);
+                    stream.Read(file, 0, file.Length);
+                    stream.Close();
+                    stream.Dispose();
+                }
+
+
+            }
+            catch (Exception badexc)
+            {
+                MessageBox.Show("Unable to open file: " + FileName, "Error");
+                return -1;
+            }
+            BMSUtils.F4Structs.EmbeddedFileInfo[] EmbFiles = new BMSUtils.F4Structs.EmbeddedFileInfo[21];
+            int NrFiles = BitConverter.ToInt32(file, 0);
+            int NrFilesVer = BitConverter.ToInt32(file, NrFiles);
+            int Position = checked(NrFiles + 4);
+            Array.Resize(ref EmbFiles, NrFilesVer);
+            int IterationsEnd = checked(NrFilesVer - 1);
+            for (int i = 0; i <= IterationsEnd; i++)
+            {
+                if (Position < file.Length)
+                {
+                    int Len1 = Buffer.GetByte(file, Position);
+                    Position += 1;
+                    EmbFiles[i].fileName = Encoding.Default.GetString(file, Position, Len1);
+                    EmbFiles[i].Ext = Path.GetExtension(EmbFiles[i].fileName);
+                    Position += Len1;
+                    EmbFiles[i].FileOffset = BitConverter.ToUInt32(file, Position);
+                    Position += 4;
+                    EmbFiles[i].FileSizeBytes = BitConverter.ToUInt32(file, Position);
+                    Position += 4;
+                }
+            }
+
+            int i1 = -1;
+            int IterationsEnd1 = checked(NrFilesVer - 1);
+            for (int i = 0; i <= IterationsEnd1; i++)
+            {
+                if (String.Compare(EmbFiles[i].Ext, ".ver", false) == 0)
+                {
+                    i1 = i;
+                }
+            }
+            if (i1 == -1)
+            {
+                MessageBox.Show("No .Ver file found");
+                return -1;
+            }
+            uint Pos = EmbFiles[i1].FileOffset;
+            uint Sz = EmbFiles[i1].FileSizeBytes;
+            string value = checked(Encoding.Default.GetString(file, (int)Pos, (int)(Sz + 5L)));
+            value = value.Replace("\n".ToCharArray()[0], ' ');
+            value = value.Replace("\v".ToCharArray()[0], ' ');
+            value = value.Replace(':', ' ');
+            value = Strings.Trim(value);
+            Position = value.Length;
+            while (!Versioned.IsNumeric(value))
+            {
+                Position = checked(Position - 1);
+                value = Strings.Mid(value, 1, Position);
+                if (Position < 2)
+                {
+                    break;
+                }
+            }
+            if (Position == -1)
+            {
+                if (Conversions.ToDouble(MinorPart) >= 34.0 & Build >= 18016)
+                {
+                    Position = 3;
+                }
+                else
+                {
+                    Position = 2;
+                }
+            }
+            if (Position < 2)
+            {
+                Position = 2;
+            }
+            if (Position > 3)
+            {
+                Position = 3;
+            }
+            value = Strings.Mid(value, 1, Position);
+            if (Versioned.IsNumeric(value))
+            {
+                this.intFileVer = Conversions.ToInteger(value);
+            }
+            if (Conversions.ToDouble(MinorPart) >= 34.0 & Build >= 17951)
+            {
+                if (this.intFileVer < 100)
+                {
+                    this.intFileVer = 74;
+                }
+            }
+            else if (Conversions.ToDouble(MinorPart) >= 34.0 & Build >= 17837)
+            {
+                if (this.intFileVer < 100)
+                {
+                    this.intFileVer = 74;
+                }
+            }
+            return Conversions.ToInteger(value);
+        }
+
+        public void ReadTdf(string TDF)
+        {
+            if (this.blnFalconFound)
+            {
+                int iNr = -1;
+                string Value = "";
+                if (File.Exists(TDF))
+                {
+                    FileStream aFile = new FileStream(TDF, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                    StreamReader sr = new StreamReader(aFile);
+                    Array.Resize(ref this.arrTdf, 1);
+                    try
+                    {
+                        int i = 0;
+                        while (!sr.EndOfStream)
+                        {
+                            this.arrTdf[i] = sr.ReadLine();
+                            i++;
+                            Array.Resize(ref this.arrTdf, this.arrTdf.Length + 1);
+                        }
+                    }
+                    catch (System.Exception e)
+                    {
+                        MessageBox.Show("An error has occurred with reading the TDF file! Error: " + e.Message, "Open System", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    }
+                    aFile.Flush();
+                    aFile.Close();
+
+                }
+                else
+                {
+                    MessageBox.Show("Couldn't find file: " + TDF);
+                }
+
+                string A = "";
+                string FalconDir = "\\data\\";
+                Array.Resize(ref this.arrTheaters, 0);
+                int IterationsEnd = checked(arrTdf.Length - 1);
+                for (int ArrCount = 0; ArrCount <= IterationsEnd; ArrCount++)
+                {
+                    string tdfFileName = this.strFalconDir + FalconDir + this.arrTdf[ArrCount];
+                    if (File.Exists(tdfFileName))
+                    {
+                        Array.Resize(ref this.arrTheaters, this.arrTheaters.Length + 1);
+                        this.arrTheaters[this.arrTheaters.Length - 1].Name = "Korea";
+                        this.arrTheaters[this.arrTheaters.Length - 1].campaigndir = this.strFalconDir + FalconDir + "Campaign\\Save\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].terraindir = this.strFalconDir + FalconDir + "terrdata\\korea\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].artdir = this.strFalconDir + FalconDir + "\\Art\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].moviedir = this.strFalconDir + FalconDir + "moviedir\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].uisoundsdir = this.strFalconDir + FalconDir + "Music\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].objectdir = this.strFalconDir + FalconDir + "terrdata\\objects\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].misctexdir = this.strFalconDir + FalconDir + "terrdata\\misctex\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].bitmap = this.strFalconDir + FalconDir;
+                        this.arrTheaters[this.arrTheaters.Length - 1].sounddir = this.strFalconDir + FalconDir + "Sounds\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].Thrddatadir = this.strFalconDir + FalconDir + "terrdata\\objects\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].tacrefdir = this.strFalconDir + FalconDir + "Art\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].splashdir = this.strFalconDir + FalconDir + "Art\\splash\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].cockpitdir = this.strFalconDir + FalconDir + "Art\\ckptart\\";
+                        this.arrTheaters[this.arrTheaters.Length - 1].simdatadir = this.strFalconDir + FalconDir + "Sim\\";
+                        iNr++;
+                        FileStream aFile = new FileStream(tdfFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        StreamReader sr = new StreamReader(aFile);
+                        try
+                        {
+                            while (!sr.EndOfStream)
+                            {
+                                string testA = sr.ReadLine();
+                                int fsIdx = 0;
+                                if (testA.Length > 1)
+                                {
+                                    A = FirstWord(testA);
+                                    A = Strings.LCase(A);
+                                    fsIdx = FirstSpace(testA);
+                                    if (fsIdx != -1)
+                                    {
+                                        Value = Strings.Mid(testA, fsIdx + 1, testA.Length);
+                                    }
+                                    else
+                                    {
+                                        Value = "";
+                                    }
+                                }
+                                else
+                                {
+                                    A = "";
+                                }
+                                if (String.Compare(A, "name", false) == 0)
+                                {
+                                    this.arrTheaters[iNr].Name = Value;
+                                }
+                                if (String.Compare(A, "campaigndir", false) == 0)
+                                {
+                                    Value = Strings.Replace(Value, "/", @"\", 1, - 1);
+                                    if (String.Compare(Strings.Mid(Value, Value.Length, 1), @"\", false) != 0)
+                                    {
+                                        Value += @"\";
+                                    }
+                                    arrTheaters[iNr].campaigndir = this.strFalconDir + FalconDir + Value;
+                                }
+                                if (String.Compare(A, "objectdir", false) == 0)
+                                {
+                                    Value = Strings.Replace(Value, "/", @"\", 1, -1);
+                                    if (String.Compare(Strings.Mid(Value, Value.Length, 1), @"\", false) != 0)
+                                    {
+                                        Value += @"\";
+                                    }
+                                    arrTheaters[iNr].objectdir = this.strFalconDir + FalconDir + Value;
+                                }
+                                if (String.Compare(A, "terraindir", false) == 0)
+                                {
+                                    Value = Strings.Replace(Value, "/", @"\", 1, -1);
+                                    if (String.Compare(Strings.Mid(Value, Value.Length, 1), @"\", false) != 0)
+                                    {
+                                        Value += @"\";
+                                    }
+                                    arrTheaters[iNr].terraindir = this.strFalconDir + FalconDir + Value;
+                                }
+                                if (String.Compare(A, "artdir", false) == 0)
+                                {
+                                    Value = Strings.Replace(Value, "/", @"\", 1, -1);
+                                    if (String.Compare(Strings.Mid(Value, Value.Length, 1), @"\", false) != 0)
+                                    {
+                                        Value += @"\";
+                                    }
+                                    if (String.Compare(this.arrTheaters[iNr].Name, "Korea", false) == 0)
+                                    {
+                                        Value = this.strFalconDir + FalconDir + @"art\";
+                                    }
+                                    else
+                                    {
+                                        Value = this.strFalconDir + FalconDir + Strings.Mid(testA, fsIdx + 1, testA.Length) + @"\";
+                                    }
+                                    this.arrTheaters[iNr].artdir = Value;
+                                    string campaignIdx = this.arrTheaters[iNr].artdir + @"resource\campmap.idx";
+                                    string lastfour = "";
+                                    if (this.arrTheaters[iNr].artdir.Length > 4)
+                                    {
+                                        lastfour = Strings.Mid(this.arrTheaters[iNr].artdir, this.arrTheaters[iNr].artdir.Length - 4, 4);
+                                    }
+                                    else if (this.arrTheaters[iNr].artdir.Length <= 4)
+                                    {
+                                        lastfour = Strings.Mid(this.arrTheaters[iNr].artdir, this.arrTheaters[iNr].artdir.Length - 3, 3);
+                                    }
+                                    if (!(File.Exists(campaignIdx)))
+                                    {
+                                        if (this.arrTheaters[iNr].artdir.Length > 4)
+                                        {
+                                            if (String.Compare(lastfour, @"art\", false) != 0)
+                                            {
+                                                this.arrTheaters[iNr].artdir += @"art\";
+                                            }
+                                        }
+                                    }
+                                }
+                                if (String.Compare(A, "tileset", false) == 0)
+                                {
+                                    this.arrTheaters[iNr].tileset = Value;
+                                }
+                            }
+                        }
+                        catch (System.Exception e)
+                        {
+                            MessageBox.Show("An error has occurred with reading the TDF file! Error: " + e.Message, "Open System", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        }
+                        aFile.Flush();
+                        aFile.Close();
+                    }
+                }
+            }
+        }
+
+        private void SetTheater(bool FromButton)
+        {
+            if (FromButton)
+            {
+                string TP = this.objectdir;
+                TP = Strings.LCase(TP);
+                TP = TP.Replace("terrdata\\objects\\", "");
+                this.TheaterPath = TP;
+                TP = TP.Replace(Strings.LCase(this.strFalconDir), "");
+                TP = TP.Replace("\\data", "");
+                TP = TP.Replace("add-on", "");
+                TP = TP.Replace(@"\", "");
+                TP = Strings.Trim(TP);
+                if (String.Compare(TP, "", false) == 0)
+                {
+                    this.Theater = "Korea";
+                }
+                else
+                {
+                    this.Theater = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(TP);
+                }
+            }
+            else if (Operators.CompareString(this.CurTheater, "", false) == 0)
+            {
+                if (Operators.CompareString(this.CampaignTable[0].TheaterName, null, false) == 0)
+                {
+                    this.objectdir = this.strFalconDir + "\\data\\terrdata\\objects\\";
+                    this.Theater = "korea";
+                }
+                else if (String.Compare(this.CampaignTable[0].TheaterName, "", false) == 0)
+                {
+                    if (!File.Exists(this.objectdir + "Falcon4.ct"))
+                    {
+                        this.objectdir = this.strFalconDir + "\\data\\terrdata\\objects\\";
+                        this.TheaterPath = this.strFalconDir + "\\data\\";
+                        this.Theater = "korea";
+                    }
+                }
+                else if (String.Compare(this.CampaignTable[0].TheaterName, "Korea", false) == 0)
+                {
+                    this.objectdir = this.strFalconDir + "\\data\\terrdata\\objects\\";
+                    this.TheaterPath = this.strFalconDir + "\\data\\";
+                    this.Theater = "Korea";
+                }
+                else if (String.Compare(this.CampaignTable[0].TheaterName, "Israel", false) == 0)
+                {
+                    if (Strings.InStr(Strings.LCase(this.SaveFile), "battle for sinai", CompareMethod.Binary) > 0)
+                    {
+                        this.Theater = "The Battle For Sinai";
+                    }
+                    else
+                    {
+                        this.Theater = this.CampaignTable[0].TheaterName;
+                    }
+                }
+                else
+                {
+                    this.Theater = this.CampaignTable[0].TheaterName;
+                }
+            }
+            else
+            {
+                if (String.Compare(this.CurTheater, "Korea KTO", false) == 0)
+                {
+                    this.CurTheater = "Korea";
+                }
+                else
+                {
+                    this.Theater = this.CurTheater;
+                }
+            }
+            this.strTdfLoc = this.strFalconDir + @"\Data\Terrdata\theaterdefinition\theater.lst";
+            this.ReadTdf(this.strTdfLoc);
+            checked
+            {
+                int IterationsEnd = this.arrTheaters.Length - 1;
+                for (int i = 0; i <= IterationsEnd; i++)
+                {
+                    if (String.Compare(this.Theater, "MiddleEast", false) == 0)
+                    {
+                        this.Theater = "Middle East";
+                    }
+                    if (Strings.InStr(Strings.LCase(this.arrTheaters[i].Name), Strings.LCase(this.Theater), CompareMethod.Binary) > 0)
+                    {
+                        this.objectdir = this.arrTheaters[i].objectdir;
+                        this.campaigndir = this.arrTheaters[i].campaigndir;
+                        this.artdir = this.arrTheaters[i].artdir;
+                        this.terraindir = this.arrTheaters[i].terraindir;
+                        if (this.arrTheaters[i].tileset != null)
+                        {
+                            this.tileSet = this.arrTheaters[i].tileset;
+                        }
+                        if (this.tileSet != null)
+                        {
+                            this.tileSet = this.tileSet.Replace(@"""", "");
+                        }
+                        this.SelTheater = i;
+                        break;
+                    }
+                }
+            }
+            if (Operators.CompareString(Strings.LCase(this.strLastTheatre), Strings.LCase(this.Theater), false) != 0)
+            {
+                this.LoadTheaterData();
+                this.strLastTheatre = this.Theater;
+            }
+            if (Operators.CompareString(this.Theater, this.CurTheater, false) == 0)
+            {
+                this.blnSameThrAsBms = true;
+            }
+            else
+            {
+                this.blnSameThrAsBms = false;
+            }
+        }
+
+        public string GetBatVehName(int CT)
+        {
+            string functionReturnValue = "";
+            if (CT != - 1)
+            {
+                checked
+                {
+                    int j = (int)this.classTableEntries[CT].dataType;
+                    if (j != - 1)
+                    {
+                        functionReturnValue = this.GetUnitVehName(j);
+                    }
+                }
+                return functionReturnValue;
+            }
+            return functionReturnValue;
+        }
+    }
+}

@@ -1,0 +1,868 @@
+using BMSLocation;
+using BMSUtils.BMSUtils.Terrain;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using System;
+using System.Collections;
+using System.IO;
+using System.Text;
+using System.Xml;
+using BMSUtils;
+
+namespace LoadIxleViks
+{
+    public partial class MyCamp
+    {
+        public int Build = 18017;
+
+        public string strFalconDir = "c:\\Program Files\\Falcon BMS 4.35\\";
+
+        public bool blnFalconFound = true;
+
+        private bool blnReadFromXml = true;
+
+        public BMSUtils.BMSUtils.Terrain.TerrainDB terrainDB = new BMSUtils.BMSUtils.Terrain.TerrainDB();
+
+        public BMSUtils.F4Structs.Callsigns[] CallsignTable = new BMSUtils.F4Structs.Callsigns[1];
+
+        private TeamAirDef[] AirDefList = new TeamAirDef[1];
+
+        public BMSUtils.BMSUtils.Resources.F4ResourceBundleReader PatchresourceBundleReader = new BMSUtils.BMSUtils.Resources.F4ResourceBundleReader();
+
+        public Patch[] PatchList = new Patch[1];
+
+        public BMSUtils.F4Structs.CampaignClassDataType[] CampaignTable = new BMSUtils.F4Structs.CampaignClassDataType[1];
+
+        public BMSUtils.Objective[] ObjectiveTable = new BMSUtils.Objective[1];
+
+        public BMSUtils.ObjectiveDeltas[] ObjectiveDeltaTable = new BMSUtils.ObjectiveDeltas[1];
+
+        public BMSUtils.CampLib L = new BMSUtils.CampLib();
+
+        public Theaters[] arrTheaters = new Theaters[1];
+
+        private clsCoordinates objC = new clsCoordinates();
+
+        public VehToPptIni[] VehToPPT = new VehToPptIni[1];
+
+        public BMSUtils.F4Structs.Falcon4EntityClassType[] classTableEntries = new BMSUtils.F4Structs.Falcon4EntityClassType[1];
+        /// <summary>
+        /// Gets the number of vehicles of a battalion.
+        /// The roster holds two bits per vehicle slot, which are summed up.
+        /// </summary>
+        /// <param name="BattNr">Battalion number</param>
+        public int GetNrOfBatVeh(int BattNr)
+        {
+            int[] numArray = new int[1] { ((BMSUtils.Unit)BattalionTable[BattNr]).roster };
+
+            BitArray objBit = new BitArray(numArray);
+            int Count1 = 0;
+            int Roster = 0;
+            int VarTmp;
+            do
+            {
+                VarTmp = 0;
+                if (Count1 == 0)
+                {
+                    bool bitOne = objBit[0];
+                    bool bitTwo = objBit[1];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 1)
+                {
+                    bool bitOne = objBit[2];
+                    bool bitTwo = objBit[3];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 2)
+                {
+                    bool bitOne = objBit[4];
+                    bool bitTwo = objBit[5];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 3)
+                {
+                    bool bitOne = objBit[6];
+                    bool bitTwo = objBit[7];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 4)
+                {
+                    bool bitOne = objBit[8];
+                    bool bitTwo = objBit[9];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 5)
+                {
+                    bool bitOne = objBit[10];
+                    bool bitTwo = objBit[11];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 6)
+                {
+                    bool bitOne = objBit[12];
+                    bool bitTwo = objBit[13];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 7)
+                {
+                    bool bitOne = objBit[14];
+                    bool bitTwo = objBit[15];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 8)
+                {
+                    bool bitOne = objBit[16];
+                    bool bitTwo = objBit[17];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 9)
+                {
+                    bool bitOne = objBit[18];
+                    bool bitTwo = objBit[19];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 10)
+                {
+                    bool bitOne = objBit[20];
+                    bool bitTwo = objBit[21];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 11)
+                {
+                    bool bitOne = objBit[22];
+                    bool bitTwo = objBit[23];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 12)
+                {
+                    bool bitOne = objBit[24];
+                    bool bitTwo = objBit[25];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 13)
+                {
+                    bool bitOne = objBit[26];
+                    bool bitTwo = objBit[27];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 14)
+                {
+                    bool bitOne = objBit[28];
+                    bool bitTwo = objBit[29];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                else if (Count1 == 15)
+                {
+                    bool bitOne = objBit[30];
+                    bool bitTwo = objBit[31];
+                    VarTmp = Conversions.ToInteger(L.BitToInt(bitOne, bitTwo));
+                }
+                Roster = checked(Roster + VarTmp);
+                Count1 = checked(Count1 + 1);
+            }
+            while (Count1 <= 15);
+
+            return Roster;
+        }
+
+        public MyCamp(string fName)
+        {
+            OpenFile(fName);
+        }
+
+        private string FirstWord(string Line)
+        {
+            string Line1 = "";
+            int Space1 = FirstSpace(Line);
+            if (Space1 >= 0)
+            {
+                Line1 = Strings.Mid(Line, 1, Space1);
+                Line1 = Strings.Trim(Line1);
+            }
+            return Line1;
+        }
+
+        /// <summary>
+        /// Get the first space in a string
+        /// </summary>
+        /// <param name="Line">the string to search</param>
+        /// <returns>The position of the first space</returns>
+        public int FirstSpace(string Line)
+        {
+            int num1;
+            if (Operators.CompareString(Line, "", false) == 0)
+            {
+                num1 = -1;
+            }
+            else
+            {
+                int index = 1;
+                int length = Line.Length;
+                while (index != length && Operators.CompareString(Conversions.ToString(Conversions.ToChar(Strings.Mid(Line, index, 1))), " ", false) != 0)
+                {
+                    checked { ++index; }
+                }
+                num1 = index;
+            }
+
+            return num1;
+        }
+
+        private void OpenFile(string fName)
+        {
+            this.SaveFile = fName;
+            this.intFileVer = this.GetFileVersion(fName);
+            this.LoadTE();
+            this.CreateAirDef();
+        }
+
+        public void CreateAirDef()
+        {
+            string strMissingNrs = "";
+            
+            System.Array.Resize<TeamAirDef>(ref AirDefList, TeamTable.Length);
+            int UBound = AirDefList.Length - 1;
+            for (int teamNr = 0; teamNr <= UBound; ++teamNr)
+                AirDefList[teamNr].PPT = null;
+
+            int num2 = UnitTable.Length - 1;
+            for (int index1 = 0; index1 <= num2; ++index1)
+            {
+                int Type = checked((((Unit)UnitTable[index1]).entityType) - 100);
+                if (Type < 0 | Type >= this.classTableEntries.Length)
+                {
+                    strMissingNrs = strMissingNrs + Conversions.ToString(Type) + ", ";
+                }
+                else
+                {
+                    int class0 = (int)this.classTableEntries[Type].vuClassData.classInfo_[0];
+                    int class1 = (int)this.classTableEntries[Type].vuClassData.classInfo_[1];
+                    int class2 = (int)this.classTableEntries[Type].vuClassData.classInfo_[2];
+                    int class3 = (int)this.classTableEntries[Type].vuClassData.classInfo_[3];
+                    short dataType1 = this.classTableEntries[Type].dataType;
+                    int owner = ((Unit)UnitTable[index1]).owner;
+                    int dataType2 = (int)this.classTableEntries[Type].dataType;
+                    int VehicleType = (int)this.UnitDataEntries[dataType2].VehicleType[0];
+                    int dataType3 = (int)this.classTableEntries[VehicleType].dataType;
+                    string name;
+                    if (dataType3 >= 0)
+                    { 
+                        name = this.L.FixName(new string(this.VehicleDataEntries[dataType3].Name));
+                    }
+                    else
+                    { 
+                        name = "Error";
+                    }
+
+                    if (class0 == 3 & class1 == 6 & class2 == 1 & class3 == 1 & owner < AirDefList.Length)
+                    {
+                        int index2;
+                        if (AirDefList[owner].PPT == null)
+                        { 
+                            index2 = 0;
+                        }
+                        else
+                        {
+                            index2 = AirDefList[owner].PPT.Length;
+                        }
+
+                        System.Array.Resize<PPTs>(ref AirDefList[owner].PPT, checked((index2) + 1));
+                        AirDefList[owner].PPT[index2].CampId = ((Unit)UnitTable[index1]).campId;
+                        AirDefList[owner].PPT[index2].Name = name;
+                        AirDefList[owner].PPT[index2].SamOrAAA = this.UnitIsSamOrAaa(Type);
+                        AirDefList[owner].PPT[index2].Code = this.GetSAMCode(name);
+                        AirDefList[owner].PPT[index2].FalconRNG = (float)this.GetSAMRng(name);
+                        AirDefList[owner].PPT[index2].FalconX = (((Unit)UnitTable[index1]).y + 0.5f) * this.L.FEET_PER_KM;
+                        AirDefList[owner].PPT[index2].FalconY = (((Unit)UnitTable[index1]).x + 0.5f) * this.L.FEET_PER_KM;
+                    }
+                }
+            }
+        }
+
+        private double GetSAMRng(string VehName)
+        {
+            string str1 = "";
+            double num1;
+            if (Operators.CompareString(VehName, "", false) == 0)
+            {
+                num1 = 0.0;
+            }
+            else
+            {
+                checked
+                {
+                    int UBound1 = this.VehToPPT.Length - 1;
+                    for (int index = 0; index <= UBound1; ++index)
+                    {
+                        if (Operators.CompareString(this.VehToPPT[index].VehName, VehName, false) == 0)
+                        {
+                            str1 = this.VehToPPT[index].PptName;
+                            break;
+                        }
+                    }
+
+                    int upperBound2 = this.PPT.Length - 1;
+                    double num2 = 0.0;
+                    for (int index2 = 0; index2 <= upperBound2; ++index2)
+                    {
+                        if (Strings.InStr(Strings.LCase(this.PPT[index2].Name), Strings.LCase(str1), CompareMethod.Binary) != 0)
+                        {
+                            num2 = this.PPT[index2].Range;
+                            break;
+                        }
+                    }
+
+                    if (Operators.CompareString(str1, "Search", false) == 0 & num2 == 0.0)
+                        num2 = 151905.0;
+
+                    num1 = num2;
+                }
+            }
+
+            return num1;
+        }
+
+        private string GetSAMCode(string VehName)
+        {
+            string Left = "";
+            string str = "";
+
+            checked
+            {
+                int UBound1 = this.VehToPPT.Length - 1;
+                for (int index = 0; index <= UBound1; ++index)
+                {
+                    if (Operators.CompareString(this.VehToPPT[index].VehName, VehName, false) == 0)
+                    {
+                        str = this.VehToPPT[index].PptName;
+                        break;
+                    }
+                }
+
+                int upperBound2 = this.PPT.Length - 1;
+                for (int index2 = 0; index2 <= upperBound2; ++index2)
+                {
+                    if (Strings.InStr(Strings.LCase(this.PPT[index2].Name), Strings.LCase(str), CompareMethod.Binary) != 0)
+                        return this.PPT[index2].Code;
+                }
+
+                if (Operators.CompareString(str, "Search", false) == 0 & Operators.CompareString(Left, "", false) == 0)
+                    Left = "S";
+            }
+
+            return Left;
+        }
+
+        public int UnitIsSamOrAaa(int CT)
+        {
+            bool flag1 = false;
+            bool flag2 = false;
+            int dataType = (int)this.classTableEntries[CT].dataType;
+            checked
+            {
+                int index;
+                if (dataType >= 0 & dataType < this.UnitDataEntries.Length)
+                    index = (int)this.UnitDataEntries[dataType].VehicleType[0];
+                else
+                    index = -1;
+
+                int num;
+                if (index >= 0 & index < this.classTableEntries.Length)
+                {
+                    if ((int)this.classTableEntries[index].vuClassData.classInfo_[2] == 1)
+                    {
+                        flag1 = true;
+                    }
+                    else if ((int)this.classTableEntries[index].vuClassData.classInfo_[3] == 1 | (int)this.classTableEntries[index].vuClassData.classInfo_[3] == 1 | (int)this.classTableEntries[index].vuClassData.classInfo_[3] == 1)
+                    {
+                        flag2 = true;
+                    }
+
+                    if (flag1 | flag2)
+                    { 
+                        num = 2;
+                    }
+                    else
+                    { 
+                        num = 1;
+                    }
+                }
+                else
+                { 
+                    num = 0;
+                }
+                return num;
+            }
+        }
+        
+        ///Reads the Tla archive into the classes
+        private void ReadFile(string mFile)
+        {
+            if (File.Exists(mFile))
+            {
+                checked
+                {
+                    byte[] objBytes = new byte[unchecked(Convert.ToInt32(new FileInfo(mFile).Length - 1L) + 1)];
+                    int FileSize = objBytes.Length;
+                    try
+                    {
+                        using (FileStream objStr = new FileStream(mFile, FileMode.Open))
+                        {
+                            objStr.Seek(0L, SeekOrigin.Begin);
+                            objStr.Read(objBytes, 0, FileSize);
+                            objStr.Close();
+                            objStr.Dispose();
+                        }
+
+                    }
+                    catch (Exception)
+                    {
+                        System.Windows.Forms.MessageBox.Show("Unable to open file: " + mFile, "Error");
+                        return;
+                    }
+
+                    if (FileSize < 4)
+                    {
+                        this.numEmbeddedFiles = 0;
+                        Array.Resize<F4Structs.EmbeddedFileInfo>(ref this.EmbeddedFileInfoTabel, 0);
+                        return;
+                    }
+
+                    this.DirectorOffset = Convert.ToUInt32(BitConverter.ToUInt32(objBytes, 0));
+                    if ((ulong)this.DirectorOffset + 4UL > (ulong)FileSize)
+                    {
+                        this.numEmbeddedFiles = 0;
+                        Array.Resize<F4Structs.EmbeddedFileInfo>(ref this.EmbeddedFileInfoTabel, 0);
+                        return;
+                    }
+
+                    this.numEmbeddedFiles = Convert.ToInt32(Math.Min(BitConverter.ToUInt32(objBytes, Convert.ToInt32(this.DirectorOffset)), 12U));
+                    int index = Convert.ToInt32(this.DirectorOffset + 4UL);
+                    Array.Resize<F4Structs.EmbeddedFileInfo>(ref this.EmbeddedFileInfoTabel, this.numEmbeddedFiles);
+                    int num2 = this.numEmbeddedFiles - 1;
+                    for (int fIndex = 0; fIndex <= num2; ++fIndex)
+                    {
+                        if (index < objBytes.Length)
+                        {
+                            int Count = Buffer.GetByte((Array)objBytes, index);
+                            index = checked(index + 1);
+                            if ((long)index + Count + 8L > objBytes.Length)
+                            {
+                                this.numEmbeddedFiles = fIndex;
+                                Array.Resize<F4Structs.EmbeddedFileInfo>(ref this.EmbeddedFileInfoTabel, fIndex);
+                                break;
+                            }
+
+                            uint entryOffset = BitConverter.ToUInt32(objBytes, index + Count);
+                            uint entrySize = BitConverter.ToUInt32(objBytes, index + Count + 4);
+                            if ((ulong)entryOffset + (ulong)entrySize > (ulong)objBytes.Length)
+                            {
+                                this.numEmbeddedFiles = fIndex;
+                                Array.Resize<F4Structs.EmbeddedFileInfo>(ref this.EmbeddedFileInfoTabel, fIndex);
+                                break;
+                            }
+
+                            this.EmbeddedFileInfoTabel[fIndex].fileName = Encoding.Default.GetString(objBytes, index, Count);
+                            this.EmbeddedFileInfoTabel[fIndex].Ext = Path.GetExtension(this.EmbeddedFileInfoTabel[fIndex].fileName);
+                            index = checked(index + Count);
+                            this.EmbeddedFileInfoTabel[fIndex].FileOffset = BitConverter.ToUInt32(objBytes, index);
+                            index = checked(index + 4);
+                            this.EmbeddedFileInfoTabel[fIndex].FileSizeBytes = BitConverter.ToUInt32(objBytes, index);
+                            index = checked(index + 4);
+                        }
+                    }
+                }
+            }
+        }
+
+        public int GetObjDataNr(int CampId)
+        {
+            checked
+            {
+                int objDataNr = -1;
+                int UBound = this.ObjData.Length - 1;
+                int index = 0;
+                while (index <= UBound)
+                {
+                    if (this.ObjData[index].CampId == CampId)
+                    {
+                        objDataNr = index;
+                        break;
+                    }
+
+                    ++index;
+                }
+
+                return objDataNr;
+            }
+        }
+
+        public void LoadCampObjData()
+        {
+            string path = this.campaigndir + "\\CampObjData.XML";
+            if (!File.Exists(path))
+            {
+                Array.Resize<F4Structs.CampObjData>(ref this.ObjData, 0);
+            }
+            else
+            {
+                checked
+                {
+                    Array.Resize<F4Structs.CampObjData>(ref this.ObjData, this.ObjectiveTable.Length);
+                    int UBound1 = this.ObjectiveTable.Length - 1;
+
+                    for (int index = 0; index <= UBound1; ++index)
+                    {
+                        this.ObjData[index].CampId = ((CampaignBase)this.ObjectiveTable[index]).campId;
+                        this.ObjData[index].PositionX = -1.0;
+                        this.ObjData[index].PositionY = -1.0;
+                        this.ObjData[index].PositionZ = -1f;
+                        this.ObjData[index].Heading = -1f;
+                    }
+
+                    using (XmlReader objReader = XmlReader.Create(path))
+                    {
+                        while (objReader.Read())
+                        {
+                            int ObjDataNr = 0;
+                            if (objReader.IsStartElement() && Operators.CompareString(objReader.Name, "CampObj", false) == 0)
+                            {
+                                int num = Conversions.ToInteger(objReader["CampId"]);
+                                ObjDataNr = GetObjDataNr(num);
+                                if (ObjDataNr >= 0 & ObjDataNr < this.ObjData.Length)
+                                {
+                                    this.ObjData[ObjDataNr].CampId = num;
+                                }
+                            }
+
+                            if (objReader.NodeType == XmlNodeType.Element)
+                            {
+                                string Name = objReader.Name;
+                                objReader.Read();
+                                string V = !(!string.IsNullOrEmpty(objReader.Value) && !objReader.Value.Contains(Environment.NewLine)) ? "" : objReader.Value;
+                                if (Operators.CompareString(Name, "Heading", false) == 0 && Versioned.IsNumeric((object)V) && (ObjDataNr >= 0 & ObjDataNr < this.ObjData.Length))
+                                {
+                                    this.ObjData[ObjDataNr].Heading = Conversions.ToSingle(V);
+                                }
+
+                                if (Operators.CompareString(Name, "PositionX", false) == 0 && Versioned.IsNumeric((object)V) && (ObjDataNr >= 0 & ObjDataNr < this.ObjData.Length))
+                                {
+                                    this.ObjData[ObjDataNr].PositionY = Conversions.ToDouble(V);
+                                }
+
+                                if (Operators.CompareString(Name, "PositionY", false) == 0 && Versioned.IsNumeric((object)V) && (ObjDataNr >= 0 & ObjDataNr < this.ObjData.Length))
+                                {
+                                    this.ObjData[ObjDataNr].PositionX = Conversions.ToDouble(V);
+                                }
+
+                                if (Operators.CompareString(Name, "PositionZ", false) == 0 && Versioned.IsNumeric((object)V) && (ObjDataNr >= 0 & ObjDataNr < this.ObjData.Length))
+                                {
+                                    this.ObjData[ObjDataNr].PositionZ = Conversions.ToSingle(V);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        
+        private void LoadTE()
+        {
+            this.ClearMissionData();
+            this.ConversionMode = false;
+            this.OrigFileName = this.SaveFile;
+            string Left = Path.GetExtension(this.SaveFile);
+            Left = Left.ToLowerInvariant();
+            Left = Left.Replace(" ", "");
+            if (Operators.CompareString(Left, ".tac", false) == 0 | Operators.CompareString(Left, ".trn", false) == 0 | Operators.CompareString(Left, ".cam", false) == 0)
+            {
+                this.blnMissionLoaded = false;
+                this.ReadFile(this.SaveFile);
+
+                try
+                {
+                    this.intFileVer = this.GetFileVersion(this.SaveFile);
+                }
+                catch (Exception)
+                {
+                    this.intFileVer = 73;
+                }
+
+                checked
+                {
+                    this.SortFiles();
+                    this.LoadCampObjData();
+                    if (this.CancelLoad)
+                    {
+                        this.ClearMissionData();
+                        this.ConversionMode = false;
+                    }
+                    else
+                    {
+                        this.ReadTeUnits("");
+                        this.ReadPatchList();
+                        this.SkinFile = Path.ChangeExtension(this.SaveFile, "skn");
+                        this.ReadMissionSqTex(this.SkinFile);
+                        this.CheckForDoubleCampId(true);
+                        Array.Resize<ForceDenyLink>(ref this.arrForceDenyLink, 0);
+                        this.blnMissionLoaded = true;
+                        if (this.UnitTable.Length > 50)
+                            this.SetSquadron();
+                        else
+                            this.SetAllUnits();
+                    }
+                }
+            }
+        }
+
+        private int FirstObjCampId()
+        {
+            checked
+            {
+                int ObjCampId = 1000;
+                int index = 0;
+                while (index <= unchecked(this.ObjectiveTable.Length - 1))
+                {
+                    ObjCampId = Math.Min((int)((CampaignBase)ObjectiveTable[index]).campId, ObjCampId);
+                    ++index;
+                }
+
+                return ObjCampId;
+            }
+        }
+        
+        /// <summary>
+        /// Get the next free CampId
+        /// </summary>
+        private int FreeUnitCampId(int Type)
+        {
+            checked
+            {
+                int[] campIdArray = new int[0];
+                int First = FirstObjCampId();
+                int UBound1 = ObjectiveTable.Length - 1;
+                for (int index = 0; index <= UBound1; ++index)
+                {
+                    Array.Resize<int>(ref campIdArray, campIdArray.Length + 1);
+                    campIdArray[campIdArray.Length - 1] = (int)((CampaignBase)ObjectiveTable[index]).campId;
+                }
+
+                int UBound2 = UnitTable.Length - 1;
+                for (int index = 0; index <= UBound2; ++index)
+                {
+                    Array.Resize<int>(ref campIdArray, campIdArray.Length + 1);
+                    campIdArray[campIdArray.Length - 1] = (int)((CampaignBase)UnitTable[index]).campId;
+                }
+
+                Array.Sort<int>(campIdArray);
+                if (campIdArray.Length == 0)
+                {
+                    First = LastObjCampId() + 1;
+                }
+                else
+                {
+                    int num = campIdArray.Length - 1;
+                    for (int index = 0; index <= num; ++index)
+                    {
+                        if (First == campIdArray[index])
+                        {
+                            First += 1;
+                        }
+                    }
+                }
+                return First;
+            }
+        }
+        
+        /// <summary>
+        /// Get the package number by its name id (by its CampId for older versions)
+        /// </summary>
+        /// <param name="Name">What to search for</param>
+        /// <returns>the package number (as in index) (result can be -1)</returns>
+        public int GetPackageNrByName(int Name)
+        {
+            checked
+            {
+                int UBound1 = PackageTable.Length - 1;
+                for (int Nr = 0; Nr <= UBound1; ++Nr)
+                {
+                    if (Conversions.ToDouble(MinorPart) < 33.0)
+                    {
+                        if (Name == ((CampaignBase)PackageTable[Nr]).campId)
+                        {
+                            return Nr;
+                        }
+                    }
+                    else if (Name == ((BMSUtils.Unit)PackageTable[Nr]).name_id)
+                    {
+                        return Nr;
+                    }
+                }
+
+                return -1;
+            }
+        }
+
+        private int LastObjCampId()
+        {
+            checked
+            {
+                int ObjCampId = 0;
+                int index = 0;
+                while (index <= unchecked(ObjectiveTable.Length - 1))
+                {
+                    ObjCampId = Math.Max((int)((CampaignBase)ObjectiveTable[index]).campId, ObjCampId);
+                    ++index;
+                }
+
+                return ObjCampId;
+            }
+        }
+
+        /// <summary>
+        /// Checks for double campIds.
+        /// </summary>
+        /// <param name="showMessage">show a message yes/no</param>
+        public void CheckForDoubleCampId(bool showMessage)
+        {
+            string Tmptext = "";
+            Array.Resize<int>(ref CampIdError, 0);
+
+            checked
+            {
+                int num1 = ObjectiveTable.Length - 1;
+                for (int ObjNr = 0; ObjNr <= num1; ++ObjNr)
+                {
+                    int campId = (int)((CampaignBase)ObjectiveTable[ObjNr]).campId;
+                    int num2 = ObjectiveTable.Length - 1;
+                    for (int ObjNrTwo = 0; ObjNrTwo <= num2; ++ObjNrTwo)
+                    {
+                        if (ObjNrTwo != ObjNr && campId == (int)((CampaignBase)ObjectiveTable[ObjNrTwo]).campId)
+                        {
+                            Array.Resize<int>(ref CampIdError, CampIdError.Length + 1);
+                            CampIdError[CampIdError.Length - 1] = campId;
+                            Tmptext = Tmptext + "CampID: " + Conversions.ToString(campId) + " is used by both Objective Nr: " + Conversions.ToString(ObjNr) + " and Objective Nr: " + Conversions.ToString(ObjNrTwo) + "   \r\n";
+                        }
+                    }
+
+                    int num3 = UnitTable.Length - 1;
+                    for (int UnitNr = 0; UnitNr <= num3; ++UnitNr)
+                    {
+                        if (campId == (int)((CampaignBase)UnitTable[UnitNr]).campId)
+                        {
+                            int Nr = GetSquadNr(((Unit)UnitTable[UnitNr]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(3));
+                                ((CampaignBase)SquadronTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                            }
+
+                            Nr = GetFlightNr(((Unit)UnitTable[UnitNr]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(1));
+                                ((CampaignBase)FlightTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                            }
+
+                            Nr = GetPackageNr(((Unit)UnitTable[UnitNr]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(2));
+                                ((CampaignBase)PackageTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                            }
+
+                            Nr = GetBattalionNr(((Unit)UnitTable[UnitNr]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(1));
+                                ((CampaignBase)BattalionTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                            }
+
+                            Nr = GetBrigadeNr(((Unit)UnitTable[UnitNr]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(2));
+                                ((CampaignBase)BrigadeTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                            }
+
+                            Nr = GetTaskForceNr(((Unit)UnitTable[UnitNr]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(1));
+                                ((CampaignBase)TaskForceTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                            }
+
+                            Array.Resize<int>(ref CampIdError, CampIdError.Length + 1);
+                            CampIdError[CampIdError.Length - 1] = campId;
+                            Tmptext = Tmptext + "CampID: " + Conversions.ToString(campId) + " is used by both Objective Nr: " + Conversions.ToString(ObjNr) + " and Unit Nr: " + Conversions.ToString(UnitNr) + "   \r\n";
+                        }
+                    }
+                }
+
+                int num4 = UnitTable.Length - 1;
+                for (int UnitNr = 0; UnitNr <= num4; ++UnitNr)
+                {
+                    int campId = (int)((CampaignBase)UnitTable[UnitNr]).campId;
+                    int num2 = UnitTable.Length - 1;
+                    for (int UnitNrTwo = 0; UnitNrTwo <= num2; ++UnitNrTwo)
+                    {
+                        if (UnitNrTwo != UnitNr && campId == (int)((CampaignBase)UnitTable[UnitNrTwo]).campId)
+                        {
+                            int Nr = GetSquadNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(3));
+                                ((CampaignBase)SquadronTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                            }
+
+                            Nr = GetFlightNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(1));
+                                ((CampaignBase)FlightTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                            }
+
+                            Nr = GetPackageNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(2));
+                                ((CampaignBase)PackageTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                            }
+
+                            Nr = GetBattalionNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(1));
+                                ((CampaignBase)BattalionTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                            }
+
+                            Nr = GetBrigadeNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(2));
+                                ((CampaignBase)BrigadeTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                            }
+
+                            Nr = GetTaskForceNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            if (Nr != -1)
+                            {
+                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(1));
+                                ((CampaignBase)TaskForceTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                            }
+
+                            Array.Resize<int>(ref CampIdError, CampIdError.Length + 1);
+                            CampIdError[CampIdError.Length - 1] = campId;
+                            Tmptext = Tmptext + "CampID: " + Conversions.ToString(campId) + " is used by both Unit Nr: " + Conversions.ToString(UnitNr) + " and Unit Nr: " + Conversions.ToString(UnitNrTwo) + "   \r\n";
+                        }
+                    }
+                }
+
+                if (Operators.CompareString(Tmptext, "", false) != 0)
+                {
+                    Tmptext = "Every entity should have a unique CampID.\r\n\r\n" + Tmptext + "\r\nThe CampIDs for the Units have been changed to a different Nr.\r\nMission needs to be save to take effect.";
+                }
+            }
+        }
+    }
+}
