@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using PribeTia.commands.sim;
 using DraroNoBMS_VaPlugin.commands.sim;
 using DraroNoBMS_VaPlugin.setup;
 
