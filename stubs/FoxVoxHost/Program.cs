@@ -49,14 +49,11 @@ namespace FoxVoxHost
                 (cmd, arg) => Print($"FoxVox: command {cmd} {arg}"),
                 (name, value, isStatic) => Print($"FoxVox: variable {name} = {value}"),
                 question => { Print($"FoxVox: response awaited: {question}"); return true; },
-                action => Print($"FoxVox: action {(ActionType)action}"),
+                action => Action(plugin, (ActionType)action),
                 info,
                 cancel.Token);
 
-            VoiceCommands = plugin.GetVoiceCommands() ?? new Dictionary<string, string>();
             Print($"FoxVox: {VoiceCommands.Count} voice commands");
-            foreach (var command in VoiceCommands.OrderBy(c => c.Value))
-                Print($"  {command.Key}  =>  {command.Value}");
 
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -89,6 +86,16 @@ namespace FoxVoxHost
             Thread.Sleep(200);
             Print("FoxVox: closed");
             return 0;
+        }
+
+        static void Action(IVoicePlugin plugin, ActionType action)
+        {
+            Print($"FoxVox: action {action}");
+            if (action != ActionType.ResetVoiceCommands) return;
+
+            VoiceCommands = plugin.GetVoiceCommands() ?? new Dictionary<string, string>();
+            foreach (var command in VoiceCommands.OrderBy(c => c.Value))
+                Print($"  {command.Key}  =>  {command.Value}");
         }
 
         static void HostCommand(IVoicePlugin plugin, string command)

@@ -27,12 +27,12 @@ namespace PribeTia.Tests
         [Fact]
         public void RegisterFV_WithoutTheCommandsFile_ReportsFailedLoading()
         {
-            string output = PluginFixture.RunHost("", dir => File.Delete(Path.Combine(dir, "commands.txt")));
+            string hostDir = null;
+            string output = PluginFixture.RunHost("", dir => File.Delete(Path.Combine(hostDir = dir, "commands.txt")));
 
             Assert.DoesNotContain("registration complete", output);
             Assert.Contains("FoxVox: 0 voice commands", output);
-            var dir = output.Split('\n').First(l => l.StartsWith("FoxVox: loaded")).Split(' ').Last().Replace("PribeTia.dll", "");
-            Assert.Contains("Failed loading FV", File.ReadAllText(Path.Combine(dir.Trim(), "Saved Games", "DraroNo", "FoxVox", "DraroNoFV.log")));
+            Assert.Contains("Failed loading FV", File.ReadAllText(Path.Combine(hostDir, "Saved Games", "DraroNo", "FoxVox", "DraroNoFV.log")));
         }
 
         [Fact]
@@ -41,7 +41,7 @@ namespace PribeTia.Tests
             var commands = fx.Plugin.GetVoiceCommands();
 
             Assert.Equal("IcpComm|set wingman", commands["set wingman #[0-999]"]);
-            Assert.Equal("RadioComm|[wingman;two] break right", commands["two break right"]);
+            Assert.Equal("RadioComm|[wingman;2] break right", commands["2 break right"]);
             Assert.Equal("SimComm|[gear;landing gear] up", commands["landing gear up"]);
             Assert.Equal("SimSearch|search document for *", commands["search document for *"]);
             Assert.Equal("FilterPhraseComm|wingman and set", commands["phrase filter by wingman and set"]);

@@ -61,9 +61,60 @@ namespace DraroNoBMS_VaPlugin
             Globals.IsPluginLoaded = true;
         }
 
+        private static readonly string[] IcpDigits =
+            { "SimICPZERO", "SimICPTILS", "SimICPALOW", "SimICPTHREE", "SimICPStpt", "SimICPCrus", "SimICPSIX", "SimICPMark", "SimICPEIGHT", "SimICPNINE" };
+
+        // Carries out a command: vaProxy.Context is its group, the command's segments the words the parser took from the phrase.
         public static void VA_Invoke1(PribeTia.vaProxy vaProxy)
         {
-            DraroNoLogger.Log($"VA_Invoke1 {vaProxy.Context}: carrying out commands is not done yet");
+            var segments = vaProxy.Command.Segments.Where(s => s != "" && s != "Not set").ToList();
+            string phrase = string.Join(" ", segments);
+
+            switch (vaProxy.Context)
+            {
+                case "InitDynamic":
+                    vaProxy.WriteToLog($"{Globals.PluginName} {Globals.PluginVersion} ready for Falcon BMS {Globals.BmsVersion}", "green");
+                    break;
+                case "IcpComm":
+                    var icp = ((Dictionary<string, IcpCmd>)Globals.SessionState["IcpCommands"])[segments[0]];
+                    var digits = string.Concat(segments.Skip(1)).Where(char.IsDigit).Select(d => IcpDigits[d - '0']).ToList();
+                    if (digits.Count == 0)
+                    {
+                        vaProxy.WriteToLog($"No number given for {icp.VaPhrase}", "red");
+                        PluginSounds.PlayUiSound(PluginSounds.UiSound.Error);
+                        break;
+                    }
+                    SendKeys(icp.Keys.Replace("{digits}", string.Join(" ", digits)));
+                    break;
+                case "RadioComm":
+                    SendKeys(((Dictionary<string, RadioCommand>)Globals.SessionState["CommCommands"])[phrase].Keys);
+                    break;
+                case "SimComm" when segments[0] == "search document for" || segments[0] == "add search term":
+                    vaProxy.WriteToLog(segments[0] == "add search term"
+                        ? $"Search term added: {segments[1]}"
+                        : $"Searching the BMS documents for: {segments[1]}", "green");
+                    break;
+                case "SimComm":
+                    SendKeys(((Dictionary<string, SimCmd>)Globals.SessionState["SimCommands"])[phrase].Keys);
+                    break;
+                case "FilterPhraseComm":
+                    var words = segments.Skip(1).Where(s => s != "and").ToList();
+                    vaProxy.WriteToLog("Commands with " + string.Join(" and ", words) + ":", "blue");
+                    foreach (var spoken in FvDict.GenerateFoxVoxDictionary(false, "all").Keys
+                                 .Where(k => !k.StartsWith("phrase filter") && words.All(w => k.Split(' ').Contains(w))))
+                        vaProxy.WriteToLog("  " + spoken, "blue");
+                    break;
+                default:
+                    vaProxy.WriteToLog($"Unknown context {vaProxy.Context}", "red");
+                    PluginSounds.PlayUiSound(PluginSounds.UiSound.CommandFault);
+                    break;
+            }
+        }
+
+        private static void SendKeys(string keys)
+        {
+            foreach (var key in keys.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                sharedMem.FalconKeys.Send(key);
         }
     }
 }
