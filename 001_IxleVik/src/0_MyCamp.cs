@@ -19,48 +19,6 @@ namespace IxleVik.SolbeRio
 {
         public partial class MyCamp
         {
-            public int MinorPart;
-            public string objectdir;
-            public string strFalconDir;
-            public string CurTheater;
-            public string campaigndir;
-            public string strLastTheatre;
-            public bool g_bUseXmlDatabase;
-            private ushort[] StringIndex;
-            public string ProgramPath;
-            private string ObjectsIdxFile;
-            private string ObjectsWchFile;
-            private ushort[] ObjectsIndex;
-            public string[] ObjectsText;
-            private string LoadErrorText;
-            private string DefaultObjectdir;
-            public string DefObjDir;
-            private int g_nObjectiveDataReadMode;
-            public Unit[] UnitTable;   // UnitTable
-            public FeatureEntry[] FeatureEntryDataTable;
-            public FeatureClassDataType[] FeatureDataEntries;
-            public UnitClassDataType[] UnitDataEntries;// UnitDataEntries
-            public VehicleClassDataType[] VehicleDataEntries;
-            public WeaponClassDataType[] WeaponDataEntries;
-            public ObjClassDataType[] ObjectDataEntries;
-            public PtDataType[] PtDataEntries;
-            public PtDataTypeExtended[] PtDataEntriesExtended;
-            public PtHeaderDataType[] PtHeaderDataEntries;
-            public SquadronStoresDataType[] SquadronStoresDataTable;
-            public SimWeaponDataType[] SimWeaponDataEntries;
-            public WeaponListDataType[] WeaponListDataTable;
-            private ValidPlane[] ValidPlanes;
-            public HDR HDRTable;
-            public int Build;
-            public bool blnFalconFound;
-            public bool IsAF;
-            // General, but only used in routine LoadDatabase
-            private bool blnReadFromXml;
-            private clsStringHelper SH;
-            public CampLib L;
-            public Theaters[] arrTheaters;
-            public VehToPptIni[] VehToPPT;
-            public Falcon4EntityClassType[] classTableEntries;
 
             private void ReadObjString()
             {

@@ -10,7 +10,7 @@ using IxleVik.SolbeRio;
 using BMSUtils;
 using BMSUtils.BMSUtils.Terrain;
 using BMSUtils.BMSUtils.Terrain.Structs;
-using BMSUtils.F4Structs;
+using static BMSUtils.F4Structs;
 
 public partial class MyCamp
 {

@@ -1,7 +1,7 @@
 using BMSUtils;
 using BMSUtils.BMSUtils.Terrain;
 using BMSUtils.BMSUtils.Terrain.Structs;
-using BMSUtils.F4Structs;
+using static BMSUtils.F4Structs;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;

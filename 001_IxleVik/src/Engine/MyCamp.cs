@@ -4,7 +4,7 @@ using System.Drawing.Imaging;
 using System.Runtime.Remoting;
 using System.Windows.Forms;
 using BMSUtils;
-using BMSUtils.F4Structs;
+using static BMSUtils.F4Structs;
 
 namespace IxleVik.SolbeRio;
 

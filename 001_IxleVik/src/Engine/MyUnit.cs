@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxleVik.map;
-using IxleVik.misc;
+using BMSLocation;
 using BMSUtils;
-using BMSUtils.BinaryStructs;
 
 namespace IxleVik.SolbeRio;
 

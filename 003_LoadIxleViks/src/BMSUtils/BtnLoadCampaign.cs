@@ -1,5 +1,5 @@
 using BMSUtils;
-using BMSUtils.F4Structs;
+using static BMSUtils.F4Structs;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -7,7 +7,7 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using BMSLocation;
 using BMSUtils;
-using BMSUtils.F4Structs;
+using static BMSUtils.F4Structs;
 
 namespace LoadIxleViks
 {

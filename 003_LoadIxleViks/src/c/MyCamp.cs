@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 using BMSUtils;
-using BMSUtils.F4Structs;
+using static BMSUtils.F4Structs;
 
 // Token: 0x0200000A RID: 10
 namespace LoadIxleViks

@@ -4,7 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
-using BMSUtils.F4Structs;
+using static BMSUtils.F4Structs;
 using BMSUtils;
 
 namespace IxleVik.SolbeRio

@@ -5,12 +5,12 @@ using System.Text;
 using System.Windows.Forms;
 
 using BMSUtils;
-using BMSUtils.F4Structs;
+using static BMSUtils.F4Structs;
 using Microsoft.Win32;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using static Microsoft.VisualBasic.CompilerServices.Operators;
-using IxleVik.SolbeRio.BMSLocations;
+using BMSLocation;
 
 namespace IxleVik.SolbeRio
 {

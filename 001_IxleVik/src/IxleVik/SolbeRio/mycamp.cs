@@ -5,7 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using BMSUtils;
 using BMSUtils.BMSUtils.Resources;
-using BMSUtils.F4Structs;
+using static BMSUtils.F4Structs;
 using Path = System.IO.Path;
 
 namespace IxleVik.SolbeRio

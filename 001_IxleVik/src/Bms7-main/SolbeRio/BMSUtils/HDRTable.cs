@@ -6,7 +6,7 @@ using System.Threading;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
-namespace IxleVik.SolbeRio.BMSUtils;
+namespace BMSUtils;
 
 public class HDRTable
 {

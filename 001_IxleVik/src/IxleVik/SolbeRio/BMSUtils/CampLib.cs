@@ -3,7 +3,7 @@ using System.Collections;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
-namespace IxleVik.SolbeRio.BMSUtils
+namespace BMSUtils
 {
 	public class CampLib
 	{

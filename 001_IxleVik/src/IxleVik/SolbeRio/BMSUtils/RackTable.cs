@@ -1,11 +1,11 @@
-using F4Structs;
+using static BMSUtils.F4Structs;
 using System;
 using System.IO;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System.Windows.Forms;
 
-namespace IxleVik.SolbeRio.BMSUtils
+namespace BMSUtils
 {
     public class RackTable
     {

@@ -1,10 +1,10 @@
-using IxleVik.F4Structs;
+using static BMSUtils.F4Structs;
 using System;
 using System.IO;
 using System.Threading;
 using System.Xml;
 
-namespace IxleVik.SolbeRio.BMSUtils
+namespace BMSUtils
 {
     public class RocketDataTable
     {

@@ -10,7 +10,7 @@ using System.Text;
 using System.Threading;
 using System.Xml;
 
-namespace IxleVik.SolbeRio.BMSUtils
+namespace BMSUtils
 {
     public class SimWeaponTable
     {

@@ -9,9 +9,9 @@ using Microsoft.VisualBasic.CompilerServices;
 using static System.BitConverter;
 using static System.Convert;
 using static System.Threading.Thread;
-using static IxleVik.SolbeRio.BMSUtils.F4Structs;
+using static BMSUtils.F4Structs;
 
-namespace IxleVik.SolbeRio.BMSUtils
+namespace BMSUtils
 {
     public class WeaponListData
     {

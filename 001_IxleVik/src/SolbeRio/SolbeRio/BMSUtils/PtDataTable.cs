@@ -6,7 +6,7 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
 
-namespace IxleVik.SolbeRio.BMSUtils
+namespace BMSUtils
 {
     /// <summary>
     /// Pt Data Table

@@ -5,8 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using BMSUtils;
-using IxleVik.F4Bin;
-using IxleVik.Models;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 

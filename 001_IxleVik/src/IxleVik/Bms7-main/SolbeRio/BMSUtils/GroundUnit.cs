@@ -1,5 +1,5 @@
 using System;
-namespace IxleVik.SolbeRio.BMSUtils;
+namespace BMSUtils;
 
 public class GroundUnit : Unit
 {

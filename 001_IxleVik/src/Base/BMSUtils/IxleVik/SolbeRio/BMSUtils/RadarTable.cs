@@ -12,7 +12,7 @@ using System.Globalization;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.VisualBasic;
 
-namespace IxleVik.SolbeRio.BMSUtils
+namespace BMSUtils
 {
     public class RadarTable
     {
