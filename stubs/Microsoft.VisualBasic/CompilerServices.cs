@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace Microsoft.VisualBasic.CompilerServices
 {
-    public static class Versioned
+    public static partial class Versioned
     {
         public static bool IsNumeric(object expression)
         {
@@ -25,7 +25,7 @@ namespace Microsoft.VisualBasic.CompilerServices
         }
     }
 
-    public static class Operators
+    public static partial class Operators
     {
         // -1, 0 or 1; Nothing is the empty string; a text compare ignores case
         public static int CompareString(string left, string right, bool textCompare)
@@ -55,7 +55,7 @@ namespace Microsoft.VisualBasic.CompilerServices
             value is byte || value is sbyte || value is short || value is ushort || value is int || value is uint || value is long;
     }
 
-    public static class ProjectData
+    public static partial class ProjectData
     {
         [ThreadStatic] private static Exception projectError;
 
@@ -64,7 +64,7 @@ namespace Microsoft.VisualBasic.CompilerServices
         public static void ClearProjectError() { projectError = null; }
     }
 
-    public static class Conversions
+    public static partial class Conversions
     {
         private const NumberStyles Number = NumberStyles.Float | NumberStyles.AllowThousands | NumberStyles.AllowCurrencySymbol;
 
@@ -168,7 +168,7 @@ namespace Microsoft.VisualBasic.CompilerServices
     }
 
     // late binding by name: the fields and properties of an object
-    public static class NewLateBinding
+    public static partial class NewLateBinding
     {
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase;
 

@@ -5,15 +5,15 @@ namespace Microsoft.VisualBasic
 {
     public enum CompareMethod { Binary = 0, Text = 1 }
 
-    public static class Constants
+    public static partial class Constants
     {
         public const string vbCrLf = "\r\n";
         public const string vbTab = "\t";
     }
 
-    public static class Conversion { }
+    public static partial class Conversion { }
 
-    public static class Strings
+    public static partial class Strings
     {
         private static StringComparison Comparison(CompareMethod compare) =>
             compare == CompareMethod.Text ? StringComparison.CurrentCultureIgnoreCase : StringComparison.Ordinal;
@@ -104,7 +104,7 @@ namespace Microsoft.VisualBasic
         }
     }
 
-    public static class Information
+    public static partial class Information
     {
         public static bool IsNumeric(object expression) => CompilerServices.Versioned.IsNumeric(expression);
 
