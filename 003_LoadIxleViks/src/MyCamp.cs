@@ -117,103 +117,6 @@ namespace LoadIxleViks
             return result;
         }
 
-        private void ReadThr()
-        {
-            string text = campaigndir + CampaignTable[0].TheaterName + ".thr";
-            if (File.Exists(text))
-            {
-                FileStream fileStream = new FileStream(text, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                byte[] array = new byte[checked((int)(fileStream.Length + 1L))];
-                fileStream.Read(array, 0, checked((int)fileStream.Length));
-                fileStream.Close();
-                fileStream.Dispose();
-                int num = 0;
-                Map_Max_X = BitConverter.ToInt16(array, num);
-                checked { num += 2; }
-                Map_Max_Y = BitConverter.ToInt16(array, num);
-                checked { num += 2; }
-                Array.Resize<byte>(ref TheaterCells, checked(Map_Max_X * Map_Max_Y));
-                Array.Copy(array, 5, TheaterCells, 0, TheaterCells.Length);
-            }
-            if (Map_Max_X == 1024)
-            {
-                CampW = 3358699.5;
-                CampH = 3358699.5;
-            }
-            else if (Map_Max_X == 2048)
-            {
-                CampW = 6717399.0;
-                CampH = 6717399.0;
-            }
-            else
-            {
-                CampW = 3358699.5;
-                CampH = 3358699.5;
-            }
-            objC.CampW = CampW;
-            objC.CampH = CampH;
-        }
-
-        private void LoadTheaterData()
-        {
-            try
-            {
-                if (!IsAF)
-                {
-                    ReadSqTex();
-                }
-            }
-            catch (Exception)
-            {
-                MessageBox.Show("Failed to load: CAMO");
-            }
-            ReadBmsCfg();
-            ReadString();
-            ReadObjString();
-            ReadVehToPPT();
-            LoadDatabase();
-            ReadThr();
-
-            if (!DisableTerrain)
-            {
-                terrainLoaded = CreateTerrainDB(terraindir);
-                if (blnNewTerrain)
-                {
-                    NewTerrainElvLoaded = true;
-                    NewWaterHeightMap = true;
-                    NewForestMap = true;
-                }
-            }
-            else
-            {
-                try
-                {
-                    terrainDB.TheaterDotLxFiles = null;
-                    terrainDB.TheaterDotMap = default(TheaterDotMapFileInfo);
-                    terrainLoaded = false;
-                }
-                catch (Exception)
-                {
-                }
-            }
-            if (!terrainLoaded)
-            {
-                MessageBox.Show("Terrain not loaded!", "Caution", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-            }
-            TextureBinLoaded = ReadTextBin(terraindir);
-            if (!TextureBinLoaded)
-            {
-                MessageBox.Show("Texture.bin not loaded!", "Caution", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-            }
-            PPTFile = campaigndir + "ppt.ini";
-            blnPPTloaded = ReadPPT(PPTFile);
-            objC.FALCON_ORIGIN_LAT = FALCON_ORIGIN_LAT;
-            objC.FALCON_ORIGIN_LONG = FALCON_ORIGIN_LONG;
-            objC.CampW = CampW;
-            objC.CampH = CampH;
-            FillCamo();
-        }
-
         private void FillCamo()
         {
             checked
@@ -599,7 +502,7 @@ namespace LoadIxleViks
                 }
             }
             string[] changeFiles6 = this.GetChangeFiles("WLD");
-            if (!Information.IsNothing(changeFiles5))
+            if (!Information.IsNothing(changeFiles6))
             {
                 int num15 = changeFiles6.Length - 1;
                 for (int n = 0; n <= num15; n++)

@@ -10,7 +10,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace LoadIxleViks
 {
-    public partial class Camp
+    public partial class MyCamp
     {
         // 2/19/2020-Handle New MissionSqTex File Format
         private void ReadMissionSqTex(string fName)
@@ -245,108 +245,6 @@ namespace LoadIxleViks
             }
 
             GC.Collect();
-        }
-
-        private void ReadPatchList()
-        {
-            string fName = artdir + @"patches\";
-            fName = fName + @"imageids.id";
-            if (!File.Exists(fName))
-            {
-                if (FalconVer == FalconType.BMS)
-                {
-                    fName = artdir + Theater + @"-art\art\patches\";
-                }
-                else if (FalconVer == FalconType.AF)
-                {
-                    fName = strFalconDir + @"\art\patches\";
-                }
-                else if (FalconVer == FalconType.FreeFalcon)
-                {
-                    fName = artdir + Theater + @"-art\art\patches\";
-                }
-                else
-                {
-                    fName = artdir + Theater + @"-art\art\patches\";
-                }
-
-                fName = fName + @"imageids.id";
-            }
-
-            if (!File.Exists(fName))
-            {
-                fName = strFalconDir + @"\data\art\patches\";
-                fName = fName + @"imageids.id";
-            }
-
-            if (File.Exists(fName))
-            {
-                var fs = new FileStream(fName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                var sr = new StreamReader(fs);
-                char TabChar = '\t';
-                try
-                {
-                    while (!sr.EndOfStream)
-                    {
-                        string TempLine = L.FixName(sr.ReadLine());
-                        if (!Information.IsNothing(TempLine))
-                        {
-                            TempLine = TempLine.Replace(TabChar.ToString(), " ");
-                            int SpaceN = TempLine.IndexOf(Conversions.ToString(' '));
-                            string textName = Strings.Mid(TempLine, 1, SpaceN);
-                            string textId = Strings.Trim(Strings.Mid(TempLine, checked(SpaceN + 1), TempLine.Length));
-                            if (Operators.CompareString(textName, null, false) != 0 && Versioned.IsNumeric(textId))
-                            {
-                                Array.Resize(ref PatchList, checked(PatchList.Length + 1));
-                                PatchList[checked(PatchList.Length - 1)].pName = textName;
-                                PatchList[checked(PatchList.Length - 1)].ID = Conversions.ToInteger(textId);
-                            }
-                        }
-                    }
-                }
-                catch (Exception ex)
-                {
-                    MessageBox.Show("An error has occurred with reading the imageids.id file! Error: " + ex.Message, "Open System", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
-
-                fs.Flush();
-                fs.Close();
-
-                fName = artdir + @"resource\" + "patches.idx";
-                if (!File.Exists(fName))
-                {
-                    // this is the default extraction location
-                    if (FalconVer == FalconType.BMS)
-                    {
-                        fName = strFalconDir + @"\data\art\resource\" + "patches.idx";
-                    }
-                    else if (FalconVer == FalconType.AF)
-                    {
-                        fName = strFalconDir + @"\art\resource\" + "patches.idx";
-                    }
-                    else if (FalconVer == FalconType.FreeFalcon)
-                    {
-                        fName = strFalconDir + @"\data\art\resource\" + "patches.idx";
-                    }
-                    else
-                    {
-                        fName = strFalconDir + @"\data\art\resource\" + "patches.idx";
-                    }
-                }
-
-                if (File.Exists(fName))
-                {
-                    PatchresourceBundleReader.Load(fName);
-                }
-                else
-                {
-                    MessageBox.Show("Could NOT find file: " + fName, "Message", MessageBoxButtons.OK);
-                }
-            }
-            else
-            {
-                MessageBox.Show("Could NOT find file: " + fName, "Message", MessageBoxButtons.OK);
-            }
         }
 
 
@@ -642,75 +540,6 @@ namespace LoadIxleViks
             return -1;
         }
 
-        // Read in Vehicle Set List NEW
-        private void ReadTeUnits(string fName)
-        {
-            if (Operators.CompareString(fName, "", false) == 0)
-            {
-                fName = campaigndir + "teunits.lst";
-            }
-
-            if (File.Exists(fName))
-            {
-                var fs = new FileStream(fName, FileMode.Open);
-                var sr = new StreamReader(fs);
-                char TAB = '	';
-                char SPACE = ' ';
-                var Array2 = new string[0];
-                var ReadType = "";
-                Array.Resize(ref TeUnits, 0);
-                while (!sr.EndOfStream)
-                {
-                    // Read out one line at a time
-                    string TempLine = sr.ReadLine();
-                    TempLine = TempLine.Replace(TAB, SPACE);
-                    TempLine = Strings.Trim(TempLine);
-                    if (Operators.CompareString(TempLine, "", false) != 0 && IsComment(TempLine) == false)
-                    {
-                        Array.Resize(ref TeUnits, checked(TeUnits.Length + 1));
-                        var TA = TempLine.Split(' ');
-                        Array.Resize(ref Array2, 0);
-                        int loopTo = checked(TA.Length - 1);
-                        for (int i = 0; i <= loopTo; i++)
-                        {
-                            if (Operators.CompareString(TA[i], "", false) != 0)
-                            {
-                                Array.Resize(ref Array2, checked(Array2.Length + 1));
-                                Array2[checked(Array2.Length - 1)] = TA[i];
-                            }
-                        }
-
-                        // If there are more than 2 items in array, store the data
-                        if (Array2.Length > 2)
-                        {
-                            TeUnits[checked(TeUnits.Length - 1)].Name = ReadType;
-                            if (Versioned.IsNumeric(Array2[0]))
-                            {
-                                TeUnits[checked(TeUnits.Length - 1)].Side = Conversions.ToInteger(Array2[0]);
-                            }
-
-                            if (Versioned.IsNumeric(Array2[1]))
-                            {
-                                TeUnits[checked(TeUnits.Length - 1)].SubType = Conversions.ToInteger(Array2[1]);
-                            }
-
-                            if (Versioned.IsNumeric(Array2[2]))
-                            {
-                                TeUnits[checked(TeUnits.Length - 1)].Specific = Conversions.ToInteger(Array2[2]);
-                            }
-                        }
-                    }
-                }
-
-                fs.Close();
-                fs.Dispose();
-            }
-            else
-            {
-                MessageBox.Show("Could not find file: " + fName, "Warning");
-            }
-        }
-
         private void ReadImageIds()
         {
             Array.Resize(ref ImageIds, 0);
@@ -772,33 +601,6 @@ namespace LoadIxleViks
             {
                 MessageBox.Show("Could not find file: imageids.id", "Caution", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
-        }
-
-        private void SetSquadron()
-        {
-            SelUnit = 2;
-        }
-
-        private void SetAllUnits()
-        {
-            SelUnit = 0;
-        }
-
-        public bool IsComment(string Line)
-        {
-            bool rValue = false;
-            string Temp = Strings.Mid(Line, 1, 2);
-            if (Operators.CompareString(Temp, "//", false) == 0)
-            {
-                rValue = true;
-            }
-
-            if (Operators.CompareString(Temp, @"\\", false) == 0)
-            {
-                rValue = true;
-            }
-
-            return rValue;
         }
     }
 }

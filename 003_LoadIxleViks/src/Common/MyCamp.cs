@@ -1,6 +1,5 @@
 using BMSUtils;
 using static BMSUtils.F4Structs;
-using LzssManaged;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;
@@ -359,32 +358,6 @@ namespace LoadIxleViks
             f += 4;
             CorrectTeamName();
         }
-        private void CorrectTeamName()
-        {
-            if (Operators.CompareString(CampaignTable[0].TheaterName, "Israel", false) == 0)
-            {
-                for (int last = checked(Information.UBound(TeamBasicInfoTable, 1)), i = 0; i <= last; i = checked(i + 1))
-                {
-                    if (Operators.CompareString(Strings.Trim(TeamBasicInfoTable[i].teamName), "ATO", false) == 0| Conversions.ToBoolean(Strings.Trim(Conversions.ToString(Operators.CompareString(TeamBasicInfoTable[i].teamName, "ATO l", false) == 0))))
-                    {
-                        TeamBasicInfoTable[i].teamName = "Israel";
-                    }
-                }
-            }
-        }
-        private void CorrectTeaName()
-        {
-            if (Operators.CompareString(CampaignTable[0].TheaterName, "Israel", false) == 0)
-            {
-                for (int last = checked(Information.UBound(TeamTable, 1)), i = 0; i <= last; i = checked(i + 1))
-                {
-                    if (Operators.CompareString(Strings.Trim(TeamTable[i].name), "ATO", false) == 0 | Conversions.ToBoolean(Strings.Trim(Conversions.ToString(Operators.CompareString(TeamTable[i].name, "ATO l", false) == 0))))
-                    {
-                        TeamTable[i].name = "Israel";
-                    }
-                }
-            }
-        }
         // Campaign Events.evt
         private void ReadEvt(byte[] contents, int version)
         {
@@ -536,37 +509,6 @@ namespace LoadIxleViks
                 }
                 tocIndex = checked(tocIndex + 1);
             }
-        }
-
-        // divisions
-        public void BuildDivisionData()
-        {
-            Array.Resize<Division>(ref DivisionTable, 0);
-            for (int i = 0; i < UnitTable.Length; i++)
-            {
-                if (isParent(i))
-                {
-                    int brigadeNr = GetBrigadeNr(UnitTable[i].id);
-                    int battalionNr = GetBattalionNr(UnitTable[i].id);
-                    if (brigadeNr != -1)
-                    {
-                        int division = BrigadeTable[brigadeNr].division;
-                        if (division != 0)
-                        {
-                            AddDiv(division, BrigadeTable[brigadeNr].owner, BrigadeTable[brigadeNr].id);
-                        }
-                    }
-                    if (battalionNr != -1)
-                    {
-                        int division = BattalionTable[battalionNr].division;
-                        if (division != 0)
-                        {
-                            AddDiv(division, BattalionTable[battalionNr].owner, BattalionTable[battalionNr].id);
-                        }
-                    }
-                }
-            }
-            UpdateDivisionStats();
         }
         private void AddDiv(int Div, int Team, VU_ID ID)
         {

@@ -6,7 +6,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace LoadIxleViks
 {
-	public partial class Camp
+	public partial class MyCamp
 	{
 		private void SortFiles()
 		{
@@ -83,7 +83,7 @@ namespace LoadIxleViks
 						arrayindex += 4;
 						byte[] ToDeCompress = new byte[ompressedSize + 1];
 						Array.Copy(FileData, arrayindex, ToDeCompress, 0, ompressedSize);
-						campdata = Lzss.Codec.Decompress(ToDeCompress, uncompressedSize);
+						campdata = IxleVik.SolbeRio.MyLzz.Decompress(ToDeCompress, uncompressedSize);
 						try
 						{
 							this.ReadCampaign(campdata, this.intFileVer);

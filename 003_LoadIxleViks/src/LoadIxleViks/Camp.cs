@@ -13,7 +13,7 @@ namespace LoadIxleViks
     /// <summary>
     /// Class for reading BMS4 Camp files (*.CAM)
     /// </summary>
-    public partial class Camp
+    public partial class MyCamp
     {
         /// <summary>
         /// Full path of mission file (*.CAM)
@@ -40,10 +40,6 @@ namespace LoadIxleViks
         /// Number of 3D objects in this campaign.
         /// </summary>
         public int ObjNr;
-        /// <summary>
-        /// Unknown purpose.
-        /// </summary>
-        public int ObdNr;
         /// <summary>
         /// Number of units in this campaign.
         /// </summary>
@@ -140,7 +136,6 @@ namespace LoadIxleViks
         /// Teather is the Iraq theater
         /// </summary>
         public bool IsAF;
-        public string SqTexComment;
         /// <summary>
         /// Number of squadron custom texture sets (0 = no customs)
         /// </summary>
@@ -149,12 +144,6 @@ namespace LoadIxleViks
         /// Use the database.xml file when loading new classdata.xml
         /// </summary>
         public bool g_bUseXmlDatabase;
-        /// <summary>
-        /// Name of current tile set (i.e. "CvrCape")
-        /// </summary>
-        public string g_sTileSet;
-        private string StringIdxFile;
-        private string StringWchFile;
         private UInt16[] StringIndex;
         /// <summary>
         /// Cache array to hold the strings read from streams in idx,wch file pair.
@@ -164,16 +153,12 @@ namespace LoadIxleViks
         /// Folder path of translation file.
         /// </summary>
         public string ProgramPath;
-        private string[] ObjectCountry;
-        private string ObjectsIdxFile;
-        private string ObjectsWchFile;
         private UInt16[] ObjectsIndex;
         /// <summary>
         /// Cache array to hold the object names read from streams in idx,wch file pair.
         /// </summary>
         public string[] ObjectsText;
         private int FindObjStringIdx;
-        private string LoadErrorText;
         private string DefaultObjectdir = "";
         /// <summary>
         /// Full path of object directory
@@ -183,7 +168,6 @@ namespace LoadIxleViks
         /// Loading of CAM file is completed (true,false)
         /// </summary>
         public bool blnLoaded;
-        private bool CancelLoad;
         /// <summary>
         /// Full path of .bin and .bmp  movie files
         /// </summary>
@@ -224,8 +208,6 @@ namespace LoadIxleViks
         /// Height (in bytes) of KTO
         /// </summary>
         private int Map_Max_Y = 464;
-        private byte[] TheaterCells;
-        private int[] arrDoubleBat;
         /// <summary>
         /// Index (by creator) of campaign error: rows=5
         /// </summary>
@@ -293,10 +275,6 @@ namespace LoadIxleViks
         /// </summary>
         public string ForestmapFile = "";
         /// <summary>
-        /// Height map of current theater is loaded (true,false)
-        /// </summary>
-        public bool NewTerrainElvLoaded;
-        /// <summary>
         /// Water height map of current theater is loaded (true,false)
         /// </summary>
         public bool NewWaterHeightMap;
@@ -306,8 +284,6 @@ namespace LoadIxleViks
         public bool NewForestMap;
         // Texture data
         private bool TextureBinLoaded;
-        private int TextureSets;
-        private int TextureTiles;
         /// <summary>
         /// Mission was created with a new terrain loaded (true,false)
         /// </summary>
@@ -347,8 +323,6 @@ namespace LoadIxleViks
         private int TheaterSouth;
         private int TheaterEast;
         private int TheaterWest;
-        private string PPTFile;
-        private bool blnPPTloaded;
         // End obsolete
 
         /// <summary>
@@ -384,10 +358,6 @@ namespace LoadIxleViks
         /// </summary>
         public string SkinFile;
         /// <summary>
-        /// Number of squadron custom texture sets (0 = no customs)
-        /// </summary>
-        public int NrOfMissionSqTexSets;
-        /// <summary>
         /// List of texture squadron IDs to display
         /// </summary>
         public string MissionSqTexComment;
@@ -414,10 +384,6 @@ namespace LoadIxleViks
         /// List of relationships between allied countries
         /// </summary>
         public ForceDenyLink[] arrForceDenyLink;
-        /// <summary>
-        /// List of 3D objects
-        /// </summary>
-        public ImageId[] ImageIds;
         /// <summary>
         /// List of texture sets available on current map
         /// </summary>
@@ -563,7 +529,6 @@ namespace LoadIxleViks
         /// Data read from PersistantTable (Offmap Airbases)
         /// </summary>
         private BMSUtils.F4Structs.OffMapAb[] OffMapAbList;
-        private string StationComments;
         /// <summary>
         /// List of Radar and ILS stations
         /// </summary>
@@ -599,11 +564,6 @@ namespace LoadIxleViks
         /// [**New** 2.0.13.0] List of campaign header attributes
         /// </summary>
         public BMSUtils.F4Structs.HDR HDRTable;
- 
-        /// <summary>
-        /// List of units and their persistant attributes
-        /// </summary>
-        public System.Collections.Generic.List<MyUnit> myUnits; //nails down who is PD and GP
         //
         // RAW & Calculated F4 DATA
         //
@@ -717,10 +677,6 @@ namespace LoadIxleViks
         /// [Archived values] Unknown purpose.
         /// </summary>
         public int prevObjNr;
-        /// <summary>
-        /// [Archived values] Unknown purpose.
-        /// </summary>
-        public int prevObdNr;
         /// <summary>
         /// [Archived values] Number of units when campaign was originally created.
         /// </summary>
@@ -1648,55 +1604,6 @@ namespace LoadIxleViks
             {
                 retval = 1;
                 return retval;
-            }
-        }
-
-        /// <summary>
-        /// Get the radio communications for this call sign
-        /// </summary>
-        /// <param name="FltNr">Index of flight in FlightTable</param>
-        /// <param name="FltUhf">UHF frequency (ByRef)</param>
-        /// <param name="FltVhf">VHF frequency (ByRef)</param>
-        public void GetFlightComm(int FltNr, ref string FltUhf, ref string FltVhf)
-        {
-            //
-            // Get the flight call sign and lookup from FltRadio
-            //
-            string Callsign = "";
-            FltUhf = "0";
-            FltVhf = "0";
-
-            if ((FlightTable[FltNr].callsign_id < CallsignTable.Length))
-            {
-                Callsign = CallsignTable[FlightTable[FltNr].callsign_id].Name + " " + Convert.ToString(FlightTable[FltNr].callsign_num);
-            }
-            else
-            {
-                FltUhf = "0";
-                FltVhf = "0";
-            }
-            int Nr = GetFltComm(Callsign);
-            if ((Nr != -1 & Nr < FltRadio.Length))
-            {
-                if (Information.IsNumeric(FltRadio[Nr].Uhf))
-                {
-                    float s = ((float)(Conversions.ToDouble(FltRadio[Nr].Uhf) / 1000));
-                    FltUhf = Strings.Format(s, "#.000");
-                }
-                else
-                {
-                    FltUhf = FltRadio[Nr].Uhf;
-                }
-
-                if (Information.IsNumeric(FltRadio[Nr].Vhf))
-                {
-                    float s = ((float)(Conversions.ToDouble(FltRadio[Nr].Vhf) / 1000));
-                    FltVhf = Strings.Format(s, "#.000");
-                }
-                else
-                {
-                    FltVhf = FltRadio[Nr].Vhf;
-                }
             }
         }
 

@@ -14,44 +14,6 @@ namespace LoadIxleViks
 	// Token: 0x0200000B RID: 11
 	public partial class MyCamp
 	{
-		// Token: 0x060000B2 RID: 178 RVA: 0x0000696C File Offset: 0x00004B6C
-		private void UpdateDivisionStats()
-		{
-			byte[] array = new byte[0];
-			checked
-			{
-				int num = DivisionTable.Length - 1;
-				for (int i = 0; i <= num; i++)
-				{
-					Array.Resize<byte>(ref array, 0);
-					int num2 = 0;
-					int num3 = 0;
-					int num4 = DivisionTable[i].element.Length - 1;
-					for (int j = 0; j <= num4; j++)
-					{
-						int unitNr = GetUnitNrinUnitTable(DivisionTable[i].element[j]);
-						if (unitNr != -1)
-						{
-							int num5 = UnitTable[unitNr].x;
-							int num6 = UnitTable[unitNr].y;
-							num2 += num5;
-							num3 += num6;
-							int sType = GetSType(UnitTable[unitNr].entityType - 100);
-							if (sType >= 0 && sType > 255)
-							{
-								Array.Resize<byte>(ref array, j + 1);
-								array[j] = (byte)sType;
-							}
-						}
-					}
-					num2 = (int)Math.Round(unchecked((double)num2 / (double)DivisionTable[i].elements));
-					num3 = (int)Math.Round(unchecked((double)num3 / (double)DivisionTable[i].elements));
-					DivisionTable[i].x = (short)num2;
-					DivisionTable[i].y = (short)num3;
-					DivisionTable[i].type = GetDivisionType(i);
-				}
-			}
-		}
 
 		// Token: 0x060000B5 RID: 181 RVA: 0x00006C20 File Offset: 0x00004E20
 		private int GetSType(int CT)
