@@ -2931,6 +2931,7 @@ namespace BMSUtils
 			case "LAND":
 				result = 7;
 				break;
+			case "HOLDING":
 			case "TIMING":
 				result = 8;
 				break;

@@ -261,6 +261,12 @@ namespace BMSUtils
                     }
                 }
             }
+            if (result.Length != 0)
+            {
+                Array.Resize<string>(ref result[rackIndex].wClass, wClassCount);
+                Array.Resize<int>(ref result[rackIndex].wId, wIdCount);
+                Array.Resize<LoadOrders>(ref result[rackIndex].loadOrder, loadOrderCount);
+            }
             streamReader.Close();
             streamReader.Dispose();
             return result;

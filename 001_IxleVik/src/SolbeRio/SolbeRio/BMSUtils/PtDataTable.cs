@@ -843,6 +843,22 @@ namespace BMSUtils
                             aryPtDataEntries[Conversions.ToInteger(strNum)].parkingPointGroup = Conversions.ToInteger(xa);
                         }
                     }
+                    // CrossingPoint
+                    if (string.Equals(aa.ChildNodes[i].Name, "CrossingPoint"))
+                    {
+                        string xa = aa.ChildNodes.Item(i).InnerText;
+                        if (Information.IsNumeric(xa))
+                        {
+                            if (Conversions.ToDouble(xa) > 0)
+                            {
+                                aryPtDataEntries[Conversions.ToInteger(strNum)].isCrossingPoint = true;
+                            }
+                        }
+                        else if (string.Equals(xa.ToLower(), "true"))
+                        {
+                            aryPtDataEntries[Conversions.ToInteger(strNum)].isCrossingPoint = true;
+                        }
+                    }
                 }
             }
 

@@ -1,0 +1,7 @@
+namespace BMSUtils
+{
+    // the visual sensors (FALCON4.VSD): LoadDatabase only creates it
+    public class VisualDataTable
+    {
+    }
+}
