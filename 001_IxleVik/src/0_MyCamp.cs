@@ -10,7 +10,6 @@ using System.Security.AccessControl;
 using System.Text;
 using System.Windows.Forms;
 using static BMSUtils.F4Structs;
-using static IxleVik.modIxleVik;
 using static Microsoft.VisualBasic.Constants;
 using static Microsoft.VisualBasic.Conversion;
 using static Microsoft.VisualBasic.Information;
@@ -93,7 +92,7 @@ namespace IxleVik.SolbeRio
                     int Cnt;
                     if (ObjectsIndex[i] == 0 | ObjectsIndex[i - 1] == 0)
                     {
-                        if (i == 1 & (StringIndex[i] > 0))
+                        if (i == 1 & (ObjectsIndex[i] > 0))
                         {
                             Cnt = ObjectsIndex[i] - ObjectsIndex[i - 1];
                         }
@@ -660,15 +659,15 @@ namespace IxleVik.SolbeRio
                             }
                             if (theaterIdx != -1)
                             {
-                                DefObjDir = arrTheaters[theaterIdx].objectdir;
+                                DefaultObjectdir = arrTheaters[theaterIdx].objectdir;
                             }
                             else
                             {
-                                DefObjDir = strFalconDir + "\\data\\terrdata\\objects\\";
+                                DefaultObjectdir = strFalconDir + "\\data\\terrdata\\objects\\";
                             }
-                            if (File.Exists(DefObjDir + "KoreaObj.hdr"))
+                            if (File.Exists(DefaultObjectdir + "KoreaObj.hdr"))
                             {
-                                HDRTable = HDR_.ReadHDRTable(DefObjDir + "KoreaObj.hdr");
+                                HDRTable = HDR_.ReadHDRTable(DefaultObjectdir + "KoreaObj.hdr");
                             }
                         }
                     }

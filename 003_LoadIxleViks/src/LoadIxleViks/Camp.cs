@@ -1173,7 +1173,7 @@ namespace LoadIxleViks
             else
             {
                 // regular island AB
-                return GetObjTName(AB_ID);
+                return GetObjName(AB_ID);
             }
             return retval;
         }

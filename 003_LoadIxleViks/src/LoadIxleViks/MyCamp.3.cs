@@ -597,16 +597,16 @@ namespace LoadIxleViks
                         break;
                     if (Idx != -1)
                     {
-                        DefObjDir = arrTheaters[Idx].objectdir;
+                        DefaultObjectdir = arrTheaters[Idx].objectdir;
                     }
                     else
                     {
-                        DefObjDir = strFalconDir + "\\data\\terrdata\\objects\\";
+                        DefaultObjectdir = strFalconDir + "\\data\\terrdata\\objects\\";
                     }
 
-                    if (File.Exists(DefObjDir + "KoreaObj.hdr"))
+                    if (File.Exists(DefaultObjectdir + "KoreaObj.hdr"))
                     {
-                        HDRTable = HDRLib.ReadHDRTable(DefObjDir + "KoreaObj.hdr");
+                        HDRTable = HDRLib.ReadHDRTable(DefaultObjectdir + "KoreaObj.hdr");
                     }
                 }
             }

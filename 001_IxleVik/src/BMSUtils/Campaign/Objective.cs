@@ -23,6 +23,12 @@ namespace BMSUtils
         public SimPosition simPostion;
         public float simHeaing;
 
+        // a copy of this objective, as the readers keep one in their lists
+        public Objective Copy()
+        {
+            return (Objective)MemberwiseClone();
+        }
+
         public Objective(byte[] bytes, ref int offset, int version)
             : base(bytes, ref offset, version)
         {

@@ -318,6 +318,7 @@ namespace IxleVik.SolbeRio
                                 return;
                             }
                         }
+                        CorrectTeaName();
                     }
 
                     if (Operators.CompareString(fx.Extension.ToUpperInvariant(), ".EVT", false) == 0)
@@ -396,6 +397,19 @@ namespace IxleVik.SolbeRio
                         }
                     }
                 }
+
+                if (ObjNr == 0)
+                {
+                    string tmpexten = System.IO.Path.GetExtension(SaveFile);
+                    tmpexten = tmpexten.Replace(" ", "");
+                    if (Operators.CompareString(tmpexten, ".trn", false) == 0)
+                    {
+                        tmpexten = ".tac";
+                    }
+                    ReadObjectives(campaigndir + CampaignTable[0].Scenario + tmpexten);
+                }
+                RebuildPowerStationList();
+                BuildDivisionData();
 
                 FillCamo();
                 string Day = L.GetDay(CampaignTable[0].CurrentTime);

@@ -7,6 +7,7 @@ using static BMSUtils.F4Structs;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.Win32;
+using Globals = DraroNoBMS_VaPlugin.setup.Globals;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -707,7 +708,7 @@ namespace IxleVik.SolbeRio {
                     }
                 }
             } else {
-                str1 = this.GetObjTName(AB_ID);
+                str1 = this.GetObjName(AB_ID);
             }
             return str1;
         }

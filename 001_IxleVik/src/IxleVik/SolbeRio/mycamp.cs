@@ -14,6 +14,7 @@ namespace IxleVik.SolbeRio
     {
         private void ReadUnitIrc()
         {
+            Array.Resize(ref UnitsIrc, 0);
             string fName = artdir + @"main\units.irc";
             fName = fName.Replace("/", @"\");
             if (!File.Exists(fName))
@@ -37,6 +38,7 @@ namespace IxleVik.SolbeRio
                         int VecPos = Line.IndexOf(" ");
                         Line = Strings.Mid(Line, VecPos + 2, Line.Length);
                         VecPos = Line.IndexOf(" ");
+                        Array.Resize(ref UnitsIrc, UnitsIrc.Length + 1);
                         UnitsIrc[UnitsIrc.Length - 1].Name = Strings.Mid(Line, 1, VecPos);
                         Line = Strings.Mid(Line, VecPos + 2, Line.Length);
                         UnitsIrc[UnitsIrc.Length - 1].Text = Strings.Trim(Line);

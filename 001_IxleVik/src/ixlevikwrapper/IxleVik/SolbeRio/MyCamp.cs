@@ -872,6 +872,7 @@ namespace IxleVik.SolbeRio
 
         private void ReadTextIds()
         {
+            Array.Resize(ref TextIds, 0);
             var fName = artdir + "main" + @"\" + "textids.id";
             fName = fName.Replace("/", @"\");
             if (File.Exists(fName))
@@ -889,6 +890,7 @@ namespace IxleVik.SolbeRio
                     if (Operators.CompareString(txt, "", false) != 0 && !SH.IsComment(txt))
                     {
                         int P = txt.IndexOf(" ");
+                        Array.Resize(ref TextIds, checked(TextIds.Length + 1));
                         TextIds[checked(TextIds.Length - 1)].Name = Strings.Mid(txt, 1, P);
                         txt = Strings.Mid(txt, checked(P + 2), txt.Length);
                         var txt1 = Strings.Trim(txt);
