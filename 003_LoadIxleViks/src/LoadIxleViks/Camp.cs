@@ -982,7 +982,7 @@ namespace LoadIxleViks
                         if (cl2 >= 0 & cl2 < this.VehicleDataEntries.Length)
                         {
                             // HighAlt are objectives
-                            byte HighAlt = this.VehicleDataEntries[cl2].HighAlt;
+                            short HighAlt = this.VehicleDataEntries[cl2].HighAlt;
                             if ((this.classTableEntries[(int)HighAlt].vuClassData.classInfo_[4] == 7))
                             {
                                 // VH_NIMITZ is only carrier with a fix site to be alias on
@@ -1045,7 +1045,7 @@ namespace LoadIxleViks
                 cl1 = (int)classTableEntries[cl2].dataType;
                 if (cl1 >= 0 & cl1 < VehicleDataEntries.Length)
                 {
-                    byte HighAlt = this.VehicleDataEntries[cl1].HighAlt;
+                    short HighAlt = this.VehicleDataEntries[cl1].HighAlt;
                     // SPECIES/OTYPE.3/OSPEC, 4/3/1
                     int i;
                     for (i = 0; i <= (ObjectiveTable.Length - 1); i++)
@@ -1099,7 +1099,7 @@ namespace LoadIxleViks
                     int d = (int)classTableEntries[c].dataType;
                     if (d >= 0 & d < VehicleDataEntries.Length)
                     {
-                        byte HighAlt = this.VehicleDataEntries[d].HighAlt;
+                        short HighAlt = this.VehicleDataEntries[d].HighAlt;
                         if (CT == HighAlt)
                         {
                             int j;

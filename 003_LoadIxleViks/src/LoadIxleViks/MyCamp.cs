@@ -240,7 +240,7 @@ namespace LoadIxleViks
                     int class1 = (int)this.classTableEntries[Type].vuClassData.classInfo_[1];
                     int class2 = (int)this.classTableEntries[Type].vuClassData.classInfo_[2];
                     int class3 = (int)this.classTableEntries[Type].vuClassData.classInfo_[3];
-                    short dataType1 = this.classTableEntries[Type].dataType;
+                    int dataType1 = this.classTableEntries[Type].dataType;
                     int owner = ((Unit)UnitTable[index1]).owner;
                     int dataType2 = (int)this.classTableEntries[Type].dataType;
                     int VehicleType = (int)this.UnitDataEntries[dataType2].VehicleType[0];

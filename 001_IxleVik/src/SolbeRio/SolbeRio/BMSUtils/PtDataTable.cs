@@ -390,7 +390,7 @@ namespace BMSUtils
         /// </summary>
         /// <param name="fileName"></param>
         /// <returns></returns>
-        public F4Structs.PtDataTypeExtended[] LoadPDX(string DefaultDir, string fName, ref bool ReadXml, int DataReadMode)
+        public F4Structs.PtDataTypeExtended[] LoadPDX(string DefaultDir, string fName, ref bool ReadXml, int DataReadMode = 1)
         {
             F4Structs.PtDataTypeExtended[] retPtData = null;
 
