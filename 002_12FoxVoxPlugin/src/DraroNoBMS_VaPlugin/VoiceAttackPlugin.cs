@@ -13,10 +13,13 @@ namespace DraroNoBMS_VaPlugin
     {
         public static string CommandsFile => Path.Combine(Resource.PluginDir, "commands.txt");
 
-        // Loads the command tables of commands.txt into the session.
-        // Lines: "IcpComm|prefix|number phrases, separated by ,|keys", "RadioComm|phrase|agent|keys", "SimComm|phrase|keys", "PhraseFilter|word".
+        // Loads the command tables of commands.txt into the session, and the airbases of the campaign save the settings name.
+        // Lines: "IcpComm|prefix|number phrases, separated by ,|keys", "RadioComm|phrase|agent|keys", "SimComm|phrase|keys", "PhraseFilter|word";
+        // the word airportList in a radio phrase stands for each airbase.
         public static void VA_Init1(PribeTia.vaProxy vaProxy)
         {
+            List<string> airbases = ReadAirbases(vaProxy);
+            Globals.SessionState["allAirportsList"] = airbases;
             var icpCommands = new Dictionary<string, IcpCmd>();
             var commCommands = new Dictionary<string, RadioCommand>();
             var simCommands = new Dictionary<string, SimCmd>();
@@ -35,7 +38,16 @@ namespace DraroNoBMS_VaPlugin
                         break;
                     case "RadioComm":
                         var radio = new RadioCommand { VaPhrase = f[1], Agent = f[2], Keys = f[3] };
-                        foreach (var phrase in VoiceAttackPhraseExpander.ExpandCompressedPhrase(f[1]))
+                        if (f[1].Contains("airportList"))
+                        {
+                            if (airbases.Count == 0) break;
+                            var parts = f[1].Split(new[] { "airportList" }, StringSplitOptions.None);
+                            radio.PrePhrase = parts[0].Trim();
+                            radio.MidPhrase = "airportList";
+                            radio.PostPhrase = parts[1].Trim();
+                            radio.VaPhrase = $"{radio.PrePhrase} [{string.Join(";", airbases)}] {radio.PostPhrase}".Trim();
+                        }
+                        foreach (var phrase in VoiceAttackPhraseExpander.ExpandCompressedPhrase(radio.VaPhrase))
                             commCommands[phrase] = radio;
                         break;
                     case "SimComm":
@@ -59,6 +71,38 @@ namespace DraroNoBMS_VaPlugin
             vaProxy.WriteToLog($"Loaded {icpCommands.Count} ICP, {commCommands.Count} radio, {simCommands.Count} sim commands and {phraseFilters.Count} phrase filters", "green");
             DraroNoLogger.Log($"Commands loaded from {CommandsFile}");
             Globals.IsPluginLoaded = true;
+        }
+
+        // the airbases of the campaign save named by the setting FvCampaignSave, in lower case, as the campaign reader names them
+        private static List<string> ReadAirbases(PribeTia.vaProxy vaProxy)
+        {
+            var airbases = new List<string>();
+            if (!ConfigFile.ReadAll().TryGetValue("FvCampaignSave", out string save) || save == "")
+            {
+                vaProxy.WriteToLog("No campaign save named (FvCampaignSave): no airbase commands", "orange");
+                return airbases;
+            }
+
+            try
+            {
+                var camp = new IxleVik.SolbeRio.MyCamp(save, int.Parse(Globals.BmsVersion.Split('.')[1]));
+                foreach (var objective in camp.ObjectiveTable.Where(o => o != null))
+                {
+                    byte[] classInfo = camp.classTableEntries[objective.entityType - 100].vuClassData.classInfo_;
+                    if (classInfo[1] == 4 && (classInfo[2] == 1 || classInfo[2] == 2))      // objective: airbase or airstrip
+                        airbases.Add(camp.GetAirbaseName(objective.id).Trim().ToLowerInvariant());
+                }
+            }
+            catch (Exception e)
+            {
+                DraroNoLogger.LogException(e, "ReadAirbases");
+            }
+
+            airbases = airbases.Where(a => a != "").Distinct().ToList();
+            vaProxy.WriteToLog(airbases.Count == 0
+                ? $"No airbases read from the campaign save {save}: no airbase commands"
+                : $"{airbases.Count} airbases read from {save}", airbases.Count == 0 ? "orange" : "green");
+            return airbases;
         }
 
         private static readonly string[] IcpDigits =

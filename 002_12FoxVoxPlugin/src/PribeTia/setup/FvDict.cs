@@ -31,9 +31,14 @@ namespace PribeTia.setup
             {
                 foreach (var radio in ((Dictionary<string, RadioCommand>)Globals.SessionState["CommCommands"]).Values.Distinct())
                 {
-                    var p = new CmdParams(radio.VaPhrase, radio.VaPhrase, cmdGroup: "RadioComm");
+                    var p = new CmdParams(radio.VaPhrase, radio.VaPhrase, radio.PrePhrase, radio.MidPhrase, radio.PostPhrase, cmdGroup: "RadioComm");
                     string callSign = useCallSigns ? AgentCallSign(radio.Agent) : "";
-                    foreach (var pre in p.VaExpandedPre)
+                    var phrases = p.MidPhrase == "none" ? p.VaExpandedPre
+                        : from pre in p.VaExpandedPre.DefaultIfEmpty("")
+                          from airbase in p.MidPhrase.Split(',')
+                          from post in p.VaExpandedPost.DefaultIfEmpty("")
+                          select $"{pre} {airbase} {post}".Trim();
+                    foreach (var pre in phrases)
                         dict[(callSign + " " + pre).Trim()] = "RadioComm|" + radio.VaPhrase;
                 }
             }

@@ -5,5 +5,10 @@ namespace DraroNoBMS_VaPlugin.commands.radio
         public string VaPhrase;
         public string Agent;
         public string Keys;
+
+        // a phrase naming an airbase: PrePhrase, the airbase (MidPhrase "airportList"), PostPhrase
+        public string PrePhrase = "";
+        public string MidPhrase = "none";
+        public string PostPhrase = "";
     }
 }
