@@ -7,7 +7,8 @@ using static PribeTia.Tests.DataTableData;
 namespace PribeTia.Tests
 {
     // a small, consistent object database: an F-16C squadron and its F-16C, an SA-6 battalion and its launcher,
-    // an airbase with a runway and a tower, an AIM-120 and an SA-6 missile
+    // an airbase with a runway and a tower, an AIM-120 and an SA-6 missile; for a campaign save (BmsFolderData) an F-16C flight,
+    // a package, a carrier group and its carrier, whose deck is an airbase objective, a ZSU-23-4 battalion and an armour brigade
     public static class DatabaseData
     {
         // the class table; an entity's entityType is its index + 100
@@ -22,17 +23,31 @@ namespace PribeTia.Tests
             Ct(1, 3, 2, 2, 1, 1),   // 6 control tower: land feature control tower -> feature 1
             Ct(0, 2, 7, 6, 1, 1),   // 7 AIM-120: air vehicle missile, air-air -> weapon 0
             Ct(1, 2, 7, 6, 5, 1),   // 8 SA-6 missile: air vehicle missile, surface-air -> weapon 1
+            Ct(2, 2, 6, 1, 9, 1),   // 9 F-16C flight: air unit flight -> unit 2
+            Ct(3, 2, 6, 2, 0, 0),   // 10 package: air unit package -> unit 3
+            Ct(4, 4, 6, 1, 3, 1),   // 11 carrier group: sea unit task force, carrier -> unit 4
+            Ct(2, 4, 7, 1, 3, 1),   // 12 CVN-70: sea vehicle, carrier -> vehicle 2 (its HighAlt is its deck's class, 16)
+            Ct(5, 3, 6, 1, 1, 2),   // 13 ZSU-23-4 battalion: land unit battalion, air defense -> unit 5
+            Ct(3, 3, 7, 3, 1, 2),   // 14 ZSU-23-4: land vehicle, subtype 1 -> vehicle 3
+            Ct(6, 3, 6, 2, 3, 1),   // 15 armour brigade: land unit brigade, armour -> unit 6
+            Ct(1, 3, 4, 1, 1, 7),   // 16 carrier deck: land objective airbase, specific 7 (a carrier's) -> objective 1
         };
 
         // Falcon's data type of each class table entry (unit 4, vehicle 5, weapon 6, objective 3, feature 1)
-        public static readonly byte[] DataTypes = { 4, 5, 4, 5, 3, 1, 1, 6, 6 };
+        public static readonly byte[] DataTypes = { 4, 5, 4, 5, 3, 1, 1, 6, 6, 4, 4, 4, 5, 4, 5, 4, 3 };
 
-        public static readonly UnitClassDataType[] Units = { Ucd(0, "F-16C", 1), Ucd(2, "SA-6", 3) };
+        public static readonly UnitClassDataType[] Units =
+        {
+            Ucd(0, "F-16C", 1), Ucd(2, "SA-6", 3), Ucd(9, "F-16C", 1), Ucd(10, "Package", 0), Ucd(11, "Carrier Group", 12), Ucd(13, "ZSU-23-4", 14),
+            Ucd(15, "Armour Brigade", 0),
+        };
 
         public static readonly VehicleClassDataType[] Vehicles =
         {
             new VehicleClassDataType { Index = 1, Name = "F-16C".ToCharArray(), HighAlt = 500 },
             new VehicleClassDataType { Index = 3, Name = "SA-6 TEL".ToCharArray() },
+            new VehicleClassDataType { Index = 12, Name = "CVN-70".ToCharArray(), HighAlt = 16 },
+            new VehicleClassDataType { Index = 14, Name = "ZSU-23-4".ToCharArray() },
         };
 
         public static readonly WeaponClassDataType[] Weapons =
@@ -53,7 +68,11 @@ namespace PribeTia.Tests
         public static readonly ObjClassDataType[] Objectives =
         {
             new ObjClassDataType { Name = "Airbase".ToCharArray(), Features = 2, FirstFeature = 0, PtDataIndex = 1 },
+            new ObjClassDataType { Name = "Carrier Deck".ToCharArray() },
         };
+
+        // the class table entry of each objective
+        public static readonly short[] ObjectiveClasses = { 4, 16 };
 
         // header 0 is Falcon's empty one; header 1 is the airbase's runway, points 1 to 4 of the point table (point 0 is empty too)
         public static readonly PtHeaderDataType[] PtHeaders = { new PtHeaderDataType(), new PtHeaderDataType { first = 1, count = 4 } };
@@ -78,8 +97,8 @@ namespace PribeTia.Tests
             Xml(dir + "FALCON4_FCD.xml", "FCDRecords", "FCD", Features.Select(f => "<CtIdx>" + f.Index + "</CtIdx>" + Name(f.Name)).ToArray());
             Xml(dir + "FALCON4_FED.xml", "FEDRecords", "FED", FeatureEntries.Select((f, i) =>
                 "<FeatureCtIdx>" + f.Index + "</FeatureCtIdx><Value>50</Value><OffsetX>" + (i * 100) + ".000</OffsetX><OffsetY>0.000</OffsetY><OffsetZ>0.000</OffsetZ><Heading>0.000</Heading>").ToArray());
-            Xml(dir + "FALCON4_OCD.xml", "OCDRecords", "OCD", Objectives.Select(o =>
-                "<CtIdx>4</CtIdx>" + Name(o.Name) + "<PtDataIdx>" + o.PtDataIndex + "</PtDataIdx><FeatureCount>" + o.Features +
+            Xml(dir + "FALCON4_OCD.xml", "OCDRecords", "OCD", Objectives.Select((o, i) =>
+                "<CtIdx>" + ObjectiveClasses[i] + "</CtIdx>" + Name(o.Name) + "<PtDataIdx>" + o.PtDataIndex + "</PtDataIdx><FeatureCount>" + o.Features +
                 "</FeatureCount><FirstFeatureIdx>" + o.FirstFeature + "</FirstFeatureIdx>").ToArray());
             Xml(dir + "FALCON4_PHD.xml", "PHDRecords", "PHD", PtHeaders.Select((h, i) =>
                 "<ObjIdx>" + (i - 1) + "</ObjIdx><Type>" + i + "</Type><PointCount>" + h.count + "</PointCount><FirstPtIdx>" + h.first + "</FirstPtIdx>").ToArray());
@@ -102,7 +121,7 @@ namespace PribeTia.Tests
             Table(dir + "falcon4.wcd", Weapons.Select(w => Rec(60, 0, w.Index, 12, Chars(new string(w.Name), 18))));
             Table(dir + "falcon4.fcd", Features.Select(f => Rec(60, 0, f.Index, 8, Chars(new string(f.Name), 20))));
             Table(dir + "falcon4.fed", FeatureEntries.Select(f => Rec(32, 0, f.Index)));
-            Table(dir + "falcon4.ocd", Objectives.Select(o => Rec(54, 0, (short)4, 2, Chars(new string(o.Name), 20), 26, o.PtDataIndex, 50, o.Features, 52, (short)o.FirstFeature)));
+            Table(dir + "falcon4.ocd", Objectives.Select((o, i) => Rec(54, 0, ObjectiveClasses[i], 2, Chars(new string(o.Name), 20), 26, o.PtDataIndex, 50, o.Features, 52, (short)o.FirstFeature)));
             Table(dir + "falcon4.phd", PtHeaders.Select(h => Rec(28, 3, (byte)h.count, 18, (short)h.first)));
             Table(dir + "falcon4.ssd", new[] { Rec(603, 0, Stores, 602, (byte)1) });
         }

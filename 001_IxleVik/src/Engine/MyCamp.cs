@@ -970,7 +970,7 @@ public partial class MyCamp
             sumY = checked((int)Math.Round((double)sumY / (double)DivisionTable[i].elements));
             DivisionTable[i].x = checked((short)sumX);
             DivisionTable[i].y = checked((short)sumY);
-            DivisionTable[i].type = GetDivisionType(i);
+            DivisionTable[i].type = GetDivisionType(DivisionTable[i].nid);
         }
     }
 

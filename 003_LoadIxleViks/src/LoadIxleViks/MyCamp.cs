@@ -25,7 +25,7 @@ namespace LoadIxleViks
 
         public BMSUtils.F4Structs.Callsigns[] CallsignTable = new BMSUtils.F4Structs.Callsigns[1];
 
-        private TeamAirDef[] AirDefList = new TeamAirDef[1];
+        public TeamAirDef[] AirDefList = new TeamAirDef[1];
 
         public BMSUtils.BMSUtils.Resources.F4ResourceBundleReader PatchresourceBundleReader = new BMSUtils.BMSUtils.Resources.F4ResourceBundleReader();
 

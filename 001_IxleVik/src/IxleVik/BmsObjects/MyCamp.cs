@@ -308,7 +308,7 @@ namespace IxleVik.SolbeRio {
 
         // Campaign save file tables
 
-        private TeamAirDef[] AirDefList = new TeamAirDef[1];
+        public TeamAirDef[] AirDefList = new TeamAirDef[1];
 
         public F4ResourceBundleReader PatchresourceBundleReader = new F4ResourceBundleReader();
 
