@@ -54,7 +54,7 @@ namespace LoadIxleViks
 				num6 = checked((int)Math.Round((double)num6 / (double)DivisionTable[num2].elements));
 				DivisionTable[num2].x = checked((short)num5);
 				DivisionTable[num2].y = checked((short)num6);
-				DivisionTable[num2].type = GetDivisionType(num2);
+				DivisionTable[num2].type = GetDivisionType(DivisionTable[num2].nid);
 				num2 = checked(num2 + 1);
 			}
 		}

@@ -36,8 +36,8 @@ namespace PribeTia.Tests
         public static readonly string[] ObjectiveNames = { "Seoul", "Osan Air Base", "Sunan Airport", "Carrier Station" };
         public const string Carrier = "CVN-70";
 
-        // campaign strings (Strings.txt): mission names from 300 on, division types from 560 on
-        public static readonly (int nr, string text)[] Strings = { (1, "Korea"), (301, "BARCAP"), (305, "Strike"), (560, "Infantry"), (561, "Air Defense"), (563, "Armor") };
+        // campaign strings (Strings.txt, and Strings.idx/.wch for 003's MyCamp): mission names from 300 on, division types from 560 on
+        public static readonly (int nr, string text)[] Strings = { (0, "Falcon 4.0"), (1, "Korea"), (301, "BARCAP"), (305, "Strike"), (560, "Infantry"), (561, "Air Defense"), (563, "Armor") };
 
         // the BMS folder Write makes under root; the registry's baseDir
         public static string FalconDir(string root) => root + "/falconbms";
@@ -86,11 +86,16 @@ namespace PribeTia.Tests
 
             // strings, objective names, SAM ranges, TE lists, patches
             Text(camp + "Strings.txt", Strings.Select(s => s.nr + " " + s.text).ToArray());
+            WriteIndexed(camp + "Strings", Enumerable.Range(0, Strings.Max(s => s.nr) + 1).Select(nr => Strings.FirstOrDefault(s => s.nr == nr).text ?? "").ToArray());
             WriteIndexed(camp + "korea", ObjectiveNames);
             Text(camp + "ppt.ini", "6 130000 SA-6 Gainful", "Z 8000 ZSU-23-4");
             Text(camp + "teplanes.lst", "// F-16C", "2 3 9 1 0 0 0");
             Text(camp + "teunits.lst", "// SA-6", "2 1 1");
+            // squadron texture sets (count; team, squadron, set) and valid aircraft (count; domain, class, type, subtype, specific, 3 extras): 003 reads them
+            Text(camp + "camo.cfg", "1", "1 36 2");
+            Text(camp + "ValidAc.act", "1", "2 7 1 7 1 0 0 0");
             Text(falcon + "\\data\\art\\patches\\imageids.id", "PATCH_36FS 1");
+            Text(falcon + "\\data\\art\\main\\imageids.id", "IMAGE_ROK_FLAG 1");
             File.WriteAllBytes(falcon + "\\data\\art\\resource\\patches.idx", new byte[] { 0, 0, 0, 0, 1, 0, 0, 0 });
             File.WriteAllBytes(falcon + "\\data\\art\\resource\\patches.rsc", new byte[] { 0, 0, 0, 0, 1, 0, 0, 0 });
 
