@@ -249,5 +249,21 @@ namespace PribeTia.Tests
             Assert.False(camp.ReadInvalidPlanes(fx.Root + "/none.xml"));
             Assert.Empty(Private<InValidPlane[]>(camp, "InvalidAcTypes"));
         }
+
+        // the plugin, with this save named in its settings, gives the airbase radio command for each airbase, and saying it sends the command (issue 11)
+        [Fact]
+        public void Plugin_NamesTheSavesAirbasesInItsRadioCommands()
+        {
+            string output = PluginFixture.RunHost("request landing at sunan airport\n", dir =>
+            {
+                string settings = Path.Combine(dir, "settings.cfg");
+                File.WriteAllText(settings, File.ReadAllText(settings).Replace("FvCampaignSave=", "FvCampaignSave=" + fx.Save));
+            });
+
+            foreach (string airbase in new[] { "osan air base", "sunan airport", "cvn-70" })
+                Assert.Contains($"  request landing at {airbase}  =>  RadioComm|request landing at [osan air base;sunan airport;cvn-70]", output);
+            Assert.Contains("[DarkBlue]  Sending RadioComm:request landing at [osan air base;sunan airport;cvn-70] => request landing at sunan airport", output);
+            Assert.Contains("JJ:  key ATCRequestClearance", output);
+        }
     }
 }

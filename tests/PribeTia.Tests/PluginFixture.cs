@@ -59,7 +59,7 @@ namespace PribeTia.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "fvhost-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            foreach (var f in new[] { "PribeTia.dll", "FoxVoxHost.exe", "commands.txt", "settings.cfg" })
+            foreach (var f in new[] { "PribeTia.dll", "Microsoft.VisualBasic.dll", "FoxVoxHost.exe", "commands.txt", "settings.cfg" })
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, f), Path.Combine(dir, f));
             prepare?.Invoke(dir);
 

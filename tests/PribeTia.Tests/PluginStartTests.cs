@@ -17,6 +17,7 @@ namespace PribeTia.Tests
         public void RegisterFV_LoadsTheCommandTablesAndWritesTheLog()
         {
             Assert.Contains("FV plugin registration complete", fx.Messages);
+            Assert.Contains("JJ:No campaign save named (FvCampaignSave): no airbase commands", fx.Messages);
             Assert.True(Globals.IsPluginLoaded);
             var icp = (Dictionary<string, IcpCmd>)Globals.SessionState["IcpCommands"];
             Assert.Equal(new List<string> { "[0..999]" }, icp["set wingman"].PostPhrases);
