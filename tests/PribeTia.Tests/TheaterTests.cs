@@ -130,6 +130,20 @@ namespace PribeTia.Tests
             Assert.Equal("126 59.999", coordinates.GetEastDeg(new Position(35.0, 126.99998, "N", "E")));
         }
 
+        // a unit's distance to own position, on Falcon's grid and along the earth, and its air threat priority (issue 5)
+        [Fact]
+        public void MyUnitGivesDistanceAndAirThreatPriority()
+        {
+            MyUnit unit = UnitAt(new FalconArea { FALCON_ORIGIN_LAT = 33.775918333f, FALCON_ORIGIN_LONG = 119.1148778f }, 400, 300);
+            unit.SetDistanceXY(403, 304);
+            Assert.Equal(5, unit.DistanceToOwn, 9);
+            unit.SetDistance(unit.LatDec + 1, unit.LongDec);
+            Assert.Equal(6371 * Math.PI / 180, unit.DistanceToOwn, 6);
+
+            Assert.Equal(7, unit.Priority);
+            Assert.Equal(0, new MyUnit(new FalconArea(), 1, "SA-6 battalion", "", "", "", "", "", "1, 08:00:00", "", 1, "", "", "", "", "", "", "", 0, 0, 0, 0, "", 0, "").Priority);
+        }
+
         // MyCamp's line rules (issue 4): FirstSpace is 1-based, the length without a space, -1 for ""; IsComment // and \\
         [Fact]
         public void FirstSpaceAndIsCommentFollowMyCampsRules()
