@@ -596,6 +596,8 @@ namespace LoadIxleViks
                         }
                     }
                 }
+                sr.Close();
+                fs.Close();
             }
             else
             {

@@ -52,30 +52,14 @@ namespace LoadIxleViks
             return -1;
         }
 
-        private static int GetNrById(CampaignBase[] Table, VU_ID Id)
-        {
-            if (Table == null)
-            {
-                return -1;
-            }
-            for (int i = 0; i < Table.Length; i++)
-            {
-                if (Table[i] != null && Table[i].id.num_ == Id.num_ && Table[i].id.creator_ == Id.creator_)
-                {
-                    return i;
-                }
-            }
-            return -1;
-        }
-
-        public int GetObjNr(VU_ID Id) => GetNrById(ObjectiveTable, Id);
-        public int GetUnitNrinUnitTable(VU_ID Id) => GetNrById(UnitTable, Id);
-        public int GetBrigadeNr(VU_ID Id) => GetNrById(BrigadeTable, Id);
-        public int GetBattalionNr(VU_ID Id) => GetNrById(BattalionTable, Id);
-        public int GetSquadNr(VU_ID Id) => GetNrById(SquadronTable, Id);
-        public int GetFlightNr(VU_ID Id) => GetNrById(FlightTable, Id);
-        public int GetPackageNr(VU_ID Id) => GetNrById(PackageTable, Id);
-        public int GetTaskForceNr(VU_ID Id) => GetNrById(TaskForceTable, Id);
+        public int GetObjNr(VU_ID Id) => CampaignBase.IndexOf(ObjectiveTable, Id);
+        public int GetUnitNrinUnitTable(VU_ID Id) => CampaignBase.IndexOf(UnitTable, Id);
+        public int GetBrigadeNr(VU_ID Id) => CampaignBase.IndexOf(BrigadeTable, Id);
+        public int GetBattalionNr(VU_ID Id) => CampaignBase.IndexOf(BattalionTable, Id);
+        public int GetSquadNr(VU_ID Id) => CampaignBase.IndexOf(SquadronTable, Id);
+        public int GetFlightNr(VU_ID Id) => CampaignBase.IndexOf(FlightTable, Id);
+        public int GetPackageNr(VU_ID Id) => CampaignBase.IndexOf(PackageTable, Id);
+        public int GetTaskForceNr(VU_ID Id) => CampaignBase.IndexOf(TaskForceTable, Id);
 
         private Objective ObjectiveCopy(int i)
         {

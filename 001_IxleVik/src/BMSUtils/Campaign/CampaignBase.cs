@@ -18,6 +18,19 @@ namespace BMSUtils
         {
         }
 
+        // the index of the entity with this id in a table, -1 when it is not there
+        public static int IndexOf(CampaignBase[] table, VU_ID id)
+        {
+            for (int i = 0; table != null && i < table.Length; i++)
+            {
+                if (table[i] != null && table[i].id.num_ == id.num_ && table[i].id.creator_ == id.creator_)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
         public CampaignBase(byte[] bytes, ref int offset, int version)
         {
             id = CampaignBytes.Id(bytes, ref offset);

@@ -68,30 +68,14 @@ namespace IxleVik.SolbeRio
             return -1;
         }
 
-        private static int GetNrById(CampaignBase[] Table, VU_ID Id)
-        {
-            if (Table == null)
-            {
-                return -1;
-            }
-            for (int i = 0; i < Table.Length; i++)
-            {
-                if (Table[i] != null && Table[i].id.num_ == Id.num_ && Table[i].id.creator_ == Id.creator_)
-                {
-                    return i;
-                }
-            }
-            return -1;
-        }
-
-        public int GetObjNr(VU_ID Id) => GetNrById(ObjectiveTable, Id);
-        public int GetUnitNrinUnitTable(VU_ID Id) => GetNrById(UnitTable, Id);
-        public int GetBrigadeNr(VU_ID Id) => GetNrById(BrigadeTable, Id);
-        public int GetBattalionNr(VU_ID Id) => GetNrById(BattalionTable, Id);
-        public int GetSquadNr(VU_ID Id) => GetNrById(SquadronTable, Id);
-        public int GetFlightNr(VU_ID Id) => GetNrById(FlightTable, Id);
-        public int GetPackageNr(VU_ID Id) => GetNrById(PackageTable, Id);
-        public int GetTaskForceNr(VU_ID Id) => GetNrById(TaskForceTable, Id);
+        public int GetObjNr(VU_ID Id) => CampaignBase.IndexOf(ObjectiveTable, Id);
+        public int GetUnitNrinUnitTable(VU_ID Id) => CampaignBase.IndexOf(UnitTable, Id);
+        public int GetBrigadeNr(VU_ID Id) => CampaignBase.IndexOf(BrigadeTable, Id);
+        public int GetBattalionNr(VU_ID Id) => CampaignBase.IndexOf(BattalionTable, Id);
+        public int GetSquadNr(VU_ID Id) => CampaignBase.IndexOf(SquadronTable, Id);
+        public int GetFlightNr(VU_ID Id) => CampaignBase.IndexOf(FlightTable, Id);
+        public int GetPackageNr(VU_ID Id) => CampaignBase.IndexOf(PackageTable, Id);
+        public int GetTaskForceNr(VU_ID Id) => CampaignBase.IndexOf(TaskForceTable, Id);
 
         private Objective ObjectiveCopy(int i)
         {
@@ -199,162 +183,38 @@ namespace IxleVik.SolbeRio
             return result;
         }
 
+        // Applies the change files of the object folder's SSD, SWD, UCD, VCD, WCD and WLD folders over the loaded tables;
+        // a file is named by the record it replaces: "SSD_<nr>.xml", "<nr>_<name>.xml"
         public void LoadDatabaseChanges()
         {
-            string[] changeFiles = this.GetChangeFiles("SSD");
-            if (!Information.IsNothing(changeFiles))
+            ApplyChangeFiles("SSD", SquadronStoresDataTable, f => new SquadronStoresTable { MinorPart = MinorPart, Build = Build }.ReadXmlSSD_DOM_Single(f));
+            ApplyChangeFiles("SWD", SimWeaponDataEntries, f => new SimWeaponTable().ReadXmlSWD_Single(f));
+            ApplyChangeFiles("UCD", UnitDataEntries, f => new UnitTable().ReadXmlUCD_DOM_Single(f));
+            ApplyChangeFiles("VCD", VehicleDataEntries, f => new VehicleTable().ReadXmlVCD_Single(f));
+            ApplyChangeFiles("WCD", WeaponDataEntries, f => new WeaponTable().ReadXmlWCD_Single(f));
+            ApplyChangeFiles("WLD", WeaponListDataTable, f => new WeaponListData().ReadXmlWLD_Single(f));
+        }
+
+        private void ApplyChangeFiles<T>(string SubDir, T[] Table, Func<string, T> ReadSingle)
+        {
+            foreach (string changeFile in GetChangeFiles(SubDir))
             {
-                int num = changeFiles.Length - 1;
-                for (int i = 0; i <= num; i++)
+                string nr = Path.GetFileName(changeFile);
+                if (SubDir == "SSD")
                 {
-                    string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(changeFiles[i]);
-                    fileNameWithoutExtension = fileNameWithoutExtension.Replace("SSD_", "");
-                    if (Versioned.IsNumeric(fileNameWithoutExtension))
-                    {
-                        int num2 = Conversions.ToInteger(fileNameWithoutExtension);
-                        if (num2 >= 0 & num2 < this.SquadronStoresDataTable.Length)
-                        {
-                            SquadronStoresDataType squadronStoresDataType = new SquadronStoresTable
-                            {
-                                MinorPart = Conversions.ToInteger(this.MinorPart),
-                                Build = this.Build
-                            }.ReadXmlSSD_DOM_Single(changeFiles[i]);
-                            if (!Information.IsNothing(squadronStoresDataType))
-                            {
-                                this.SquadronStoresDataTable[num2] = squadronStoresDataType;
-                            }
-                        }
-                    }
+                    nr = Path.GetFileNameWithoutExtension(changeFile).Replace("SSD_", "");
                 }
-            }
-            string[] changeFiles2 = this.GetChangeFiles("SWD");
-            if (!Information.IsNothing(changeFiles2))
-            {
-                int num3 = changeFiles2.Length - 1;
-                for (int j = 0; j <= num3; j++)
+                else if (nr.IndexOf("_") > 0)
                 {
-                    string str = Path.GetFileName(changeFiles2[j]);
-                    int num4 = str.IndexOf("_");
-                    if (num4 > 0 & num4 <= str.Length)
-                    {
-                        str = Strings.Mid(str, 1, num4);
-                        if (Versioned.IsNumeric(str))
-                        {
-                            int num5 = Conversions.ToInteger(str);
-                            if (num5 >= 0 & num5 < this.SimWeaponDataEntries.Length)
-                            {
-                                SimWeaponDataType simWeaponDataType = new SimWeaponTable().ReadXmlSWD_Single(changeFiles2[j]);
-                                if (!Information.IsNothing(simWeaponDataType))
-                                {
-                                    this.SimWeaponDataEntries[num5] = simWeaponDataType;
-                                }
-                            }
-                        }
-                    }
+                    nr = Strings.Mid(nr, 1, nr.IndexOf("_"));
                 }
-            }
-            string[] changeFiles3 = this.GetChangeFiles("UCD");
-            if (!Information.IsNothing(changeFiles3))
-            {
-                int num6 = changeFiles3.Length - 1;
-                for (int k = 0; k <= num6; k++)
+                else
                 {
-                    string str2 = Path.GetFileName(changeFiles3[k]);
-                    int num7 = str2.IndexOf("_");
-                    if (num7 > 0 & num7 <= str2.Length)
-                    {
-                        str2 = Strings.Mid(str2, 1, num7);
-                        if (Versioned.IsNumeric(str2))
-                        {
-                            int num8 = Conversions.ToInteger(str2);
-                            if (num8 >= 0 & num8 < this.UnitDataEntries.Length)
-                            {
-                                UnitClassDataType unitClassDataType = new UnitTable().ReadXmlUCD_DOM_Single(changeFiles3[k]);
-                                if (!Information.IsNothing(unitClassDataType))
-                                {
-                                    this.UnitDataEntries[num8] = unitClassDataType;
-                                }
-                            }
-                        }
-                    }
+                    continue;
                 }
-            }
-            string[] changeFiles4 = this.GetChangeFiles("VCD");
-            if (!Information.IsNothing(changeFiles4))
-            {
-                int num9 = changeFiles4.Length - 1;
-                for (int l = 0; l <= num9; l++)
+                if (Versioned.IsNumeric(nr) && Conversions.ToInteger(nr) >= 0 && Conversions.ToInteger(nr) < Table.Length)
                 {
-                    string str3 = Path.GetFileName(changeFiles4[l]);
-                    int num10 = str3.IndexOf("_");
-                    if (num10 > 0 & num10 <= str3.Length)
-                    {
-                        str3 = Strings.Mid(str3, 1, num10);
-                        if (Versioned.IsNumeric(str3))
-                        {
-                            int num11 = Conversions.ToInteger(str3);
-                            if (num11 >= 0 & num11 < this.VehicleDataEntries.Length)
-                            {
-                                VehicleClassDataType vehicleClassDataType = new VehicleTable().ReadXmlVCD_Single(changeFiles4[l]);
-                                if (!Information.IsNothing(vehicleClassDataType))
-                                {
-                                    this.VehicleDataEntries[num11] = vehicleClassDataType;
-                                }
-                            }
-                        }
-                    }
-                }
-            }
-            string[] changeFiles5 = this.GetChangeFiles("WCD");
-            if (!Information.IsNothing(changeFiles5))
-            {
-                int num12 = changeFiles5.Length - 1;
-                for (int m = 0; m <= num12; m++)
-                {
-                    string str4 = Path.GetFileName(changeFiles5[m]);
-                    int num13 = str4.IndexOf("_");
-                    if (num13 > 0 & num13 <= str4.Length)
-                    {
-                        str4 = Strings.Mid(str4, 1, num13);
-                        if (Versioned.IsNumeric(str4))
-                        {
-                            int num14 = Conversions.ToInteger(str4);
-                            if (num14 >= 0 & num14 < this.WeaponDataEntries.Length)
-                            {
-                                WeaponClassDataType weaponClassDataType = new WeaponTable().ReadXmlWCD_Single(changeFiles5[m]);
-                                if (!Information.IsNothing(weaponClassDataType))
-                                {
-                                    this.WeaponDataEntries[num14] = weaponClassDataType;
-                                }
-                            }
-                        }
-                    }
-                }
-            }
-            string[] changeFiles6 = this.GetChangeFiles("WLD");
-            if (!Information.IsNothing(changeFiles6))
-            {
-                int num15 = changeFiles6.Length - 1;
-                for (int n = 0; n <= num15; n++)
-                {
-                    string str5 = Path.GetFileName(changeFiles6[n]);
-                    int num16 = str5.IndexOf("_");
-                    if (num16 > 0 & num16 <= str5.Length)
-                    {
-                        str5 = Strings.Mid(str5, 1, num16);
-                        if (Versioned.IsNumeric(str5))
-                        {
-                            int num17 = Conversions.ToInteger(str5);
-                            if (num17 >= 0 & num17 < this.WeaponListDataTable.Length)
-                            {
-                                WeaponListDataType weaponListDataType = new WeaponListData().ReadXmlWLD_Single(changeFiles6[n]);
-                                if (!Information.IsNothing(weaponListDataType))
-                                {
-                                    this.WeaponListDataTable[num17] = weaponListDataType;
-                                }
-                            }
-                        }
-                    }
+                    Table[Conversions.ToInteger(nr)] = ReadSingle(changeFile);
                 }
             }
         }
