@@ -37,6 +37,10 @@ namespace IxleVik.SolbeRio
                 if (Directory.Exists(campaigndir))
                 {
                     string[] tmpFilesThr = Directory.GetFiles(campaigndir, "*.thr", SearchOption.AllDirectories);
+                    if (tmpFilesThr.Length == 0)
+                    {
+                        return;
+                    }
                     if (tmpFilesThr.Length > 1)
                     {
                         Console.Write("Oops");
