@@ -27,12 +27,8 @@ namespace CampaignInfo
                 Console.WriteLine($"  {team.who} {team.name}");
 
             Console.WriteLine("Airbases:");
-            foreach (var objective in camp.ObjectiveTable.Where(o => o != null))
-            {
-                byte[] classInfo = camp.classTableEntries[objective.entityType - 100].vuClassData.classInfo_;
-                if (classInfo[1] == 4 && (classInfo[2] == 1 || classInfo[2] == 2))
-                    Console.WriteLine($"  {camp.GetAirbaseName(objective.id)} ({camp.GetOwner(objective.owner)})");
-            }
+            foreach (var airbase in camp.GetAirbases())
+                Console.WriteLine($"  {camp.GetAirbaseName(airbase.id)} ({camp.GetOwner(airbase.owner)})");
 
             Console.WriteLine("Flights:");
             for (int i = 0; i < camp.FlightTable.Length; i++)

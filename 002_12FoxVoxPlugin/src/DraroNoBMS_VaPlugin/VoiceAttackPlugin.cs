@@ -86,12 +86,7 @@ namespace DraroNoBMS_VaPlugin
             try
             {
                 var camp = new IxleVik.SolbeRio.MyCamp(save, int.Parse(Globals.BmsVersion.Split('.')[1]));
-                foreach (var objective in camp.ObjectiveTable.Where(o => o != null))
-                {
-                    byte[] classInfo = camp.classTableEntries[objective.entityType - 100].vuClassData.classInfo_;
-                    if (classInfo[1] == 4 && (classInfo[2] == 1 || classInfo[2] == 2))      // objective: airbase or airstrip
-                        airbases.Add(camp.GetAirbaseName(objective.id).Trim().ToLowerInvariant());
-                }
+                airbases = camp.GetAirbases().Select(a => camp.GetAirbaseName(a.id).Trim().ToLowerInvariant()).ToList();
             }
             catch (Exception e)
             {

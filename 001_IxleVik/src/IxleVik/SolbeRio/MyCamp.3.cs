@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using BMSUtils;
 using static BMSUtils.F4Structs;
@@ -76,6 +77,16 @@ namespace IxleVik.SolbeRio
         public int GetFlightNr(VU_ID Id) => CampaignBase.IndexOf(FlightTable, Id);
         public int GetPackageNr(VU_ID Id) => CampaignBase.IndexOf(PackageTable, Id);
         public int GetTaskForceNr(VU_ID Id) => CampaignBase.IndexOf(TaskForceTable, Id);
+
+        // the objectives that are airbases or airstrips
+        public Objective[] GetAirbases()
+        {
+            return ObjectiveTable.Where(o => o != null).Where(o =>
+            {
+                byte[] classInfo = classTableEntries[o.entityType - 100].vuClassData.classInfo_;
+                return classInfo[1] == 4 && (classInfo[2] == 1 || classInfo[2] == 2);
+            }).ToArray();
+        }
 
         private Objective ObjectiveCopy(int i)
         {
