@@ -185,7 +185,11 @@ namespace PribeTia.Tests
                 }
 
                 previous = created == null ? Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + BmsKey, "baseDir", null) : null;
-                Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + BmsKey, "baseDir", falconDir);
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(BmsKey))
+                {
+                    key.SetValue("baseDir", falconDir);
+                    key.Flush();                        // Mono writes it to disk at once, for the plugin host's process
+                }
             }
 
             public void Dispose()

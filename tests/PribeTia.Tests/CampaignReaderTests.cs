@@ -41,6 +41,7 @@ namespace PribeTia.Tests
     }
 
     // 001's campaign reader, IxleVik.SolbeRio.MyCamp, on a save in the stand-in BMS folder (issue 9)
+    [Collection("plugin")]                  // not beside ParserRuleTests, which rewrites the settings.cfg that RunHost copies
     public class CampaignReaderTests : IClassFixture<BmsFolder>
     {
         private readonly BmsFolder fx;
