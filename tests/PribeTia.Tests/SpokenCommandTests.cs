@@ -41,21 +41,37 @@ namespace PribeTia.Tests
             Assert.Contains("UI sound CommandFault", fx.Log);
         }
 
+        // the smart terms added and searched for reach BMS Manual Finder in one search; a term not in the file is not taken (issue 15)
         [Fact]
-        public void SimSearch_TakesOnlyTheTermsOfTheSmartTermsFile()
+        public void SimSearch_HandsTheSmartTermsToBmsManualFinder()
         {
-            string profile = Path.Combine(fx.AppsDir, "profile");
-            Directory.CreateDirectory(Path.Combine(profile, "Saved Games"));
-            File.WriteAllText(Path.Combine(profile, "Saved Games", "DraroNo\\BMSManualFinder\\Files\\smartTerms.csv"), "landing gear, hud\nflaps\n");
-            Environment.SetEnvironmentVariable("USERPROFILE", profile);
+            string savedGames = Path.Combine(fx.AppsDir, "profile", "Saved Games");
+            Directory.CreateDirectory(savedGames);
+            File.WriteAllText(Path.Combine(savedGames, "DraroNo\\BMSManualFinder\\Files\\smartTerms.csv"), "landing gear, hud\nflaps\nradar\n");
+            string userProfile = Environment.GetEnvironmentVariable("USERPROFILE");
+            Environment.SetEnvironmentVariable("USERPROFILE", Path.Combine(fx.AppsDir, "profile"));
+            try
+            {
+                fx.Plugin.ProcessSpeech(fx.Speech("search document for flaps", "SimSearch"));
+                Assert.Contains("BMS Manual Finder not found", fx.Log);
 
-            fx.Plugin.ProcessSpeech(fx.Speech("search document for landing gear", "SimSearch"));
-            fx.Plugin.ProcessSpeech(fx.Speech("add search term flaps", "SimSearch"));
-            fx.Plugin.ProcessSpeech(fx.Speech("search document for radar", "SimSearch"));
+                // under both names: Mono looks for a program to start with its backslashes read as folder separators
+                string finder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BMSManualFinder.exe");
+                File.Copy(finder, Path.Combine(savedGames, "DraroNo\\BMSManualFinder\\BMSManualFinder.exe"));
+                Directory.CreateDirectory(Path.Combine(savedGames, "DraroNo", "BMSManualFinder"));
+                File.Copy(finder, Path.Combine(savedGames, "DraroNo", "BMSManualFinder", "BMSManualFinder.exe"));
+                foreach (string term in new[] { "flaps", "tacan", "radar" })
+                    fx.Plugin.ProcessSpeech(fx.Speech("add search term " + term, "SimSearch"));
+                fx.Plugin.ProcessSpeech(fx.Speech("search document for landing gear", "SimSearch"));
 
-            Assert.Contains("JJ:Searching the BMS documents for: landing gear", fx.Messages);
-            Assert.Contains("JJ:Search term added: flaps", fx.Messages);
-            Assert.DoesNotContain("JJ:Searching the BMS documents for: radar", fx.Messages);
+                string asked = Path.Combine(savedGames, "DraroNo\\BMSManualFinder\\BMSManualFinder.log");
+                for (int i = 0; i < 100 && (!File.Exists(asked) || File.ReadAllLines(asked).Length < 3); i++) System.Threading.Thread.Sleep(100);
+                Assert.Equal(new[] { "landing gear", "flaps", "radar" }, File.ReadAllLines(asked));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("USERPROFILE", userProfile);
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using DraroNoBMS_VaPlugin.commands.radio;
@@ -100,6 +101,13 @@ namespace DraroNoBMS_VaPlugin
             return airbases;
         }
 
+        // BMS Manual Finder, the program that finds a term in the Falcon BMS manuals, beside the Files folder of its smartTerms.csv
+        public static string ManualFinder =>
+            Path.Combine(Environment.GetEnvironmentVariable("USERPROFILE") ?? "", "Saved Games", "DraroNo\\BMSManualFinder\\BMSManualFinder.exe");
+
+        // the terms added by "add search term", for the next search
+        private static readonly List<string> SearchTerms = new List<string>();
+
         private static readonly string[] IcpDigits =
             { "SimICPZERO", "SimICPTILS", "SimICPALOW", "SimICPTHREE", "SimICPStpt", "SimICPCrus", "SimICPSIX", "SimICPMark", "SimICPEIGHT", "SimICPNINE" };
 
@@ -128,10 +136,22 @@ namespace DraroNoBMS_VaPlugin
                 case "RadioComm":
                     SendKeys(((Dictionary<string, RadioCommand>)Globals.SessionState["CommCommands"])[phrase].Keys);
                     break;
-                case "SimComm" when segments[0] == "search document for" || segments[0] == "add search term":
-                    vaProxy.WriteToLog(segments[0] == "add search term"
-                        ? $"Search term added: {segments[1]}"
-                        : $"Searching the BMS documents for: {segments[1]}", "green");
+                case "SimComm" when segments[0] == "add search term":
+                    SearchTerms.Add(segments[1]);
+                    vaProxy.WriteToLog($"Search term added: {segments[1]}", "green");
+                    break;
+                case "SimComm" when segments[0] == "search document for":
+                    if (!File.Exists(ManualFinder))
+                    {
+                        DraroNoLogger.Log($"BMS Manual Finder not found: {ManualFinder}");
+                        PluginSounds.PlayUiSound(PluginSounds.UiSound.Error);
+                        break;
+                    }
+                    var terms = new[] { segments[1] }.Concat(SearchTerms).ToList();
+                    Process.Start(new ProcessStartInfo(ManualFinder, string.Join(" ", terms.Select(t => $"\"{t}\"")))
+                        { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(ManualFinder) });
+                    vaProxy.WriteToLog($"Searching the BMS documents for: {string.Join(", ", terms)}", "green");
+                    SearchTerms.Clear();
                     break;
                 case "SimComm":
                     SendKeys(((Dictionary<string, SimCmd>)Globals.SessionState["SimCommands"])[phrase].Keys);
