@@ -8,21 +8,6 @@ using DraroNoBMS_VaPlugin.setup;
 
 namespace DraroNoBMS_VaPlugin.sharedMem
 {
-    public class CallSignInfo
-    {
-        public string PlayerCallsign = "";
-        public int PlayerSlot;
-        public string TankerCallsign = "";
-        public int TankerNumber;
-        public string AwacsCallsign = "";
-        public int AwacsNumber;
-
-        public override string ToString()
-        {
-            return $"player {PlayerCallsign} {PlayerSlot}, tanker {TankerCallsign} {TankerNumber}, awacs {AwacsCallsign} {AwacsNumber}";
-        }
-    }
-
     public static class SharedMem
     {
         public static string FilePath => Path.Combine(Globals.vaProxy.AppsDir, "FalconSharedMem.txt");

@@ -60,7 +60,6 @@ namespace Microsoft.VisualBasic.CompilerServices
         [ThreadStatic] private static Exception projectError;
 
         public static void SetProjectError(Exception ex) { projectError = ex; }
-        public static void SetProjectError(Exception ex, int lErl) { projectError = ex; }
         public static void ClearProjectError() { projectError = null; }
     }
 
@@ -73,15 +72,6 @@ namespace Microsoft.VisualBasic.CompilerServices
             result = 0;
             if (value == null) return false;
             value = value.Trim();
-            if (value.StartsWith("&H", StringComparison.OrdinalIgnoreCase) || value.StartsWith("&O", StringComparison.OrdinalIgnoreCase))
-            {
-                try
-                {
-                    result = Convert.ToInt64(value.Substring(2), char.ToUpperInvariant(value[1]) == 'H' ? 16 : 8);
-                    return true;
-                }
-                catch (Exception) { return false; }
-            }
             return double.TryParse(value, Number, CultureInfo.CurrentCulture, out result);
         }
 
@@ -167,7 +157,7 @@ namespace Microsoft.VisualBasic.CompilerServices
         }
     }
 
-    // late binding by name: the fields and properties of an object
+    // late binding by name: the fields of an object
     public static partial class NewLateBinding
     {
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase;
@@ -176,12 +166,8 @@ namespace Microsoft.VisualBasic.CompilerServices
         {
             type = type ?? instance.GetType();
             var field = type.GetField(memberName, Members);
-            if (field != null) return field.GetValue(instance);
-            var property = type.GetProperty(memberName, Members);
-            if (property != null) return property.GetValue(instance, arguments);
-            var method = type.GetMethod(memberName, Members);
-            if (method != null) return method.Invoke(instance, arguments);
-            throw new MissingMemberException(type.Name, memberName);
+            if (field == null) throw new MissingMemberException(type.Name, memberName);
+            return field.GetValue(instance);
         }
 
         public static void LateSet(object instance, Type type, string memberName, object[] arguments, string[] argumentNames, Type[] typeArguments)
@@ -189,14 +175,8 @@ namespace Microsoft.VisualBasic.CompilerServices
             type = type ?? instance.GetType();
             object value = arguments[arguments.Length - 1];
             var field = type.GetField(memberName, Members);
-            if (field != null)
-            {
-                field.SetValue(instance, Converted(value, field.FieldType));
-                return;
-            }
-            var property = type.GetProperty(memberName, Members);
-            if (property == null) throw new MissingMemberException(type.Name, memberName);
-            property.SetValue(instance, Converted(value, property.PropertyType));
+            if (field == null) throw new MissingMemberException(type.Name, memberName);
+            field.SetValue(instance, Converted(value, field.FieldType));
         }
 
         private static object Converted(object value, Type to) =>

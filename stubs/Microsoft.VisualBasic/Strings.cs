@@ -15,9 +15,6 @@ namespace Microsoft.VisualBasic
 
     public static partial class Strings
     {
-        private static StringComparison Comparison(CompareMethod compare) =>
-            compare == CompareMethod.Text ? StringComparison.CurrentCultureIgnoreCase : StringComparison.Ordinal;
-
         // 1-based, as VB's Mid
         public static string Mid(string str, int start)
         {
@@ -59,7 +56,7 @@ namespace Microsoft.VisualBasic
             if (start < 1) throw new ArgumentException("Argument 'Start' must be greater than zero.");
             if (string.IsNullOrEmpty(string1) || start > string1.Length) return 0;
             if (string.IsNullOrEmpty(string2)) return start;
-            return string1.IndexOf(string2, start - 1, Comparison(compare)) + 1;
+            return string1.IndexOf(string2, start - 1, StringComparison.Ordinal) + 1;
         }
 
         public static string Replace(string expression, string find, string replacement, int start = 1, int count = -1, CompareMethod compare = CompareMethod.Binary)
@@ -70,7 +67,7 @@ namespace Microsoft.VisualBasic
 
             var result = new System.Text.StringBuilder();
             int at = 0, done = 0, found;
-            while ((count < 0 || done < count) && (found = text.IndexOf(find, at, Comparison(compare))) >= 0)
+            while ((count < 0 || done < count) && (found = text.IndexOf(find, at, StringComparison.Ordinal)) >= 0)
             {
                 result.Append(text, at, found - at).Append(replacement);
                 at = found + find.Length;
@@ -86,7 +83,7 @@ namespace Microsoft.VisualBasic
 
             var parts = new System.Collections.Generic.List<string>();
             int at = 0, found;
-            while ((limit < 0 || parts.Count < limit - 1) && (found = expression.IndexOf(delimiter, at, Comparison(compare))) >= 0)
+            while ((limit < 0 || parts.Count < limit - 1) && (found = expression.IndexOf(delimiter, at, StringComparison.Ordinal)) >= 0)
             {
                 parts.Add(expression.Substring(at, found - at));
                 at = found + delimiter.Length;

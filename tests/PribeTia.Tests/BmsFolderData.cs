@@ -97,7 +97,6 @@ namespace PribeTia.Tests
             Text(falcon + "\\data\\art\\patches\\imageids.id", "PATCH_36FS 1");
             Text(falcon + "\\data\\art\\main\\imageids.id", "IMAGE_ROK_FLAG 1");
             File.WriteAllBytes(falcon + "\\data\\art\\resource\\patches.idx", new byte[] { 0, 0, 0, 0, 1, 0, 0, 0 });
-            File.WriteAllBytes(falcon + "\\data\\art\\resource\\patches.rsc", new byte[] { 0, 0, 0, 0, 1, 0, 0, 0 });
 
             // side files the code tests by name and reads through a URI: both names
             foreach (string dir in new[] { camp, real })

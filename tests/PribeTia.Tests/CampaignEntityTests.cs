@@ -53,7 +53,7 @@ namespace PribeTia.Tests
         }
 
         [Fact]
-        public void Objectives_AreReadWithNamesPositionsAndStatus_AndDeltasUpdateThem()
+        public void ObjectivesAndTheirDeltas_AreReadWithNamesPositionsAndStatus()
         {
             byte[] obj = Obj(
                 Objective(73, new CampEntity { Type = AirbaseType, Id = 1000, CampId = 40, Owner = 1, X = 10, Y = 20, NameId = 55, Status = new byte[] { 0x01, 0x02 } }),
@@ -73,13 +73,9 @@ namespace PribeTia.Tests
             Assert.Equal(10.5 * 3279.98, first.simPostion.y, 6);
             Assert.Equal(250, first.simPostion.z);
 
-            ObdFile obd = new ObdFile(Obd(ObjectiveDelta(73, 1001, 5, new byte[] { 0x03, 0x0C })), 73);
-            ObjectiveDeltas.Apply(obd.deltas, objectives.Concat(new Objective[] { null }).ToArray());
-
-            Objective second = objectives[1];
-            Assert.Equal(new object[] { (byte)5, (byte)10, (byte)20, (byte)3, 888u, (byte)2 }, new object[] { second.owner, second.supply, second.fuel, second.losses, second.lastRepair, second.numStatuses });
-            Assert.Equal(new byte[] { 0x03, 0x0C }, second.fstatus);
-            Assert.Equal(1, first.owner);
+            ObjectiveDeltas delta = new ObdFile(Obd(ObjectiveDelta(73, 1001, 5, new byte[] { 0x03, 0x0C })), 73).deltas[0];
+            Assert.Equal(new object[] { 1001u, (byte)5, (byte)10, (byte)20, (byte)3, 888u, (byte)2 }, new object[] { delta.id.num_, delta.owner, delta.supply, delta.fuel, delta.losses, delta.lastRepair, delta.numFstatus });
+            Assert.Equal(new byte[] { 0x03, 0x0C }, delta.fStatus);
 
             // before version 64 a delta kept one status byte, whatever its count
             ObjectiveDeltas[] old = new ObdFile(Obd(ObjectiveDelta(63, 1000, 1, new byte[] { 9, 9, 9 }), ObjectiveDelta(63, 1001, 2, new byte[] { 4 })), 63).deltas;

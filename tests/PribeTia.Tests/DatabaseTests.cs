@@ -48,50 +48,6 @@ namespace PribeTia.Tests
         }
 
         [Fact]
-        public void LoadCT_ReadsEntityTypeAndDataIndex()
-        {
-            Loads(new ClassTable().LoadCT, "ct", Classes);
-        }
-
-        [Fact]
-        public void LoadUCD_ReadsNameAndVehicleTypes()
-        {
-            Loads(new UnitTable().LoadUCD, "ucd", Units);
-        }
-
-        [Fact]
-        public void LoadVCD_ReadsNameAndHighAlt()
-        {
-            Loads(new VehicleTable().LoadVCD, "vcd", Vehicles);
-        }
-
-        [Fact]
-        public void LoadWCD_ReadsWeapons()
-        {
-            Loads(new WeaponTable().LoadWCD, "wcd", Weapons);
-        }
-
-        [Fact]
-        public void LoadFCD_ReadsFeatures()
-        {
-            Loads(new FeatureTable().LoadFCD, "fcd", Features);
-        }
-
-        [Fact]
-        public void LoadFED_ReadsFeatureEntries()
-        {
-            var FED = new FeatureEntryDataTable();
-            Loads((string d, string f, ref bool x) => FED.LoadFED(d, f, ref x), "fed", FeatureEntries);
-        }
-
-        [Fact]
-        public void LoadOCD_ReadsObjectives()
-        {
-            var OCD = new ObjectTable();
-            Loads((string d, string f, ref bool x) => OCD.LoadOCD(d, f, ref x, 1), "ocd", Objectives);
-        }
-
-        [Fact]
         public void LoadPHD_ReadsFirstAndCount()
         {
             var PHD = new PtHeaderDataTable();

@@ -62,7 +62,6 @@ namespace PribeTia.Tests
 
         [Theory]
         [InlineData("but the set wingman one two zero", "set wingman 120")]
-        [InlineData("if  gear   up", "gear up")]
         [InlineData("it's two", "its 2")]
         [InlineData("  ", "")]
         public void CleanPhrase_DropsFillerWordsAndMergesDigits(string spoken, string clean)

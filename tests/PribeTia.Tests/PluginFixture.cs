@@ -37,6 +37,7 @@ namespace PribeTia.Tests
             Cancel.Cancel();
             if (previousAppsDir != null) Registry.SetValue(AppsDirKey, "AppsDir", previousAppsDir);
             else Registry.CurrentUser.OpenSubKey(@"SOFTWARE\DraroNo\DraroNo FV BMS F16", true)?.DeleteValue("AppsDir", false);
+            if (Directory.Exists(AppsDir)) Directory.Delete(AppsDir, true);
         }
 
         // the keys sent to Falcon BMS since the last call
@@ -54,7 +55,8 @@ namespace PribeTia.Tests
             return new Dictionary<string, string> { { "Sp_Phrase", phrase }, { "Sp_Match", phrase }, { "Sp_Group", group }, { "Sp_Command", phrase } };
         }
 
-        // runs the FoxVox stand-in on a copy of the plugin in a folder of its own, with what a test put there
+        // runs the FoxVox stand-in on a copy of the plugin in a folder of its own, with what a test put there; gives the host's
+        // output, then the plugin's log, and deletes the folder
         public static string RunHost(string input, Action<string> prepare = null, string waitFor = null)
         {
             string dir = Path.Combine(Path.GetTempPath(), "fvhost-" + Guid.NewGuid().ToString("N"));
@@ -83,6 +85,9 @@ namespace PribeTia.Tests
                 host.StandardInput.Close();
                 host.WaitForExit();
                 host.WaitForExit(1000);
+                string log = Path.Combine(dir, "Saved Games", "DraroNo", "FoxVox", "DraroNoFV.log");
+                lock (output) output.Append(File.Exists(log) ? File.ReadAllText(log) : "");
+                Directory.Delete(dir, true);
                 lock (output) return output.ToString();
             }
         }

@@ -28,12 +28,11 @@ namespace PribeTia.Tests
         [Fact]
         public void RegisterFV_WithoutTheCommandsFile_ReportsFailedLoading()
         {
-            string hostDir = null;
-            string output = PluginFixture.RunHost("", dir => File.Delete(Path.Combine(hostDir = dir, "commands.txt")));
+            string output = PluginFixture.RunHost("", dir => File.Delete(Path.Combine(dir, "commands.txt")));
 
             Assert.DoesNotContain("registration complete", output);
             Assert.Contains("FoxVox: 0 voice commands", output);
-            Assert.Contains("Failed loading FV", File.ReadAllText(Path.Combine(hostDir, "Saved Games", "DraroNo", "FoxVox", "DraroNoFV.log")));
+            Assert.Contains("Failed loading FV", output);
         }
 
         [Fact]

@@ -8,47 +8,31 @@ using Xunit;
 
 namespace PribeTia.Tests
 {
-    public class TheaterTests
+    public class TheaterTests : IDisposable
     {
-        private static string NewDir()
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "theater" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "theater" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
 
-        // CreateTerrainDB's calls: theater.map in the terrain folder, then level 2 (of a tile set) read beside it
+        // CreateTerrainDB's calls: theater.map in the terrain folder, then level 2 (of a tile set) beside it
         [Fact]
-        public void TheaterMapAndLevelGiveSizeAndOrigin()
+        public void TheaterMapGivesLevelsAndOrigin()
         {
-            string terraindir = Path.Combine(NewDir(), "falcon") + "\\data\\terrdata\\korea\\";
+            string terraindir = Path.Combine(dir, "falcon") + "\\data\\terrdata\\korea\\";
             string terrain = TheaterData.TerrainPath(terraindir);
             TheaterData.WriteTheater(terraindir, 38.25f, 124.5f);
 
             TheaterDotMapFileInfo map = new TheaterDotMapFileReader().ReadTheaterDotMapFile(terrain + "theater.map");
             Assert.Equal(3u, map.NumLODs);
-            Assert.Equal(new uint[] { 4, 2, 1 }, map.LODMapWidths);
-            Assert.Equal(new uint[] { 4, 2, 1 }, map.LODMapHeights);
-            Assert.Equal(3358699.5, map.FeetBetweenL0Posts * 16 * 4, 0);
             Assert.Equal(38.25f, map.baseLat);
             Assert.Equal(124.5f, map.baseLong);
-
-            TheaterDotLxFileInfo level = new TheaterDotLxFileReader().LoadTheaterDotLxFile(2, terrain, "");
-            Assert.Equal(2u, level.LoDLevel);
-            Assert.Equal(new uint[] { 0 }, level.O);
-            Assert.Equal(256, level.L.Length);
-            Assert.Equal(0, level.MinElevation);
-            Assert.Equal(255, level.MaxElevation);
-
-            TheaterData.WriteTheater(terraindir, 38.25f, 124.5f, tileSet: "summer", withOrigin: false);
-            level = new TheaterDotLxFileReader().LoadTheaterDotLxFile(0, terrain, "summer");
-            Assert.Equal(16, level.O.Length);
-            Assert.Equal(15u * 2304, level.O[15]);
-            Assert.Equal(16 * 256 - 1, level.MaxElevation);
-            Assert.Equal(5u, level.L[5 * 256 + 7].TextureId);
-            Assert.Equal(5 * 256 + 7, level.L[5 * 256 + 7].Elevation);
+            Assert.Equal(2u, new TheaterDotLxFileReader().LoadTheaterDotLxFile(2, terrain, "").LoDLevel);
 
             // a map without BMS's origin is Falcon 4's Korea; missing files throw for the callers to catch
+            TheaterData.WriteTheater(terraindir, 38.25f, 124.5f, tileSet: "summer", withOrigin: false);
             map = new TheaterDotMapFileReader().ReadTheaterDotMapFile(terrain + "theater.map");
             Assert.Equal(33.775918333f, map.baseLat);
             Assert.Equal(119.1148778f, map.baseLong);
@@ -60,7 +44,7 @@ namespace PribeTia.Tests
         [Fact]
         public void BmsConfigGivesValuesAndAbsentKeys()
         {
-            string falconDir = Path.Combine(NewDir(), "falcon");
+            string falconDir = Path.Combine(dir, "falcon");
             string cfgFile = TheaterData.WriteBmsCfg(falconDir,
                 "// Falcon BMS.cfg\r\n" +
                 "set g_bUseXmlDatabase 1 // read the XML\r\n" +

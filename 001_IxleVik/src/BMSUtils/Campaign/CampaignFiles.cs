@@ -93,7 +93,7 @@ namespace BMSUtils
         }
     }
 
-    // the objective deltas (.OBD); ObjectiveDeltas.Apply puts them on the objectives
+    // the objective deltas (.OBD)
     public class ObdFile
     {
         public ObjectiveDeltas[] deltas;

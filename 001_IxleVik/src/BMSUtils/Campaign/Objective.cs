@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using static BMSUtils.F4Structs;
 
 namespace BMSUtils
@@ -81,34 +80,6 @@ namespace BMSUtils
             int saved = version >= 64 ? numFstatus : 1; // before 64 one status byte was saved, whatever the count
             Array.Copy(bytes, offset, fStatus, 0, Math.Min(saved, numFstatus));
             offset += saved;
-        }
-
-        // gives each objective that has a delta the owner, supply, fuel, losses, repair time and feature status of its delta
-        public static void Apply(ObjectiveDeltas[] deltas, Objective[] objectives)
-        {
-            Dictionary<ulong, Objective> byId = new Dictionary<ulong, Objective>();
-            foreach (Objective objective in objectives)
-            {
-                if (objective != null)
-                {
-                    byId[((ulong)objective.id.creator_ << 32) | objective.id.num_] = objective;
-                }
-            }
-
-            foreach (ObjectiveDeltas delta in deltas)
-            {
-                Objective objective;
-                if (delta != null && byId.TryGetValue(((ulong)delta.id.creator_ << 32) | delta.id.num_, out objective))
-                {
-                    objective.owner = delta.owner;
-                    objective.supply = delta.supply;
-                    objective.fuel = delta.fuel;
-                    objective.losses = delta.losses;
-                    objective.lastRepair = delta.lastRepair;
-                    objective.numStatuses = delta.numFstatus;
-                    objective.fstatus = (byte[])delta.fStatus.Clone();
-                }
-            }
         }
     }
 }

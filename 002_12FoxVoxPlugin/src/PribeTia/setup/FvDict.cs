@@ -16,7 +16,7 @@ namespace PribeTia.setup
         {
             var dict = new Dictionary<string, string>();
 
-            if (group == "all" || group == "IcpComm")
+            if (group == "all")
             {
                 foreach (var icp in (Dictionary<string, IcpCmd>)Globals.SessionState["IcpCommands"])
                 {
@@ -43,7 +43,7 @@ namespace PribeTia.setup
                 }
             }
 
-            if (group == "all" || group == "SimComm")
+            if (group == "all")
             {
                 foreach (var sim in ((Dictionary<string, SimCmd>)Globals.SessionState["SimCommands"]).Values.Distinct())
                 {
@@ -54,7 +54,7 @@ namespace PribeTia.setup
                 }
             }
 
-            if (group == "all" || group == "FilterPhraseComm")
+            if (group == "all")
             {
                 foreach (var filter in FvGlobals.PhraseFilters.Keys)
                     dict["phrase filter by " + filter] = "FilterPhraseComm|" + filter;
