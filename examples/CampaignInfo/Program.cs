@@ -28,7 +28,7 @@ namespace CampaignInfo
 
             Console.WriteLine("Airbases:");
             foreach (var airbase in camp.GetAirbases())
-                Console.WriteLine($"  {camp.GetAirbaseName(airbase.id)} ({camp.GetOwner(airbase.owner)})");
+                Console.WriteLine($"  {camp.GetAirbaseName(airbase)} ({camp.GetOwner(airbase.owner)})");
 
             Console.WriteLine("Flights:");
             for (int i = 0; i < camp.FlightTable.Length; i++)

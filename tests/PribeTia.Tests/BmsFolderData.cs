@@ -116,25 +116,25 @@ namespace PribeTia.Tests
         }
 
         // the save's embedded files
-        public static (string, byte[])[] Save()
+        public static (string, byte[])[] Save(int version = SaveVersion)
         {
             const short Base = 100;
-            byte[] flight(uint id, short campId, byte callsign, byte num, byte[] planes, uint[] waypoints) => Flight(SaveVersion, new CampEntity
+            byte[] flight(uint id, short campId, byte callsign, byte num, byte[] planes, uint[] waypoints) => Flight(version, new CampEntity
             {
                 Type = Base + 9, Id = id, CampId = campId, Owner = 1, X = 101, Y = 201, Mission = 1, Squadron = Squadron36, CallsignId = callsign,
                 CallsignNum = num, PlaneStats = planes, Waypoints = waypoints,
             });
             byte[] uni = Uni(
-                Squadron(SaveVersion, new CampEntity { Type = Base, Id = Squadron36, CampId = 101, Owner = 1, X = 100, Y = 200, NameId = 36 }),
+                Squadron(version, new CampEntity { Type = Base, Id = Squadron36, CampId = 101, Owner = 1, X = 100, Y = 200, NameId = 36 }),
                 flight(Viper, 102, 0, 1, new byte[] { 1, 1, 1, 1 }, new uint[] { 0, 0x100, 0, 0x500 }),
                 flight(Cobra, 103, 1, 2, new byte[] { 1, 1, 0, 0 }, new uint[] { 0, 0x400, 0 }),
-                Package(SaveVersion, new CampEntity { Type = Base + 10, Id = Strike, CampId = 104, Owner = 1, X = 101, Y = 201, NameId = 7, Elements = new[] { Viper, Cobra } }),
-                Battalion(SaveVersion, new CampEntity { Type = Base + 2, Id = Sa6, CampId = 105, Owner = 2, X = 300, Y = 400, Flags = 0x20, Division = 3 }),
-                Battalion(SaveVersion, new CampEntity { Type = Base + 13, Id = Zsu, CampId = 106, Owner = 2, X = 302, Y = 404, Flags = 0x20, Division = 3 }),
-                Brigade(SaveVersion, new CampEntity { Type = Base + 15, Id = Brigade5, CampId = 107, Owner = 2, X = 310, Y = 410, Flags = 0x20, NameId = 5, Division = 5 }),
-                TaskForce(SaveVersion, new CampEntity { Type = Base + 11, Id = CarrierGroup, CampId = 108, Owner = 1, X = 20, Y = 30, NameId = 70 }));
-            byte[] obj = Obj(Objective(SaveVersion, Airbase(Osan, 11, 1, 1)), Objective(SaveVersion, Airbase(Sunan, 12, 2, 2)),
-                Objective(SaveVersion, new CampEntity { Type = Base + 16, Id = Deck, CampId = 13, Owner = 1, X = 20, Y = 30, NameId = 3 }));
+                Package(version, new CampEntity { Type = Base + 10, Id = Strike, CampId = 104, Owner = 1, X = 101, Y = 201, NameId = 7, Elements = new[] { Viper, Cobra } }),
+                Battalion(version, new CampEntity { Type = Base + 2, Id = Sa6, CampId = 105, Owner = 2, X = 300, Y = 400, Flags = 0x20, Division = 3 }),
+                Battalion(version, new CampEntity { Type = Base + 13, Id = Zsu, CampId = 106, Owner = 2, X = 302, Y = 404, Flags = 0x20, Division = 3 }),
+                Brigade(version, new CampEntity { Type = Base + 15, Id = Brigade5, CampId = 107, Owner = 2, X = 310, Y = 410, Flags = 0x20, NameId = 5, Division = 5 }),
+                TaskForce(version, new CampEntity { Type = Base + 11, Id = CarrierGroup, CampId = 108, Owner = 1, X = 20, Y = 30, NameId = 70 }));
+            byte[] obj = Obj(Objective(version, Airbase(Osan, 11, 1, 1)), Objective(version, Airbase(Sunan, 12, 2, 2)),
+                Objective(version, new CampEntity { Type = Base + 16, Id = Deck, CampId = 13, Owner = 1, X = 20, Y = 30, NameId = 3 }));
 
             var header = new CampaignClassDataType
             {
@@ -152,16 +152,22 @@ namespace PribeTia.Tests
             TeamBasicInfo[] basics = Teams.Select(t => new TeamBasicInfo { teamName = t, teamMotto = t + " motto" }).ToArray();
             return new (string, byte[])[]
             {
-                ("korea1.cmp", Cmp(SaveVersion, header, basics)),
+                ("korea1.cmp", Cmp(version, header, basics)),
                 ("korea1.obj", obj),
-                ("korea1.obd", Obd(ObjectiveDelta(SaveVersion, Sunan, 1, new byte[] { 3, 0 }))),
+                ("korea1.obd", Obd(ObjectiveDelta(version, Sunan, 1, new byte[] { 3, 0 }))),
                 ("korea1.uni", uni),
-                ("korea1.tea", Tea(Teams.Select((t, who) => Team(SaveVersion, (byte)who, t)).ToArray())),
+                ("korea1.tea", Tea(Teams.Select((t, who) => Team(version, (byte)who, t)).ToArray())),
                 ("korea1.evt", Evt(new CampEvent { id = 4, flags = 1 }, new CampEvent { id = 9 })),
                 ("korea1.pol", Pol(0x06, new PrimaryObjective { id = new VU_ID { num_ = Sunan, creator_ = Creator }, priority = new short[] { 0, 90, 10, 0, 0, 0, 0, 0 } })),
                 ("korea1.pst", Pst(new PersistantObject { x = 1.5f, y = 2.5f, unionData = new VU_ID { num_ = 30, creator_ = 31 }, index = 4, visType = 700 })),
-                ("korea1.ver", Ver(SaveVersion)),
+                ("korea1.ver", Ver(version)),
             };
+        }
+
+        // a file of the readers' program folder (ProgramPath: PribeTia.dll's folder) under the name they build, ProgramPath + "\" + name
+        public static string ProgramFile(string name)
+        {
+            return Path.GetDirectoryName(typeof(IxleVik.SolbeRio.MyCamp).Assembly.Location) + "\\" + name;
         }
 
         // the registry's baseDir set to falconDir until disposed; then as it was

@@ -23,6 +23,7 @@ namespace PribeTia.Tests
             Globals.BmsVersion = "4.38";
             Save = Write(Root);
             baseDir = new BaseDir(FalconDir(Root));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VehToPpt.ini"), ProgramFile("VehToPpt.ini"), true);
         }
 
         public string Falcon => FalconDir(Root);
@@ -36,6 +37,7 @@ namespace PribeTia.Tests
         public void Dispose()
         {
             baseDir.Dispose();
+            File.Delete(ProgramFile("VehToPpt.ini"));
             Directory.Delete(Root, true);
         }
     }
@@ -156,9 +158,9 @@ namespace PribeTia.Tests
             Assert.Equal(new[] { "SA-6 TEL", "ZSU-23-4" }, airDef[2].PPT.Select(p => p.Name));
             Assert.Equal(new[] { 105, 106 }, airDef[2].PPT.Select(p => p.CampId));
             Assert.Equal(new[] { 1, 2 }, airDef[2].PPT.Select(p => p.SamOrAAA)); // 2: its vehicle's type or subtype is 1
-            // without VehToPpt.ini (ProgramPath + "\VehToPpt.ini") every site takes ppt.ini's first line
-            Assert.Equal(new[] { "6", "6" }, airDef[2].PPT.Select(p => p.Code));
-            Assert.Equal(130000f, airDef[2].PPT[0].FalconRNG);
+            // the shipped VehToPpt.ini gives each site its own line of ppt.ini (issue 17)
+            Assert.Equal(new[] { "6", "Z" }, airDef[2].PPT.Select(p => p.Code));
+            Assert.Equal(new[] { 130000f, 8000f }, airDef[2].PPT.Select(p => p.FalconRNG));
             Assert.Equal(new[] { 400.5f * 3279.98f, 300.5f * 3279.98f }, new[] { airDef[2].PPT[0].FalconX, airDef[2].PPT[0].FalconY });
 
             Division[] divisions = camp.DivisionTable;
@@ -251,19 +253,25 @@ namespace PribeTia.Tests
             Assert.Empty(Private<InValidPlane[]>(camp, "InvalidAcTypes"));
         }
 
-        // the plugin, with this save named in its settings, gives the airbase radio command for each airbase, and saying it sends the command (issue 11)
-        [Fact]
-        public void Plugin_NamesTheSavesAirbasesInItsRadioCommands()
+        // the plugin, with this save named in its settings, gives the airbase radio command for each airbase, and saying it sends the
+        // command (issue 11); from version 106 on the names are CampObjData.XML's (issue 17)
+        [Theory]
+        [InlineData(SaveVersion, "osan air base;sunan airport;cvn-70")]
+        [InlineData(106, "osan ab;cvn-70")]
+        public void Plugin_NamesTheSavesAirbasesInItsRadioCommands(int version, string airbases)
         {
-            string output = PluginFixture.RunHost("request landing at sunan airport\n", dir =>
+            string save = version == SaveVersion ? fx.Save : fx.Save.Replace("korea1", "korea" + version);
+            CampaignData.WriteSave(save, Save(version));
+            string first = airbases.Split(';')[0];
+            string output = PluginFixture.RunHost($"request landing at {first}\n", dir =>
             {
                 string settings = Path.Combine(dir, "settings.cfg");
-                File.WriteAllText(settings, File.ReadAllText(settings).Replace("FvCampaignSave=", "FvCampaignSave=" + fx.Save));
+                File.WriteAllText(settings, File.ReadAllText(settings).Replace("FvCampaignSave=", "FvCampaignSave=" + save));
             });
 
-            foreach (string airbase in new[] { "osan air base", "sunan airport", "cvn-70" })
-                Assert.Contains($"  request landing at {airbase}  =>  RadioComm|request landing at [osan air base;sunan airport;cvn-70]", output);
-            Assert.Contains("[DarkBlue]  Sending RadioComm:request landing at [osan air base;sunan airport;cvn-70] => request landing at sunan airport", output);
+            foreach (string airbase in airbases.Split(';'))
+                Assert.Contains($"  request landing at {airbase}  =>  RadioComm|request landing at [{airbases}]", output);
+            Assert.Contains($"[DarkBlue]  Sending RadioComm:request landing at [{airbases}] => request landing at {first}", output);
             Assert.Contains("JJ:  key ATCRequestClearance", output);
         }
     }

@@ -34,14 +34,15 @@ namespace PribeTia.Tests
                 File.WriteAllBytes(Levels, new byte[0]);
             }
 
-            // the theater's off-map airbases, ProgramPath + "\" + theater + "_OffMapAbList.dat": ProgramPath is never set, so in the current directory
-            File.WriteAllText(Root + "/\\Korea_OffMapAbList.dat", "# name,x,y,side\r\nKunsan AB,-20,150,1\r\n");
+            // the theater's off-map airbases, in the reader's program folder
+            File.WriteAllText(ProgramFile("Korea_OffMapAbList.dat"), "# name,x,y,side\r\nKunsan AB,-20,150,1\r\n");
             Directory.SetCurrentDirectory(Root);
         }
 
         public void Dispose()
         {
             Directory.SetCurrentDirectory(previous);
+            File.Delete(ProgramFile("Korea_OffMapAbList.dat"));
             if (madeLevels)
             {
                 File.Delete(Levels);

@@ -87,7 +87,7 @@ namespace DraroNoBMS_VaPlugin
             try
             {
                 var camp = new IxleVik.SolbeRio.MyCamp(save, int.Parse(Globals.BmsVersion.Split('.')[1]));
-                airbases = camp.GetAirbases().Select(a => camp.GetAirbaseName(a.id).Trim().ToLowerInvariant()).ToList();
+                airbases = camp.GetAirbases().Select(a => camp.GetAirbaseName(a).Trim().ToLowerInvariant()).ToList();
             }
             catch (Exception e)
             {

@@ -168,6 +168,7 @@ namespace LoadIxleViks
 
         public MyCamp(string fName)
         {
+            ProgramPath = Path.GetDirectoryName(typeof(MyCamp).Assembly.Location);
             OpenFile(fName);
         }
 

@@ -452,6 +452,7 @@ namespace IxleVik.SolbeRio {
             this.MinorPart = bmsVersion;
             var regKeyPath = $"HKEY_LOCAL_MACHINE\\SOFTWARE\\WOW6432Node\\Benchmark Sims\\Falcon BMS {Globals.BmsVersion}";
             this.strFalconDir = (string)Registry.GetValue(regKeyPath, "baseDir", $"c:\\Program Files\\Falcon BMS {Globals.BmsVersion}");
+            this.ProgramPath = System.IO.Path.GetDirectoryName(typeof(MyCamp).Assembly.Location);
             this.OpenFile(fName);
         }
 

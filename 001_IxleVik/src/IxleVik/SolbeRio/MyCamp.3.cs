@@ -88,6 +88,14 @@ namespace IxleVik.SolbeRio
             }).ToArray();
         }
 
+        // an airbase's name; saves of version 106 on hold no objective names, and CampObjData.XML gives it
+        public string GetAirbaseName(Objective airbase)
+        {
+            string name = GetAirbaseName(airbase.id);
+            int nr = GetObjDataNr(airbase.campId);
+            return name == "" && nr >= 0 ? ObjData[nr].CampName ?? "" : name;
+        }
+
         private Objective ObjectiveCopy(int i)
         {
             return ObjectiveTable[i].Copy();
