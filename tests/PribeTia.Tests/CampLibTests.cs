@@ -73,6 +73,15 @@ namespace PribeTia.Tests
         }
 
         [Fact]
+        public void Exact_times_keep_their_whole_minutes_and_seconds()
+        {
+            const uint time = 86400000 + 13 * 3600000 + 47 * 60000;    // day 2, 13:47:00
+            Assert.Equal(new[] { "2, 13:47:00", "47", "00", "000" }, new[] { lib.GetTimeDay(time), lib.GetMin(time), lib.GetSec(time), lib.GetMilSec(time) });
+            Assert.Equal(new[] { "1, 00:00:13", "1, 00:00:13:000", "00:00:13", "00:13", "13", "000" },
+                new[] { lib.GetTimeDay(13000), lib.GetTimeDayMilSec(13000), lib.GetTime(13000), lib.GetTimeNoHour(13000), lib.GetSec(13000), lib.GetMilSec(13000) });
+        }
+
+        [Fact]
         public void Mission_names_convert_both_ways_before_and_since_4_35()
         {
             for (int mission = 0; mission <= 50; mission++)

@@ -3055,7 +3055,7 @@ namespace BMSUtils
 				}
 				double minutes = (totalHours - (double)wholeHours) * 60.0;
 				int minute = checked((int)minutes);
-				double seconds = (minutes - (double)minute) * 60.0;
+				double seconds = Math.Round((minutes - (double)minute) * 60.0, 6);
 				if (seconds > 59.9999)
 				{
 					minute = checked(minute + 1);
@@ -3146,7 +3146,7 @@ namespace BMSUtils
 				}
 				double minutes = (totalHours - (double)wholeHours) * 60.0;
 				int minute = checked((int)minutes);
-				double seconds = (minutes - (double)minute) * 60.0;
+				double seconds = Math.Round((minutes - (double)minute) * 60.0, 6);
 				if (seconds > 59.9999)
 				{
 					minute = checked(minute + 1);
@@ -3217,7 +3217,7 @@ namespace BMSUtils
 				}
 				double minutes = (totalHours - (double)wholeHours) * 60.0;
 				int minute = checked((int)minutes);
-				double seconds = (minutes - (double)minute) * 60.0;
+				double seconds = Math.Round((minutes - (double)minute) * 60.0, 6);
 				if (seconds > 59.9999)
 				{
 					minute = checked(minute + 1);
@@ -3269,7 +3269,7 @@ namespace BMSUtils
 				int wholeHours = checked((int)totalHours);
 				double minutes = (totalHours - (double)wholeHours) * 60.0;
 				int minute = checked((int)minutes);
-				double seconds = (minutes - (double)minute) * 60.0;
+				double seconds = Math.Round((minutes - (double)minute) * 60.0, 6);
 				if (seconds > 59.9999)
 				{
 					minute = checked(minute + 1);
@@ -3337,7 +3337,7 @@ namespace BMSUtils
 			{
 				double totalHours = (double)intTime / (double)CampaignHours;
 				int wholeHours = checked((int)totalHours);
-				double minutes = (totalHours - (double)wholeHours) * 60.0;
+				double minutes = Math.Round((totalHours - (double)wholeHours) * 60.0, 9);
 				int minute = checked((int)minutes);
 				result = Strings.Format(minute, "00");
 			}
@@ -3355,9 +3355,9 @@ namespace BMSUtils
 			{
 				double totalHours = (double)intTime / (double)CampaignHours;
 				int wholeHours = checked((int)totalHours);
-				double minutes = (totalHours - (double)wholeHours) * 60.0;
+				double minutes = Math.Round((totalHours - (double)wholeHours) * 60.0, 9);
 				int minute = checked((int)minutes);
-				int second = checked((int)((minutes - (double)minute) * 60.0));
+				int second = checked((int)Math.Round((minutes - (double)minute) * 60.0, 6));
 				result = Strings.Format(second, "00");
 			}
 			return result;
@@ -3374,9 +3374,9 @@ namespace BMSUtils
 			{
 				double totalHours = (double)intTime / (double)CampaignHours;
 				int wholeHours = checked((int)totalHours);
-				double minutes = (totalHours - (double)wholeHours) * 60.0;
+				double minutes = Math.Round((totalHours - (double)wholeHours) * 60.0, 9);
 				int minute = checked((int)minutes);
-				double seconds = (minutes - (double)minute) * 60.0;
+				double seconds = Math.Round((minutes - (double)minute) * 60.0, 6);
 				int second = checked((int)seconds);
 				int milliseconds = checked((int)Math.Round(Math.Round((seconds - (double)second) * 1000.0, 0)));
 				result = Strings.Format(milliseconds, "000");
