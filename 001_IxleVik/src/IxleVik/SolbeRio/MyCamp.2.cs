@@ -293,7 +293,7 @@ namespace IxleVik.SolbeRio
                                     // Some modders decided to use an extra art folder for their
                                     // campmap.idx files.
                                     if (arrTheaters[x].artdir.Length > 4)
-                                        subPath = Strings.Mid(arrTheaters[x].artdir, arrTheaters[x].artdir.Length - 4, 4);
+                                        subPath = Strings.Mid(arrTheaters[x].artdir, arrTheaters[x].artdir.Length - 3, 4);
                                     else
                                         subPath = Strings.Mid(arrTheaters[x].artdir, arrTheaters[x].artdir.Length - 3, 3);
                                     if (!File.Exists(tmpPath))

@@ -270,7 +270,7 @@ namespace LoadIxleViks
                                     string Aw = "";
                                     if (arrTheaters[tI].artdir.Length > 4)
                                     {
-                                        Aw = Strings.Mid(arrTheaters[tI].artdir, arrTheaters[tI].artdir.Length - 4, 4);
+                                        Aw = Strings.Mid(arrTheaters[tI].artdir, arrTheaters[tI].artdir.Length - 3, 4);
                                     }
                                     else if (arrTheaters[tI].artdir.Length > 4 == false)
                                     {
