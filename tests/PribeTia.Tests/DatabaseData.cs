@@ -122,7 +122,7 @@ namespace PribeTia.Tests
             Table(dir + "falcon4.fcd", Features.Select(f => Rec(60, 0, f.Index, 8, Chars(new string(f.Name), 20))));
             Table(dir + "falcon4.fed", FeatureEntries.Select(f => Rec(32, 0, f.Index)));
             Table(dir + "falcon4.ocd", Objectives.Select((o, i) => Rec(54, 0, ObjectiveClasses[i], 2, Chars(new string(o.Name), 20), 26, o.PtDataIndex, 50, o.Features, 52, (short)o.FirstFeature)));
-            Table(dir + "falcon4.phd", PtHeaders.Select(h => Rec(28, 3, (byte)h.count, 18, (short)h.first)));
+            Table(dir + "falcon4.phd", PtHeaders.Select(h => Rec(28, 3, (byte)h.count, 20, (short)h.first)));
             Table(dir + "falcon4.ssd", new[] { Rec(603, 0, Stores, 602, (byte)1) });
         }
 

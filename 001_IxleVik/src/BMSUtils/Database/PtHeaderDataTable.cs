@@ -8,7 +8,7 @@ namespace BMSUtils
 {
     public class PtHeaderDataTable
     {
-        // Falcon's PHD record: objective, type, count at 3, feature dependencies, a spare byte, data, heading, first at 18, texture, runway, next header
+        // Falcon's PHD record: objective, type, count at 3, feature dependencies, a spare byte, data, heading, first at 20, texture, runway, next header
         private const int PHD_SIZE = 28;
 
         // DataReadMode 0 (BMS's g_nObjectiveDataReadMode) reads the per-objective files (ObjectiveRelatedData) first; 003 passes no mode
@@ -50,7 +50,7 @@ namespace BMSUtils
         {
             return DatabaseFile.ReadBin(fName, PHD_SIZE, (inByt, Loc) => new PtHeaderDataType
             {
-                first = BitConverter.ToInt16(inByt, Loc + 18),
+                first = BitConverter.ToInt16(inByt, Loc + 20),
                 count = inByt[Loc + 3],
             });
         }
