@@ -260,7 +260,7 @@ namespace PribeTia.Tests
         [InlineData(106, "osan ab;cvn-70")]
         public void Plugin_NamesTheSavesAirbasesInItsRadioCommands(int version, string airbases)
         {
-            string save = version == SaveVersion ? fx.Save : fx.Save.Replace("korea1", "korea" + version);
+            string save = fx.Save.Replace("korea1", "korea" + version);
             CampaignData.WriteSave(save, Save(version));
             string first = airbases.Split(';')[0];
             string output = PluginFixture.RunHost($"request landing at {first}\n", dir =>
