@@ -40,6 +40,8 @@ namespace PribeTia.Tests
             Assert.Equal(new List<string> { "set", "set wingman" }, lookup.GetKeysWithPrefixOf("set wingman 120"));
             Assert.Empty(lookup.GetKeysWithPrefixOf("wingman set"));
             Assert.Equal(new List<string> { "request fuel" }, lookup.GetKeysWithSuffixOf("arco 1 Request Fuel"));
+            Assert.Equal(new[] { new KeyValuePair<string, int>("set wingman", 2) }, lookup.GetValuesWithPrefix("set w"));
+            Assert.Empty(lookup.GetValuesWithPrefix("wingman"));
         }
     }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using PribeTia.VaWrapper;
 using Xunit;
 
@@ -84,26 +86,34 @@ namespace PribeTia.Tests
             Assert.Contains("[White] DraroNo Plugin operation terminated", output);
         }
 
+        // Falcon started after the plugin, its shared memory without a callsign until the player is in the cockpit: the updater,
+        // which first looks 10 s after the start and then every 10 s, waits for both
         [Fact]
         public void CallsignChange_UpdatesTheRadioCommands()
         {
             string falconDir = Path.Combine(fx.AppsDir, "falcon");
             Directory.CreateDirectory(falconDir);
             File.Copy("/bin/sleep", Path.Combine(falconDir, "Falcon BMS"));
-            using (var falcon = Process.Start(Path.Combine(falconDir, "Falcon BMS"), "60"))
+            Process falcon = null;
+            string output = PluginFixture.RunHost("arco 1 request fuel\n", dir =>
             {
-                string output = PluginFixture.RunHost("arco 1 request fuel\n", dir =>
+                File.WriteAllText(Path.Combine(dir, "settings.cfg"), "FvUseCallSign=true\nFvAddAtcAgent=true\n");
+                string shared = Path.Combine(dir, "Saved Games", "DraroNo", "FoxVox", "FalconSharedMem.txt");
+                Directory.CreateDirectory(Path.GetDirectoryName(shared));
+                File.WriteAllText(shared, "isFlying=true\nPlayerCallsign=\n");
+                Task.Run(() =>
                 {
-                    File.WriteAllText(Path.Combine(dir, "settings.cfg"), "FvUseCallSign=true\nFvAddAtcAgent=true\n");
-                    Directory.CreateDirectory(Path.Combine(dir, "Saved Games", "DraroNo", "FoxVox"));
-                    File.WriteAllText(Path.Combine(dir, "Saved Games", "DraroNo", "FoxVox", "FalconSharedMem.txt"),
-                        "isFlying=true\nPlayerCallsign=Viper\nPlayerSlot=1\nTankerCallsign=Arco\nTankerNumber=1\n");
-                }, "voice commands updated");
-                falcon.Kill();
+                    Thread.Sleep(15000);
+                    falcon = Process.Start(Path.Combine(falconDir, "Falcon BMS"), "60");
+                    Thread.Sleep(10000);
+                    File.WriteAllText(shared, "isFlying=true\nPlayerCallsign=Viper\nPlayerSlot=1\nTankerCallsign=Arco\nTankerNumber=1\n");
+                });
+            }, "voice commands updated");
+            falcon?.Kill();
+            falcon?.Dispose();
 
-                Assert.Contains("  arco 1 request fuel  =>  RadioComm|request fuel", output);
-                Assert.Contains("JJ:  key TankerRequestFuel", output);
-            }
+            Assert.Contains("  arco 1 request fuel  =>  RadioComm|request fuel", output);
+            Assert.Contains("JJ:  key TankerRequestFuel", output);
         }
 
         [Fact]

@@ -149,7 +149,7 @@ namespace DraroNoBMS_VaPlugin
                     }
                     var terms = new[] { segments[1] }.Concat(SearchTerms).ToList();
                     Process.Start(new ProcessStartInfo(ManualFinder, string.Join(" ", terms.Select(t => $"\"{t}\"")))
-                        { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(ManualFinder) });
+                        { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(ManualFinder) })?.Dispose();
                     vaProxy.WriteToLog($"Searching the BMS documents for: {string.Join(", ", terms)}", "green");
                     SearchTerms.Clear();
                     break;

@@ -35,7 +35,8 @@ namespace PribeTia.VaWrapper
                 node = next;
             }
 
-            node.KeysEndingHere.Add(key);
+            if (!node.KeysEndingHere.Contains(key))
+                node.KeysEndingHere.Add(key);
         }
 
         public bool TryGetValue(string key, out T value)
@@ -86,7 +87,16 @@ namespace PribeTia.VaWrapper
 
         public IEnumerable<KeyValuePair<string, T>> GetValuesWithPrefix(string prefix)
         {
-            foreach (string key in GetKeysWithPrefixOf(prefix))
+            var node = _root;
+            foreach (var c in prefix)
+            {
+                if (!node.Children.TryGetValue(c, out node))
+                    yield break;
+            }
+
+            var keys = new List<string>();
+            CollectKeys(node, keys);
+            foreach (string key in keys)
             {
                 yield return new KeyValuePair<string, T>(key, _data[key]);
             }

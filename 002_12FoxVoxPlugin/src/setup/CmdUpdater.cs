@@ -28,12 +28,20 @@ namespace PribeTia.setup
                     {
                         try
                         {
-                            if (!Config.IsProcessRunning("Falcon BMS")) return;
+                            if (!Config.IsProcessRunning("Falcon BMS"))
+                            {
+                                Thread.Sleep(10000);
+                                continue;
+                            }
                             
                             if (DraroNoBMS_VaPlugin.sharedMem.SharedMem.GetStatus("isFlying"))
                             {
                                 DraroNoBMS_VaPlugin.sharedMem.CallSignInfo callSignInfo = DraroNoBMS_VaPlugin.sharedMem.SharedMem.GetReadings("callSignInfo");
-                                if (callSignInfo.PlayerCallsign == "drarono" || callSignInfo.PlayerCallsign == "" ) return;
+                                if (callSignInfo.PlayerCallsign == "drarono" || callSignInfo.PlayerCallsign == "" )
+                                {
+                                    Thread.Sleep(10000);
+                                    continue;
+                                }
                                 
                                 if (!string.IsNullOrEmpty(Globals.CallSigns.PlayerCallsign) &&
                                     Globals.CallSigns.PlayerCallsign == callSignInfo.PlayerCallsign &&
