@@ -30,6 +30,7 @@ namespace PribeTia.Tests
             Assert.False(save(table, dir + "none/copy." + ext, ref xml));
 
             xml = true;
+            File.WriteAllText(dir.TrimEnd('/') + "\\falcon4_" + ext + "_Temp.xml", "<stale/>");    // a temp file an earlier save left
             Assert.True(save(table, dir + "falcon4_" + ext + ".xml", ref xml));
             T[] back = load(dir + "none/", dir + "falcon4_" + ext + ".xml", ref xml);
             Assert.True(xml);
@@ -165,14 +166,16 @@ namespace PribeTia.Tests
             Assert.Equal((byte)5, pdx[0].branchIdx);
             Assert.Equal(8.5f, pdx[1].maxheight);
 
-            // heading, runway, taxiway, parking group and crossing point live in the XML only
-            var gate = new PtDataTypeExtended { xOffset = 3f, maxheight = 10000f, maxwidth = 10000f, maxlength = 10000f, type = 12, rootIdx = 2,
-                heading = 90.5f, taxiwayLetter = 3, runwayNumber = 27, runwaySide = 1, parkingPointGroup = 2, isCrossingPoint = true };
+            // heading, runway, taxiway, parking group and crossing point live in the XML only; a takeoff point (flag 2) starts the
+            // branch numbers of the points with a root
+            var gate = new PtDataTypeExtended { xOffset = 3f, maxheight = 10000f, maxwidth = 10000f, maxlength = 10000f, type = 12, flags = 2, rootIdx = 2,
+                heading = 90.5f, taxiwayLetter = 3, runwayNumber = 27, runwaySide = 1, parkingPointGroup = 2, isCrossingPoint = true, branchNbr = 1 };
+            var taxi = new PtDataTypeExtended { maxheight = 10000f, maxwidth = 10000f, maxlength = 10000f, rootIdx = 2, heading = 360f, branchNbr = 2 };
             bool xml = true;
-            Assert.True(table.SavePDX(new[] { gate }, t.Dir + "gate.xml", ref xml));
-            PtDataTypeExtended back = table.LoadPDX(t.Dir, t.Dir + "gate.xml", ref xml, 1)[0];
-            gate.branchNbr = back.branchNbr;
-            Same(gate, back, 1e-6);
+            Assert.True(table.SavePDX(new[] { gate, taxi }, t.Dir + "gate.xml", ref xml));
+            PtDataTypeExtended[] back = table.LoadPDX(t.Dir, t.Dir + "gate.xml", ref xml, 1);
+            Same(new[] { gate, taxi }, back, 1e-6);
+            Assert.Equal(new[] { 1, 2 }, table.ReadXmlPDX(t.Dir + "gate.xml").Select(p => p.branchNbr));
         }
 
         [Fact]
@@ -190,14 +193,14 @@ namespace PribeTia.Tests
                 string file = name + "/" + name.Replace("OCD", "PDX") + ".xml";
                 Directory.CreateDirectory(t.Dir + "ObjectiveRelatedData/" + name);
                 Directory.CreateDirectory(folders + "/" + name);
-                var points = xs.Select(x => new PtDataTypeExtended { xOffset = x, maxheight = 10000f, maxwidth = 10000f, maxlength = 10000f, heading = 360f });
+                var points = xs.Select(x => new PtDataTypeExtended { xOffset = x, maxheight = 10000f, maxwidth = 10000f, maxlength = 10000f, heading = 360f, rootIdx = 1, branchIdx = 1 });
                 Assert.True(table.SavePDX(points.ToArray(), t.Dir + "ObjectiveRelatedData/" + file, ref xml));
                 File.Copy(t.Dir + "ObjectiveRelatedData/" + file, folders + "/" + file.Replace('/', '\\'));
             }
 
             PtDataTypeExtended[] all = table.LoadPDX(t.Dir, t.Dir + "falcon4_pdx.xml", ref xml, 0);
             ItemCountVec[] counts = table.ReadXmlPdxItemCount(folders);
-            Assert.Equal(3, all.Length);
+            Assert.Equal(new[] { 1, 2, 3 }, all.Select(p => p.branchNbr));
             Assert.Equal(2, counts.Length);
             foreach (ItemCountVec objective in counts)
             {
@@ -212,10 +215,10 @@ namespace PribeTia.Tests
         {
             using var t = new TableDir();
             File.WriteAllText(t.Dir + "rack.dat", string.Join("\n",
-                "DefineRack LAU-88", "RackCT 3", "RackStations\t3", "RackJettModes SEL ALL", "WeapJettModes SEL", "AddSWD 12 13",
+                "DefineRack LAU-88", "RackCT\t\t\t\t\t3", "RackStations\t3", "RackJettModes SEL ALL", "WeapJettModes SEL", "AddSWD 12 13",
                 "AddWId 101, 102", "RackSMSName LAU88", "AddLoadOrder 1 2 3", "AddWClass Missile AGM", "AddAny 1",
                 "DefineRack TER-9", "RackCT 2", "AddWId 7", "AddLoadOrder 3 1", "AddLoadOrder 2", "",
-                "DefineGroup STA3", "AddPylon", "PylonCT 1", "PylonSMSName STA3", "PylonJettModes SEL", "AddRack LAU-88", "AddRack TER-9",
+                "DefineGroup STA3", "AddPylon", "PylonCT\t\t1", "PylonSMSName STA3", "PylonJettModes SEL", "AddRack LAU-88", "AddRack TER-9",
                 "AddPylon", "AddRack TER-9") + "\n");
 
             BMSRacks racks = new RackTable().LoadRack(t.Dir + "rack.dat");
@@ -245,11 +248,11 @@ namespace PribeTia.Tests
         }
 
         // a KoreaObj.hdr with one color, palette, texture, LOD and parent; 4.3x headers carry 8-byte offsets
-        private static byte[] Hdr(bool longOffsets) => Bin(
+        internal static byte[] Hdr(bool longOffsets) => Bin(
             longOffsets ? 50884609u : 50884608u, 1, 1, 0.25f, 0.5f, 0.75f, 1f,
             1, new byte[1032],
             1, 0, longOffsets ? 5000000000L : (object)4096, longOffsets ? 70000L : (object)512, new byte[28], (short)2, (short)3,
-            0, 1, new byte[12], longOffsets ? 123456UL : (object)123456u, longOffsets ? 789UL : (object)789u,
+            0, 1, new byte[12], longOffsets ? 5000123456UL : (object)123456u, longOffsets ? 789UL : (object)789u,
             1, 12.5f, -6f, 6f, -3f, 3f, -1.5f, 1.5f, 0.8f, 0.6f, (short)1, (short)1, (byte)2, (byte)1, (byte)4, (byte)1, 0,
             1.5f, -2f, 0.5f, 0f, 1f, 2f, 35, 8000f, 37, 20000f);
 
@@ -265,7 +268,7 @@ namespace PribeTia.Tests
                 Assert.Equal(0.75f, hdr.Colors.Single().Blue);
                 Assert.Equal((longOffsets ? 5000000000L : 4096, longOffsets ? 70000L : 512, (short)2, (short)3),
                     (hdr.Textures[0].fileOffset, hdr.Textures[0].fileSize, hdr.Textures[0].palID, hdr.Textures[0].refCount));
-                Assert.Equal((123456u, 789u), (hdr.Lods[0].fileoffset, hdr.Lods[0].filesize));
+                Assert.Equal((longOffsets ? 5000123456UL : 123456UL, 789UL), (hdr.Lods[0].fileoffset, hdr.Lods[0].filesize));
                 HdrParent parent = hdr.Parents.Single();
                 Assert.Equal((12.5f, 1.5f, 0.8f, 0.6f), (parent.radius, parent.maxZ, parent.RadarSign, parent.IRSign));
                 Assert.Equal((2, 1, 4, 1), (parent.nLODs, parent.nSwitches, parent.nDOFs, parent.nSlots));

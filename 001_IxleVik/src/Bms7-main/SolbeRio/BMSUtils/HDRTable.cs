@@ -99,9 +99,9 @@ public class HDRTable
                 offset = checked(offset + 12);
                 if (longOffset)
                 {
-                    hdr.Lods[i].fileoffset = checked((uint)BitConverter.ToUInt64(arbuf, offset));
+                    hdr.Lods[i].fileoffset = BitConverter.ToUInt64(arbuf, offset);
                     offset = checked(offset + 8);
-                    hdr.Lods[i].filesize = checked((uint)BitConverter.ToUInt64(arbuf, offset));
+                    hdr.Lods[i].filesize = BitConverter.ToUInt64(arbuf, offset);
                     offset = checked(offset + 8);
                 }
                 else
@@ -234,7 +234,7 @@ public class HDRTable
             result = default(F4Structs.HdrParent);
         else
         {
-            FileStream fs = new FileStream(filename, FileMode.Open);
+            using FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
             StreamReader Massives = new StreamReader(fs);
             F4Structs.HdrParent hdrpart = default(F4Structs.HdrParent);
             while (!Massives.EndOfStream)

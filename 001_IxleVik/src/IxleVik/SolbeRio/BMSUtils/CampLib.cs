@@ -82,7 +82,7 @@ namespace BMSUtils
 
 		public float BOLTZ = 1.38E-23f;
 
-		public float PI = 3.1415727f;
+		public float PI = 3.1415927f;
 
 		public float HALF_PI = 1.5707964f;
 
@@ -2862,6 +2862,9 @@ namespace BMSUtils
 			case 26:
 				result = "JAM";
 				break;
+			case 27:
+				result = "LAND2";
+				break;
 			case 30:
 				result = "FAC";
 				break;
@@ -3877,7 +3880,7 @@ namespace BMSUtils
 				result = "AMIS_TRAINING";
 				break;
 			case 41:
-				result = ((MinorPart < 35 & Build < 20088) ? "AMIS_OTHER" : "AMIS_RELOCATE");
+				result = ((MinorPart < 35 | Build < 20088) ? "AMIS_OTHER" : "AMIS_RELOCATE");
 				break;
 			case 42:
 				result = "AMIS_DUMMY_02";

@@ -46,7 +46,7 @@ namespace BMSUtils
                 string[] array = Strings.Trim(streamReader.ReadLine().Replace(",", " ").Replace("\t", " ").Replace("   ", " ").Replace("  ", " ")).Split(new char[]
                 {
                     ' '
-                });
+                }, StringSplitOptions.RemoveEmptyEntries);
                 if (array.Length != 0)
                 {
                     string expression = "";
@@ -126,7 +126,7 @@ namespace BMSUtils
                                     result[rackIndex].rackjettmodes[j - 1] = array[j];
                                     count++;
                                 }
-                                Array.Resize<string>(ref result[rackIndex].rackjettmodes, count + 1);
+                                Array.Resize<string>(ref result[rackIndex].rackjettmodes, count);
                             }
                             catch (Exception)
                             {
@@ -275,7 +275,7 @@ namespace BMSUtils
         private F4Structs.BmsRackGroup[] ReadRackGroup(string fName)
         {
             F4Structs.BmsRackGroup[] result = new BmsRackGroup[0];
-            StreamReader streamReader = new StreamReader(fName);
+            using StreamReader streamReader = new StreamReader(fName);
             string message = "An error occured reading the Rack Groups.";
             int lineNumber = 0;
             int groupIndex = 0;
@@ -288,7 +288,7 @@ namespace BMSUtils
                 string[] array = Strings.Trim(streamReader.ReadLine().Replace("\t", " ")).Split(new char[]
                 {
                     ' '
-                });
+                }, StringSplitOptions.RemoveEmptyEntries);
                 if (array.Length != 0)
                 {
                     string expression = "";

@@ -88,7 +88,7 @@ namespace BMSUtils
                     tempRocketTableRecord = WriteFalconRKT(RocketDataTable);
                     try
                     {
-                        using (FileStream inFile = new FileStream(fName, FileMode.OpenOrCreate))
+                        using (FileStream inFile = new FileStream(fName, FileMode.Create))
                         {
                             inFile.Write(tempRocketTableRecord, 0, tempRocketTableRecord.Length);
                             inFile.Close();
@@ -264,6 +264,7 @@ namespace BMSUtils
             
             string tempPath = Path.GetDirectoryName(fName) + "\\" + Path.GetFileNameWithoutExtension(fName) + "_Temp.xml";
 
+            File.Delete(tempPath); // a temp file an earlier save left is not reused
             if (!File.Exists(tempPath))
             {
                 XmlWriter writer = XmlWriter.Create(tempPath, new XmlWriterSettings() { Indent = true, IndentChars = "    " });

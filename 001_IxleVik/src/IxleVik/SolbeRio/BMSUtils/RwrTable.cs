@@ -88,7 +88,7 @@ namespace BMSUtils
                     tempRwrTableRecord = WriteFalconRWD(RwrDataTable);
                     try
                     {
-                        using (FileStream inFile = new FileStream(fName, FileMode.OpenOrCreate))
+                        using (FileStream inFile = new FileStream(fName, FileMode.Create))
                         {
                             inFile.Write(tempRwrTableRecord, 0, tempRwrTableRecord.Length);
                             inFile.Close();
@@ -306,6 +306,7 @@ namespace BMSUtils
             string tempPath = Path.GetDirectoryName(fName) + "\\" + Path.GetFileNameWithoutExtension(fName) + "_Temp.xml";
 
             float oneDegInRad = 57.2957795F;
+            File.Delete(tempPath); // a temp file an earlier save left is not reused
             if (!File.Exists(tempPath))
             {
                 XmlWriter writer = XmlWriter.Create(tempPath, new XmlWriterSettings() { Indent = true, IndentChars = "    " });

@@ -97,7 +97,7 @@ namespace BMSUtils
                 mybyte = WriteFalconSWD(SimWeaponDataEntries);
                 try
                 {
-                    using (var f = new FileStream(fName, FileMode.OpenOrCreate))
+                    using (var f = new FileStream(fName, FileMode.Create))
                     {
                         f.Write(mybyte, 0, mybyte.Length);
                         f.Close();
@@ -616,10 +616,11 @@ namespace BMSUtils
             {
                 string xmlPath = Path.GetDirectoryName(fName) + @"\" + Path.GetFileNameWithoutExtension(fName) + "_Temp.xml";
 
+                File.Delete(xmlPath); // a temp file an earlier save left is not reused
                 if (!File.Exists(xmlPath))
                 {
                     var writerSetting = new XmlWriterSettings() { Indent = true, IndentChars = "    " };
-                    var writer = XmlWriter.Create(xmlPath, writerSetting);
+                    using var writer = XmlWriter.Create(xmlPath, writerSetting);
                     var fmt = new CultureInfo("en-US", false).NumberFormat;
                     var localWriter = writer;
                     localWriter.WriteStartDocument();

@@ -95,7 +95,7 @@ namespace BMSUtils
                 WLDData = WriteFalconWLD(WeaponListDataTable);
                 try
                 {
-                    using (var fs = new FileStream(fName, FileMode.OpenOrCreate))
+                    using (var fs = new FileStream(fName, FileMode.Create))
                     {
                         fs.Write(WLDData, 0, WLDData.Length);
                         fs.Close();
@@ -343,6 +343,7 @@ namespace BMSUtils
             if (WeaponListDataTable == null) { return false; } //nothing to convert to XML
             // convert falcon4.WLD object into .xml file
             var fTempWLD = Path.GetDirectoryName(fName) + @"\" + Path.GetFileNameWithoutExtension(fName) + "_Temp.xml";
+            File.Delete(fTempWLD); // a temp file an earlier save left is not reused
             if (!File.Exists(fTempWLD))
             {
                 var xmlSettings = new XmlWriterSettings()
@@ -350,7 +351,7 @@ namespace BMSUtils
                     Indent = true,
                     IndentChars = ("    ")
                 };
-                XmlWriter oXmlWriter = XmlWriter.Create(fTempWLD, (xmlSettings));
+                using XmlWriter oXmlWriter = XmlWriter.Create(fTempWLD, (xmlSettings));
                 oXmlWriter.WriteStartDocument();
                 oXmlWriter.WriteStartElement("WLDRecords");
                 for (var j = 0; j <= (WeaponListDataTable.Length - 1); j++)

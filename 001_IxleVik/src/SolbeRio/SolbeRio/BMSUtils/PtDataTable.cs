@@ -117,7 +117,7 @@ namespace BMSUtils
                 aryPtDataBin = WriteFalconPD(PtDataEntries);
                 try
                 {
-                    using (FileStream stream = new FileStream(fName, FileMode.OpenOrCreate))
+                    using (FileStream stream = new FileStream(fName, FileMode.Create))
                     {
                         stream.Write(aryPtDataBin, 0, aryPtDataBin.Length);
                         stream.Close();
@@ -493,7 +493,7 @@ namespace BMSUtils
                 aryPtDataBin = WriteFalconPDX(PtDataEntriesNew);
                 try
                 {
-                    using (FileStream stream = new FileStream(fName, FileMode.OpenOrCreate))
+                    using (FileStream stream = new FileStream(fName, FileMode.Create))
                     {
                         stream.Write(aryPtDataBin, 0, aryPtDataBin.Length);
                         stream.Close();
@@ -796,13 +796,13 @@ namespace BMSUtils
                         }
                     }
                     // TakeoffPoint
-                    if ((aryPtDataEntries[Conversions.ToInteger(strNum)].flags & 2) > 0)
+                    if (string.Equals(aa.ChildNodes[i].Name, "Flags") && (aryPtDataEntries[Conversions.ToInteger(strNum)].flags & 2) > 0)
                     {
                         //' takeoff points 
                         TakeoffIndex = 0;
                     }
                     // BranchNbr
-                    if (aryPtDataEntries[Conversions.ToInteger(strNum)].rootIdx != 0)
+                    if (string.Equals(aa.ChildNodes[i].Name, "RootIdx") && aryPtDataEntries[Conversions.ToInteger(strNum)].rootIdx != 0)
                     {
                         TakeoffIndex = TakeoffIndex + 1;
                         aryPtDataEntries[Conversions.ToInteger(strNum)].branchNbr = TakeoffIndex;
@@ -963,13 +963,13 @@ namespace BMSUtils
                         }
 
                         // (internal for flags and branching)
-                        if (recordCount > 0 && (aryPtDataEntries[recordCount - 1].flags & 2) > 0)
+                        if (string.Equals(aaData, "Flags") && recordCount > 0 && (aryPtDataEntries[recordCount - 1].flags & 2) > 0)
                         {
                             //' takeoff points 
                             TakeoffIndex = 0;
                         }
                         //' get branching
-                        if (recordCount > 0 && aryPtDataEntries[recordCount - 1].rootIdx != 0)
+                        if (string.Equals(aaData, "RootIdx") && recordCount > 0 && aryPtDataEntries[recordCount - 1].rootIdx != 0)
                         {
                             TakeoffIndex = TakeoffIndex + 1;
                             aryPtDataEntries[recordCount - 1].branchNbr = TakeoffIndex;
@@ -1040,6 +1040,7 @@ namespace BMSUtils
             //'Globalization
             System.Globalization.NumberFormatInfo nfi = new System.Globalization.CultureInfo("en-US", false).NumberFormat;
             
+            File.Delete(TempFile); // a temp file an earlier save left is not reused
             if (!File.Exists(TempFile))
             {
                 XmlWriter writer = XmlWriter.Create(TempFile, new XmlWriterSettings()
@@ -1374,13 +1375,13 @@ namespace BMSUtils
                                 }
                             }
                             // TakeoffPoint
-                            if ((aryPtAll[CurIdx].flags & 2) > 0)
+                            if (string.Equals(aa.ChildNodes[j].Name, "Flags") && (aryPtAll[CurIdx].flags & 2) > 0)
                             {
                                 //' takeoff points 
                                 TakeoffIndex = 0;
                             }
                             // BranchNbr
-                            if (aryPtAll[CurIdx].rootIdx != 0)
+                            if (string.Equals(aa.ChildNodes[j].Name, "RootIdx") && aryPtAll[CurIdx].rootIdx != 0)
                             {
                                 TakeoffIndex = TakeoffIndex + 1;
                                 aryPtAll[CurIdx].branchNbr = TakeoffIndex;

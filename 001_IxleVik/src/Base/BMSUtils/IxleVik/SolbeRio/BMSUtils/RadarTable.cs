@@ -116,7 +116,7 @@ namespace BMSUtils
 
                 try
                 {
-                    using (FileStream outStream = new FileStream(fName, FileMode.OpenOrCreate))
+                    using (FileStream outStream = new FileStream(fName, FileMode.Create))
                     {
                         outStream.Write(outByt, 0, outByt.Length);
 
@@ -624,6 +624,7 @@ namespace BMSUtils
             float NmMi = 0.0001646F;
             float WnumConv = 0.592474F;
 
+            File.Delete(xmlFN); // a temp file an earlier save left is not reused
             if (!File.Exists(xmlFN))
             {
                 XmlWriter xmlOut = XmlWriter.Create(xmlFN, new XmlWriterSettings() { Indent = true, IndentChars = "    " });
