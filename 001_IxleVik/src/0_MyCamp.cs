@@ -57,6 +57,7 @@ namespace IxleVik.SolbeRio
                     if (!File.Exists(ObjectsIdxFile))
                     {
                         Console.Write("Oops");
+                        return;
                     }
                     strLastTheatre = justTheFileName;
                     ReadObjString(ObjectsIdxFile, ObjectsWchFile);
@@ -199,7 +200,7 @@ namespace IxleVik.SolbeRio
                 int Tmp_Val = 0;
                 if (File.Exists(fName))
                 {
-                    var FS = new FileStream(fName, FileMode.Open);
+                    using var FS = new FileStream(fName, FileMode.Open);
                     var sr = new StreamReader(FS);
                     char TabChr = Convert.ToChar('\t');
                     char WsChr = ' ';
@@ -659,20 +660,21 @@ namespace IxleVik.SolbeRio
                         {
                             if (Operators.CompareString(arrTheaters[i].Name, "Korea", false) == 0)
                             {
+                                theaterIdx = i;
                                 break;
                             }
-                            if (theaterIdx != -1)
-                            {
-                                DefaultObjectdir = arrTheaters[theaterIdx].objectdir;
-                            }
-                            else
-                            {
-                                DefaultObjectdir = strFalconDir + "\\data\\terrdata\\objects\\";
-                            }
-                            if (File.Exists(DefaultObjectdir + "KoreaObj.hdr"))
-                            {
-                                HDRTable = HDR_.ReadHDRTable(DefaultObjectdir + "KoreaObj.hdr");
-                            }
+                        }
+                        if (theaterIdx != -1)
+                        {
+                            DefaultObjectdir = arrTheaters[theaterIdx].objectdir;
+                        }
+                        else
+                        {
+                            DefaultObjectdir = strFalconDir + "\\data\\terrdata\\objects\\";
+                        }
+                        if (File.Exists(DefaultObjectdir + "KoreaObj.hdr"))
+                        {
+                            HDRTable = HDR_.ReadHDRTable(DefaultObjectdir + "KoreaObj.hdr");
                         }
                     }
 

@@ -147,7 +147,7 @@ public partial class MyCamp
             this.Map_Max_Y = (int)BitConverter.ToInt16(buffer, num);
             num = checked(num + 2);
             Array.Resize<byte>(ref this.TheaterCells, checked(this.Map_Max_X * this.Map_Max_Y));
-            Array.Copy(buffer, 5, this.TheaterCells, 0, this.TheaterCells.Length);
+            Array.Copy(buffer, num, this.TheaterCells, 0, this.TheaterCells.Length);
         }
 
         if (this.Map_Max_X == 1024)
@@ -186,7 +186,7 @@ public partial class MyCamp
             this.Map_Max_Y = (int)BitConverter.ToInt16(buffer, num);
             num = checked(num + 2);
             Array.Resize<byte>(ref this.TheaterCells, checked(this.Map_Max_X * this.Map_Max_Y));
-            Array.Copy(buffer, 5, this.TheaterCells, 0, this.TheaterCells.Length);
+            Array.Copy(buffer, num, this.TheaterCells, 0, this.TheaterCells.Length);
         }
 
         this.TheaterSizeX = this.Map_Max_X;
@@ -323,6 +323,7 @@ public partial class MyCamp
     {
         Array.Resize<ushort>(ref this.StringIndex, 1);
         this.StringIndex[0] = 0;
+        int num2 = 0;
         int num = checked(this.StringText.Length - 1);
         for (int i = 0; i <= num; i = checked(i + 1))
         {
@@ -337,7 +338,6 @@ public partial class MyCamp
                 num3 = text.Length;
             }
 
-            int num2 = 0;
             num2 = checked(num2 + num3);
             Array.Resize<ushort>(ref this.StringIndex, checked(this.StringIndex.Length + 1));
             this.StringIndex[checked(i + 1)] = checked((ushort)num2);

@@ -24,6 +24,7 @@ namespace LoadIxleViks
 				Array.Resize(ref array, 0);
 				int num5 = 0;
 				int num6 = 0;
+				int found = 0;
 				int num7 = checked(DivisionTable[num2].element.Length - 1);
 				int num8 = 0;
 				while (true)
@@ -41,8 +42,9 @@ namespace LoadIxleViks
 						int y = UnitTable[unitNrinUnitTable].y;
 						num5 = checked(num5 + x);
 						num6 = checked(num6 + y);
+						found = checked(found + 1);
 						int sType = GetSType(checked(UnitTable[unitNrinUnitTable].entityType - 100));
-						if (sType >= 0 && sType > 255)
+						if (sType >= 0 && sType <= 255)
 						{
 							Array.Resize(ref array, checked(num8 + 1));
 							array[num8] = checked((byte)sType);
@@ -50,8 +52,8 @@ namespace LoadIxleViks
 					}
 					num8 = checked(num8 + 1);
 				}
-				num5 = checked((int)Math.Round((double)num5 / (double)DivisionTable[num2].elements));
-				num6 = checked((int)Math.Round((double)num6 / (double)DivisionTable[num2].elements));
+				num5 = checked((int)Math.Round((double)num5 / (double)Math.Max(found, 1)));
+				num6 = checked((int)Math.Round((double)num6 / (double)Math.Max(found, 1)));
 				DivisionTable[num2].x = checked((short)num5);
 				DivisionTable[num2].y = checked((short)num6);
 				DivisionTable[num2].type = GetDivisionType(DivisionTable[num2].nid);

@@ -152,7 +152,7 @@ namespace LoadIxleViks
                     Map_Max_Y = BitConverter.ToInt16(array, num);
                     num += 2;
                     Array.Resize(ref TheaterCells, Map_Max_X * Map_Max_Y);
-                    Array.Copy(array, 5, TheaterCells, 0, TheaterCells.Length);
+                    Array.Copy(array, num, TheaterCells, 0, TheaterCells.Length);
                 }
                 if (Map_Max_X == 1024)
                 {

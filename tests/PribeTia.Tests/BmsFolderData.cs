@@ -74,10 +74,10 @@ namespace PribeTia.Tests
                 "name Israel", "campaigndir add-on israel/campaign/save", "terraindir add-on israel/terrdata/terrain", "objectdir add-on israel/terrdata/objects");
             TheaterData.WriteBmsCfg(falcon, "set g_bUseXmlDatabase 1\r\nset g_nObjectiveDataReadMode 1\r\n");
 
-            // terrain: theater.map and its levels, an empty texture set list, the campaign's 8 x 8 cell map
+            // terrain: theater.map and its levels, an empty texture set list, the campaign's 8 x 8 cell map (cells 1 to 64)
             TheaterData.WriteTheater(TerrainDir(falcon), 38.25f, 124.5f);
             File.WriteAllBytes(TerrainDir(falcon) + "texture\\texture.bin", new byte[8]);
-            File.WriteAllBytes(camp + "Korea.thr", Write(w => { w.Write((short)8); w.Write((short)8); w.Write(new byte[65]); }));
+            File.WriteAllBytes(camp + "Korea.thr", Write(w => { w.Write((short)8); w.Write((short)8); w.Write(Enumerable.Range(1, 64).Select(c => (byte)c).ToArray()); }));
             File.WriteAllBytes(camp + "/korea.thr", new byte[0]);
 
             // the object database; PDX, SWD and WLD are read through a URI, the other tables by name
@@ -96,6 +96,10 @@ namespace PribeTia.Tests
             Text(camp + "ValidAc.act", "1", "2 7 1 7 1 0 0 0");
             Text(falcon + "\\data\\art\\patches\\imageids.id", "PATCH_36FS 1");
             Text(falcon + "\\data\\art\\main\\imageids.id", "IMAGE_ROK_FLAG 1");
+            // unit identities (number, name, text) and, in the art folder the code builds for Korea, text ids (name, number); a line may
+            // stop after the name
+            Text(falcon + "\\data\\art\\main\\units.irc", "1 UNIT_SA6 SA-6 battery", "2 UNIT_ZSU");
+            Text(falcon + "\\data\\\\Art\\main\\textids.id", "TXT_ROK 5", "TXT_NONE");
             File.WriteAllBytes(falcon + "\\data\\art\\resource\\patches.idx", new byte[] { 0, 0, 0, 0, 1, 0, 0, 0 });
 
             // side files the code tests by name and reads through a URI: both names
@@ -116,7 +120,7 @@ namespace PribeTia.Tests
         }
 
         // the save's embedded files
-        public static (string, byte[])[] Save(int version = SaveVersion)
+        public static (string, byte[])[] Save(int version = SaveVersion, string theater = "Korea")
         {
             const short Base = 100;
             byte[] flight(uint id, short campId, byte callsign, byte num, byte[] planes, uint[] waypoints) => Flight(version, new CampEntity
@@ -138,7 +142,7 @@ namespace PribeTia.Tests
 
             var header = new CampaignClassDataType
             {
-                CurrentTime = 86400000 + 8 * 3600000, StartTime = 86400000, TheaterName = "Korea", Scenario = "Korea", SaveFile = "korea1", UIName = "Rolling Fire",
+                CurrentTime = 86400000 + 8 * 3600000, StartTime = 86400000, TheaterName = theater, Scenario = "Korea", SaveFile = "korea1", UIName = "Rolling Fire",
                 TheaterSizeX = 8, TheaterSizeY = 8, PlayerSquadronID = new VU_ID { num_ = Squadron36, creator_ = Creator },
                 SquadInfo = new[]
                 {

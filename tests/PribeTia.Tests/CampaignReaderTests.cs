@@ -84,6 +84,8 @@ namespace PribeTia.Tests
             Assert.Equal(90, Assert.Single(camp.PoliticalTable).priority[1]);
             Assert.Equal(700, Assert.Single(camp.PersistantTable).visType);
             Assert.True(camp.blnMissionLoaded);
+            // the header's team names, without their padding
+            Assert.Equal(Teams, camp.TeamBasicInfoTable.Take(3).Select(t => t.teamName), StringComparer.Ordinal);
 
             // the theater its definition names, its terrain, strings and database
             Assert.Equal("Korea", camp.Theater);
@@ -91,7 +93,9 @@ namespace PribeTia.Tests
             Assert.True(camp.terrainLoaded);
             Assert.Equal(new[] { 38.25, 124.5 }, new[] { camp.FALCON_ORIGIN_LAT, camp.FALCON_ORIGIN_LONG });
             Assert.Equal(8, camp.TheaterSizeX);
+            Assert.Equal(new byte[] { 1, 2 }, Private<byte[]>(camp, "TheaterCells").Take(2));    // the cells follow the 4-byte header
             Assert.Equal("BARCAP", camp.StringText[301]);
+            Assert.Equal(new ushort[] { 0, 10, 15 }, Private<ushort[]>(camp, "StringIndex").Take(3)); // where each string ends
             Assert.Equal(DatabaseData.Classes.Length, camp.classTableEntries.Length);
             Assert.Equal(DatabaseData.Units.Select(u => new string(u.Name)), camp.UnitDataEntries.Select(u => new string(u.Name)));
         }
@@ -163,6 +167,14 @@ namespace PribeTia.Tests
             Assert.Equal(new[] { 130000f, 8000f }, airDef[2].PPT.Select(p => p.FalconRNG));
             Assert.Equal(new[] { 400.5f * 3279.98f, 300.5f * 3279.98f }, new[] { airDef[2].PPT[0].FalconX, airDef[2].PPT[0].FalconY });
 
+            // a vehicle VehToPpt.ini does not name gets no code and no range; a unit class whose data is not in the database, no vehicle
+            camp.VehToPPT = camp.VehToPPT.Where(v => v.VehName != "ZSU-23-4").ToArray();
+            camp.CreateAirDef();
+            Assert.Equal(("", 0f), (camp.AirDefList[2].PPT[1].Code, camp.AirDefList[2].PPT[1].FalconRNG));
+            camp.classTableEntries[camp.BattalionTable[1].entityType - 100].dataType = 99;
+            camp.CreateAirDef();
+            Assert.Equal("Error", camp.AirDefList[2].PPT[1].Name);
+
             Division[] divisions = camp.DivisionTable;
             Assert.Equal(new short[] { 3, 5 }, divisions.Select(d => d.nid));
             Assert.Equal(new short[] { 2, 2 }, divisions.Select(d => d.owner));
@@ -204,6 +216,18 @@ namespace PribeTia.Tests
                 camp.classTableEntries, camp.UnitDataEntries, camp.VehicleDataEntries, camp.WeaponDataEntries, camp.FeatureDataEntries, camp.FeatureEntryDataTable,
                 camp.ObjectDataEntries, camp.PtDataEntriesExtended, camp.PtHeaderDataEntries, camp.SquadronStoresDataTable, camp.SimWeaponDataEntries, camp.WeaponListDataTable,
             }.Select(t => t.Length));
+
+            // objectdir without KoreaObj.hdr: the model headers of the Korea theater's object folder
+            MyCamp other = fx.Open();
+            File.WriteAllBytes(ObjectDir(fx.Falcon) + "KoreaObj.hdr", DataTableTests.Hdr(false));
+            other.objectdir = second;
+            other.LoadDatabase();
+            File.Delete(ObjectDir(fx.Falcon) + "KoreaObj.hdr");
+            Assert.Single(other.HDRTable.Parents);
+
+            // the unit identities of the art folder; a line may end after the name
+            typeof(MyCamp).GetMethod("ReadUnitIrc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(camp, null);
+            Assert.Equal(new[] { ("UNIT_SA6", "SA-6 battery"), ("UNIT_ZSU", "") }, camp.UnitsIrc.Select(u => (u.Name, u.Text)));
 
             // CampObjData.XML: the name and position it gives an objective (its X is the sim's y); the others keep theirs
             Assert.Equal(new[] { "Osan AB", "", "" }, camp.ObjData.Select(o => o.CampName));
@@ -251,6 +275,24 @@ namespace PribeTia.Tests
             Assert.Empty(camp.ObjData);
             Assert.False(camp.ReadInvalidPlanes(fx.Root + "/none.xml"));
             Assert.Empty(Private<InValidPlane[]>(camp, "InvalidAcTypes"));
+        }
+
+        // a save of few embedded files, its TE text the last of them, with a skin file that holds more sets than it counts, on
+        // Korea's KTO theater
+        [Fact]
+        public void ATeSaveWithSkinsOnTheKtoTheater_Loads()
+        {
+            string save = fx.Root + "/kto.cam";
+            var files = Save(SaveVersion, "Korea KTO").Where(f => f.Item1 == "korea1.cmp" || f.Item1 == "korea1.obj" || f.Item1 == "korea1.ver").ToList();
+            files.Add(("kto.te", System.Text.Encoding.ASCII.GetBytes("Title: Rolling Fire\nTeams: 2\n")));
+            CampaignData.WriteSave(save, files.ToArray());
+            File.WriteAllText(fx.Root + "/kto.skn", "1\r\n1 36 2 7 1 7\r\n2 40 3 7 1 7\r\n");
+
+            MyCamp camp = fx.Open(save);
+
+            Assert.Equal(new object[] { "Korea", 8 }, new object[] { camp.Theater, camp.TheaterSizeX });
+            Assert.Equal(new[] { Osan, Sunan, Deck }, camp.ObjectiveTable.Select(o => o.id.num_));
+            Assert.Equal(36, Assert.Single(camp.MissionSqTexSets).sq);
         }
 
         // the plugin, with this save named in its settings, gives the airbase radio command for each airbase, and saying it sends the

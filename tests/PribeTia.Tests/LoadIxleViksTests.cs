@@ -34,8 +34,9 @@ namespace PribeTia.Tests
                 File.WriteAllBytes(Levels, new byte[0]);
             }
 
-            // the theater's off-map airbases, in the reader's program folder
+            // the theater's off-map airbases and the shipped VehToPpt.ini, in the reader's program folder
             File.WriteAllText(ProgramFile("Korea_OffMapAbList.dat"), "# name,x,y,side\r\nKunsan AB,-20,150,1\r\n");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VehToPpt.ini"), ProgramFile("VehToPpt.ini"), true);
             Directory.SetCurrentDirectory(Root);
         }
 
@@ -43,6 +44,7 @@ namespace PribeTia.Tests
         {
             Directory.SetCurrentDirectory(previous);
             File.Delete(ProgramFile("Korea_OffMapAbList.dat"));
+            File.Delete(ProgramFile("VehToPpt.ini"));
             if (madeLevels)
             {
                 File.Delete(Levels);
@@ -71,6 +73,9 @@ namespace PribeTia.Tests
 
         private static VU_ID Id(uint num) => new VU_ID { num_ = num, creator_ = CampaignData.Creator };
 
+        private static T Private<T>(LoadIxleViks.MyCamp camp, string field) =>
+            (T)typeof(LoadIxleViks.MyCamp).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(camp);
+
         // the save and the theater its header names, found under the fixed BMS folder; teams, airbases, flights, air defence, divisions
         [Fact]
         public void OpeningASave_GivesItsTeamsAirbasesFlightsAirDefenceAndDivisions()
@@ -80,8 +85,12 @@ namespace PribeTia.Tests
             Assert.Equal(new[] { FixedBmsFolder.Falcon + "\\data\\campaign\\save\\", FixedBmsFolder.Falcon + "\\data\\terrdata\\objects\\" },
                 new[] { camp.campaigndir, camp.objectdir });
             Assert.True(camp.blnMissionLoaded && camp.terrainLoaded);
+            Assert.Equal(new byte[] { 1, 2 }, Private<byte[]>(camp, "TheaterCells").Take(2));    // the cells follow the 4-byte header
+            Assert.Equal(new[] { ("UNIT_SA6", "SA-6 battery"), ("UNIT_ZSU", "") }, camp.UnitsIrc.Select(u => (u.Name, u.Text)));
+            Assert.Equal(new[] { ("TXT_ROK", 5), ("TXT_NONE", 0) }, camp.TextIds.Select(t => (t.Name, t.Id)));
 
             Assert.Equal(Teams, camp.TeamTable.Select(t => t.name));
+            Assert.Equal(Teams, camp.TeamBasicInfoTable.Take(3).Select(t => t.teamName), StringComparer.Ordinal);
             Assert.Equal(new[] { 2, -1 }, new[] { camp.GetTeamNrByName("DPRK"), camp.GetTeamNrByName("USSR") });
             Assert.Equal("ROK", camp.GetOwner(camp.ObjectiveTable[0].owner));
 
@@ -98,14 +107,45 @@ namespace PribeTia.Tests
             Assert.Null(camp.AirDefList[1].PPT);
             Assert.Equal(new[] { "SA-6 TEL", "ZSU-23-4" }, camp.AirDefList[2].PPT.Select(p => p.Name));
             Assert.Equal(new[] { 1, 2 }, camp.AirDefList[2].PPT.Select(p => p.SamOrAAA));
-            Assert.Equal(130000f, camp.AirDefList[2].PPT[0].FalconRNG);
+            Assert.Equal(new[] { 130000f, 8000f }, camp.AirDefList[2].PPT.Select(p => p.FalconRNG));
+
+            // a vehicle VehToPpt.ini does not name gets no code and no range; a unit class whose data is not in the database, no vehicle
+            camp.VehToPPT = camp.VehToPPT.Where(v => v.VehName != "ZSU-23-4").ToArray();
+            camp.CreateAirDef();
+            Assert.Equal(("", 0f), (camp.AirDefList[2].PPT[1].Code, camp.AirDefList[2].PPT[1].FalconRNG));
+            camp.classTableEntries[camp.BattalionTable[1].entityType - 100].dataType = 99;
+            camp.CreateAirDef();
+            Assert.Equal("Error", camp.AirDefList[2].PPT[1].Name);
 
             Assert.Equal(new short[] { 3, 5 }, camp.DivisionTable.Select(d => d.nid));
             Assert.Equal(new byte[] { 1, 3 }, camp.DivisionTable.Select(d => d.type));
             Assert.Equal("3rd Air Defense Division", camp.GetDivisionName(3));
         }
 
-        // another theater's object database, then the change files in its SSD/SWD/UCD/VCD/WCD/WLD folders over the tables read:
+        // a save of few embedded files, its TE text the last of them, on Korea's KTO theater; a campaign folder without a .thr file
+        [Fact]
+        public void ATeSaveOnTheKtoTheaterAndAFolderWithoutThr_Load()
+        {
+            var files = Save(SaveVersion, "Korea KTO").Where(f => f.Item1 == "korea1.cmp" || f.Item1 == "korea1.obj" || f.Item1 == "korea1.ver").ToList();
+            files.Add(("kto.te", System.Text.Encoding.ASCII.GetBytes("Title: Rolling Fire\nTeams: 2\n")));
+            CampaignData.WriteSave(fx.Root + "/kto.cam", files.ToArray());
+            var camp = new LoadIxleViks.MyCamp(fx.Root + "/kto.cam");
+            Assert.Equal(new[] { "Korea", FixedBmsFolder.Falcon + "\\data\\campaign\\save\\" }, new[] { camp.Theater, camp.campaigndir });
+            Assert.Equal(new[] { Osan, Sunan, Deck }, camp.ObjectiveTable.Select(o => o.id.num_));
+
+            string thr = CampaignDir(fx.Root + "/" + FixedBmsFolder.Falcon) + "/korea.thr";
+            File.Move(thr, thr + ".away");
+            try
+            {
+                Assert.True(new LoadIxleViks.MyCamp(fx.Save).blnMissionLoaded);
+            }
+            finally
+            {
+                File.Move(thr + ".away", thr);
+            }
+        }
+
+        // another theater's object database and Korea's model headers, then the change files in its SSD/SWD/UCD/VCD/WCD/WLD folders over the tables read:
         // "<record>_<name>.xml" ("SSD_<record>.xml"); a record beyond the table or a name that is no number is passed over
         [Fact]
         public void LoadDatabase_AppliesTheChangeFilesOfTheObjectFolder()
@@ -123,8 +163,13 @@ namespace PribeTia.Tests
             Change(objects, "SWD", "1_sa6.xml", "<Weight>1300</Weight><WpnName>SA-6B</WpnName><WpnDatIdx>1</WpnDatIdx>");
             Change(objects, "WLD", "0_aim120.xml", "<Name>AIM-120 x4</Name><WpnIdx_0>0</WpnIdx_0><WpnCount_0>4</WpnCount_0>");
 
+            // the model headers: Korea's, as this folder has none
+            string hdr = fx.Root + "/" + camp.arrTheaters[0].objectdir + "KoreaObj.hdr";
+            File.WriteAllBytes(hdr, DataTableTests.Hdr(false));
             camp.objectdir = objects;
             camp.LoadDatabase();
+            File.Delete(hdr);
+            Assert.Single(camp.HDRTable.Parents);
 
             Assert.Equal(DatabaseData.Classes.Length, camp.classTableEntries.Length);
             Assert.Equal(new[] { "F-16CJ", "SA-6", "F-16C", "Package", "Carrier Group", "ZSU-23-4", "Armour Brigade" }, camp.UnitDataEntries.Select(u => new string(u.Name)));

@@ -947,6 +947,7 @@ public partial class MyCamp
             Array.Resize(ref sTypes, 0);
             int sumX = 0;
             int sumY = 0;
+            int found = 0;
             int lastElement = checked(DivisionTable[i].element.Length - 1);
             for (int j = 0; j <= lastElement; j = checked(j + 1))
             {
@@ -957,8 +958,9 @@ public partial class MyCamp
                     int y = UnitTable[unitNr].y;
                     sumX = checked(sumX + x);
                     sumY = checked(sumY + y);
+                    found = checked(found + 1);
                     int sType = GetSType(checked(UnitTable[unitNr].entityType - 100));
-                    if (sType >= 0 & sType > 255)
+                    if (sType >= 0 & sType <= 255)
                     {
                         Array.Resize(ref sTypes, checked(j + 1));
                         sTypes[j] = checked((byte)sType);
@@ -966,8 +968,8 @@ public partial class MyCamp
                 }
             }
 
-            sumX = checked((int)Math.Round((double)sumX / (double)DivisionTable[i].elements));
-            sumY = checked((int)Math.Round((double)sumY / (double)DivisionTable[i].elements));
+            sumX = checked((int)Math.Round((double)sumX / (double)Math.Max(found, 1)));
+            sumY = checked((int)Math.Round((double)sumY / (double)Math.Max(found, 1)));
             DivisionTable[i].x = checked((short)sumX);
             DivisionTable[i].y = checked((short)sumY);
             DivisionTable[i].type = GetDivisionType(DivisionTable[i].nid);
@@ -997,7 +999,7 @@ public partial class MyCamp
             {
                 Array.Resize(ref types, checked(types.Length + 1));
                 int battalionClassIndex = checked(BattalionTable[i].entityType - 100);
-                if (battalionClassIndex >= 0 && battalionClassIndex < checked(classTableEntries.Length - 1))
+                if (battalionClassIndex >= 0 && battalionClassIndex < classTableEntries.Length)
                 {
                     types[checked(types.Length - 1)] = classTableEntries[battalionClassIndex].vuClassData.classInfo_[3];
                 }
@@ -1012,7 +1014,7 @@ public partial class MyCamp
             {
                 Array.Resize(ref types, checked(types.Length + 1));
                 int brigadeClassIndex = checked(BrigadeTable[j].entityType - 100);
-                if (brigadeClassIndex >= 0 && brigadeClassIndex < checked(classTableEntries.Length - 1))
+                if (brigadeClassIndex >= 0 && brigadeClassIndex < classTableEntries.Length)
                 {
                     types[checked(types.Length - 1)] = classTableEntries[brigadeClassIndex].vuClassData.classInfo_[3];
                 }

@@ -77,7 +77,7 @@ namespace IxleVik.SolbeRio
             {
                 TeamBasicInfoTable[i].teamFlag = System.Buffer.GetByte(uncompressedCampFile, pos); pos += 1;
                 TeamBasicInfoTable[i].teamColor = System.Buffer.GetByte(uncompressedCampFile, pos); pos += 1;
-                TeamBasicInfoTable[i].teamName = Strings.Trim(Encoding.Default.GetString(uncompressedCampFile, pos, 20)); pos += 20;
+                TeamBasicInfoTable[i].teamName = L.FixName(Encoding.Default.GetString(uncompressedCampFile, pos, 20)); pos += 20;
                 TeamBasicInfoTable[i].teamMotto = Strings.Trim(new string(Encoding.Default.GetChars(uncompressedCampFile, pos, 200))); pos += 200;
             }
 

@@ -28,7 +28,7 @@ namespace LoadIxleViks
                     // Read in strings
                     if (File.Exists(fName))
                     {
-                        var fs = new FileStream(fName, FileMode.Open);
+                        using var fs = new FileStream(fName, FileMode.Open);
                         var sr = new StreamReader(fs);
                         try
                         {
@@ -278,7 +278,7 @@ namespace LoadIxleViks
 
             if (File.Exists(fName))
             {
-                var fs = new FileStream(fName, FileMode.Open);
+                using var fs = new FileStream(fName, FileMode.Open);
                 var sr = new StreamReader(fs);
                 char TAB = '	';
                 char SPACE = ' ';
@@ -295,6 +295,8 @@ namespace LoadIxleViks
                             int FirstSpace = TempLine.IndexOf(" ");
                             TempLine = Strings.Mid(TempLine, checked(FirstSpace + 2), TempLine.Length);
                             FirstSpace = TempLine.IndexOf(" ");
+                            if (FirstSpace < 0)
+                                FirstSpace = TempLine.Length;
                             UnitsIrc[checked(UnitsIrc.Length - 1)].Name = Strings.Mid(TempLine, 1, FirstSpace);
                             TempLine = Strings.Mid(TempLine, checked(FirstSpace + 2), TempLine.Length);
                             UnitsIrc[checked(UnitsIrc.Length - 1)].Text = Strings.Trim(TempLine);
@@ -311,7 +313,7 @@ namespace LoadIxleViks
             fName = fName.Replace("/", @"\");
             if (File.Exists(fName))
             {
-                var fs = new FileStream(fName, FileMode.Open);
+                using var fs = new FileStream(fName, FileMode.Open);
                 var sr = new StreamReader(fs);
                 char TAB = '	';
                 char SPACE = ' ';
@@ -325,6 +327,8 @@ namespace LoadIxleViks
                     {
                         Array.Resize(ref TextIds, checked(TextIds.Length + 1));
                         int FirstSpace = TempLine.IndexOf(" ");
+                        if (FirstSpace < 0)
+                            FirstSpace = TempLine.Length;
                         TextIds[checked(TextIds.Length - 1)].Name = Strings.Mid(TempLine, 1, FirstSpace);
                         TempLine = Strings.Mid(TempLine, checked(FirstSpace + 2), TempLine.Length);
                         string StrTemp = Strings.Trim(TempLine);
@@ -350,7 +354,7 @@ namespace LoadIxleViks
             int ArrayDim = 0;
             if (File.Exists(fName))
             {
-                var fs = new FileStream(fName, FileMode.Open);
+                using var fs = new FileStream(fName, FileMode.Open);
                 var sr = new StreamReader(fs);
                 char TAB = '	';
                 char SPACE = ' ';

@@ -79,7 +79,7 @@ namespace LoadIxleViks
                 f += 1;
                 TeamBasicInfoTable[teamIndex].teamColor = Buffer.GetByte(uncompressedCampFile, f);
                 f += 1;
-                TeamBasicInfoTable[teamIndex].teamName = Strings.Trim(Encoding.Default.GetString(uncompressedCampFile, f, 20));
+                TeamBasicInfoTable[teamIndex].teamName = L.FixName(Encoding.Default.GetString(uncompressedCampFile, f, 20));
                 f += 20;
                 TeamBasicInfoTable[teamIndex].teamMotto = Strings.Trim(new string(Encoding.Default.GetChars(uncompressedCampFile, f, 200)));
                 f += 200;

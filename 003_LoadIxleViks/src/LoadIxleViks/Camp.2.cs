@@ -382,7 +382,7 @@ namespace LoadIxleViks
 						ProjectData.ClearProjectError();
 						return;
 					}
-					string TeData = Encoding.Default.GetString(temp, fileOffset, checked(filesize + 100));
+					string TeData = Encoding.Default.GetString(temp, fileOffset, Math.Min(checked(filesize + 100), temp.Length - fileOffset));
 					char PlaceHolderNewLine = '\n';
 					char PlaceHolderNr11 = '\v';
 					char Placeholderquestionmark = '?';

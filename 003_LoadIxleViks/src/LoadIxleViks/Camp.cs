@@ -915,16 +915,16 @@ namespace LoadIxleViks
             if (Nr >= 0 & Nr < UnitTable.Length)
             {
                 int c = UnitTable[Nr].entityType - 100;
-                if (c >= 0 & c < classTableEntries.Length - 1)
+                if (c >= 0 & c < classTableEntries.Length)
                 {
                     int d = (int)classTableEntries[c].dataType;
-                    if (d >= 0 & d < UnitDataEntries.Length - 1)
+                    if (d >= 0 & d < UnitDataEntries.Length)
                     {
                         c = (int)UnitDataEntries[d].VehicleType[0];
-                        if (c >= 0 & c < classTableEntries.Length - 1)
+                        if (c >= 0 & c < classTableEntries.Length)
                         {
                             d = (int)classTableEntries[c].dataType;
-                            if (d >= 0 & d < VehicleDataEntries.Length - 1)
+                            if (d >= 0 & d < VehicleDataEntries.Length)
                             {
                                 retval = L.FixName(new string(VehicleDataEntries[d].Name));
                             }
@@ -1191,7 +1191,7 @@ namespace LoadIxleViks
             if (((i >= 0) & (i < TaskForceTable.Length)))
             {
                 int cn = TaskForceTable[i].entityType - 100;
-                if (cn >= 0 & cn < classTableEntries.Length - 1)
+                if (cn >= 0 & cn < classTableEntries.Length)
                 {
                     // SPECIES/OTYPE.3/OSPEC, 4/3/1
                     int cl = classTableEntries[cn].vuClassData.classInfo_[3];
@@ -1379,7 +1379,7 @@ namespace LoadIxleViks
                 int i;
                 for (i = 0; (i <= (FlArray.Length - 1)); i++)
                 {
-                    if ((FlArray[i] > 0))
+                    if ((FlArray[i] >= 0))
                     {
                         int o = GetImportance(FlightTable[FlArray[i]].mission);
                         if (o < Impo)

@@ -203,10 +203,11 @@ namespace LoadIxleViks
 
         private int GetFileVersion(string FileName)
         {
-            byte[] file = new byte[checked((int)(new FileInfo(FileName).Length - 1L) + 1)];
+            byte[] file;
 
             try
             {
+                file = new byte[checked((int)(new FileInfo(FileName).Length - 1L) + 1)];
                 using (var stream = new System.IO.FileStream(FileName,
                     System.IO.FileMode.Open))
                 {
@@ -314,7 +315,7 @@ namespace LoadIxleViks
                     this.intFileVer = 74;
                 }
             }
-            return Conversions.ToInteger(value);
+            return this.intFileVer;
         }
 
         private void SetTheater(bool FromButton)
@@ -382,6 +383,7 @@ namespace LoadIxleViks
                 if (String.Compare(this.CurTheater, "Korea KTO", false) == 0)
                 {
                     this.CurTheater = "Korea";
+                    this.Theater = this.CurTheater;
                 }
                 else
                 {

@@ -24,7 +24,7 @@ namespace LoadIxleViks
             }
             else
             {
-                var FS = new FileStream(strFile, FileMode.Open);
+                using var FS = new FileStream(strFile, FileMode.Open);
                 StreamReader TR = new StreamReader(FS);
                 try
                 {
@@ -322,6 +322,8 @@ namespace LoadIxleViks
             if (Directory.Exists(campaigndir))
             {
                 string[] files = Directory.GetFiles(campaigndir, "*.thr", SearchOption.AllDirectories);
+                if (files.Length == 0)
+                    return;
                 if (files.Length > 1)
                     Console.Write("Oops");
 
@@ -338,6 +340,7 @@ namespace LoadIxleViks
                 if (!File.Exists(ObjectsIdxFile))
                 {
                     Console.Write("Oops");
+                    return;
                 }
 
                 strLastTheatre = Obj;
@@ -594,20 +597,23 @@ namespace LoadIxleViks
                 for (int i = 0, loopTo = ee; i <= loopTo; i++)
                 {
                     if ((arrTheaters[i].Name ?? "") == ("Korea"))
+                    {
+                        Idx = i;
                         break;
-                    if (Idx != -1)
-                    {
-                        DefaultObjectdir = arrTheaters[Idx].objectdir;
                     }
-                    else
-                    {
-                        DefaultObjectdir = strFalconDir + "\\data\\terrdata\\objects\\";
-                    }
+                }
+                if (Idx != -1)
+                {
+                    DefaultObjectdir = arrTheaters[Idx].objectdir;
+                }
+                else
+                {
+                    DefaultObjectdir = strFalconDir + "\\data\\terrdata\\objects\\";
+                }
 
-                    if (File.Exists(DefaultObjectdir + "KoreaObj.hdr"))
-                    {
-                        HDRTable = HDRLib.ReadHDRTable(DefaultObjectdir + "KoreaObj.hdr");
-                    }
+                if (File.Exists(DefaultObjectdir + "KoreaObj.hdr"))
+                {
+                    HDRTable = HDRLib.ReadHDRTable(DefaultObjectdir + "KoreaObj.hdr");
                 }
             }
 

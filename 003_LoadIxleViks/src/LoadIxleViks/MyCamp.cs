@@ -244,10 +244,10 @@ namespace LoadIxleViks
                     int dataType1 = this.classTableEntries[Type].dataType;
                     int owner = ((Unit)UnitTable[index1]).owner;
                     int dataType2 = (int)this.classTableEntries[Type].dataType;
-                    int VehicleType = (int)this.UnitDataEntries[dataType2].VehicleType[0];
-                    int dataType3 = (int)this.classTableEntries[VehicleType].dataType;
+                    int VehicleType = dataType2 >= 0 & dataType2 < this.UnitDataEntries.Length ? (int)this.UnitDataEntries[dataType2].VehicleType[0] : -1;
+                    int dataType3 = VehicleType >= 0 & VehicleType < this.classTableEntries.Length ? (int)this.classTableEntries[VehicleType].dataType : -1;
                     string name;
-                    if (dataType3 >= 0)
+                    if (dataType3 >= 0 & dataType3 < this.VehicleDataEntries.Length)
                     { 
                         name = this.L.FixName(new string(this.VehicleDataEntries[dataType3].Name));
                     }
@@ -301,7 +301,7 @@ namespace LoadIxleViks
                 int upperBound2 = this.PPT.Length - 1;
                 for (int index2 = 0; index2 <= upperBound2; ++index2)
                 {
-                    if (Strings.InStr(Strings.LCase(this.PPT[index2].Name), Strings.LCase(str), CompareMethod.Binary) != 0)
+                    if (Operators.CompareString(str, "", false) != 0 && Strings.InStr(Strings.LCase(this.PPT[index2].Name), Strings.LCase(str), CompareMethod.Binary) != 0)
                         return this.PPT[index2].Code;
                 }
 
@@ -701,6 +701,10 @@ namespace LoadIxleViks
                 if (Operators.CompareString(Tmptext, "", false) != 0)
                 {
                     Tmptext = "Every entity should have a unique CampID.\r\n\r\n" + Tmptext + "\r\nThe CampIDs for the Units have been changed to a different Nr.\r\nMission needs to be save to take effect.";
+                    if (showMessage)
+                    {
+                        System.Windows.Forms.MessageBox.Show(Tmptext, "Warning", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                    }
                 }
             }
         }

@@ -44,7 +44,7 @@ namespace LoadIxleViks
 					{
 						Array.Resize<int>(ref l, l.Length + 1);
 						int num2 = BattalionTable[i].entityType - 100;
-						if (num2 >= 0 && num2 < this.classTableEntries.Length - 1)
+						if (num2 >= 0 && num2 < this.classTableEntries.Length)
 						{
 							l[l.Length - 1] = (int)this.classTableEntries[num2].vuClassData.classInfo_[3];
 						}
@@ -58,7 +58,7 @@ namespace LoadIxleViks
 					{
 						Array.Resize<int>(ref l, l.Length + 1);
 						int num4 = BrigadeTable[i].entityType - 100;
-						if (num4 >= 0 && num4 < this.classTableEntries.Length - 1)
+						if (num4 >= 0 && num4 < this.classTableEntries.Length)
 						{
 							l[l.Length - 1] = (int)this.classTableEntries[num4].vuClassData.classInfo_[3];
 						}

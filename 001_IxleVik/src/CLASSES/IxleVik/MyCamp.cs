@@ -202,7 +202,7 @@ namespace IxleVik.SolbeRio
                             {
                                 VU_ID objId = ObjectiveDeltaTable[J].id;
                                 int objNr = GetObjNr(objId);
-                                int eType = 0;
+                                int eType = -1;
                                 if (objNr != -1)
                                 {
                                     eType = ObjectiveTable[objNr].entityType - 100;
@@ -804,7 +804,7 @@ namespace IxleVik.SolbeRio
                     return;
                 }
 
-                string aText = Encoding.Default.GetString(ReadFile, pntr, Lent + 100);
+                string aText = Encoding.Default.GetString(ReadFile, pntr, Math.Min(Lent + 100, ReadFile.Length - pntr));
 
                 char aNewline = '\n';
                 char aFormfeed = '\v';

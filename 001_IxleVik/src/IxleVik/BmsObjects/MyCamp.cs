@@ -536,16 +536,16 @@ namespace IxleVik.SolbeRio {
             if (Nr < 0 || Nr >= this.UnitTable.Length)
                 return str;
             int num = this.UnitTable[Nr].entityType - 100;
-            if (num < 0 || num >= this.classTableEntries.Length - 1)
+            if (num < 0 || num >= this.classTableEntries.Length)
                 return str;
             int dataType = this.classTableEntries[num].dataType;
-            if (dataType < 0 || dataType >= this.UnitDataEntries.Length - 1)
+            if (dataType < 0 || dataType >= this.UnitDataEntries.Length)
                 return str;
             int index2 = this.UnitDataEntries[dataType].VehicleType[0];
-            if (index2 < 0 || index2 >= this.classTableEntries.Length - 1)
+            if (index2 < 0 || index2 >= this.classTableEntries.Length)
                 return str;
             int vehicleType = this.classTableEntries[index2].dataType;
-            if (vehicleType < 0 || vehicleType >= this.VehicleDataEntries.Length - 1)
+            if (vehicleType < 0 || vehicleType >= this.VehicleDataEntries.Length)
                 return str;
             str = this.L.FixName(new string(this.VehicleDataEntries[vehicleType].Name));
             return str;
@@ -719,7 +719,7 @@ namespace IxleVik.SolbeRio {
             int taskForceNr = this.GetTaskForceNr(ID);
             if (taskForceNr >= 0 && taskForceNr < this.TaskForceTable.Length) {
                 int index = checked(this.TaskForceTable[taskForceNr].entityType - 100);
-                if (index >= 0 && index < checked(this.classTableEntries.Length - 1)) {
+                if (index >= 0 && index < this.classTableEntries.Length) {
                     int num = (int)this.classTableEntries[index].vuClassData.classInfo_[3];
                     if (num == 2 | num == 4 | num == 5 | num == 6)
                         flag = true;
@@ -798,7 +798,7 @@ namespace IxleVik.SolbeRio {
                 int num2 = 10;
                 int index1 = numArray.Length - 1;
                 for (int index2 = 0; index2 <= index1; ++index2) {
-                    if (numArray[index2] > 0) {
+                    if (numArray[index2] >= 0) {
                         int importance = this.GetImportance(this.FlightTable[numArray[index2]].mission);
                         if (importance < num2) {
                             num2 = importance;

@@ -139,7 +139,7 @@ namespace IxleVik.SolbeRio
                     intFileVer = 74;
                 }
 
-                GetFileVersionRet = Conversions.ToInteger(tmpStr);
+                GetFileVersionRet = intFileVer;
 
             }
 
@@ -284,7 +284,7 @@ namespace IxleVik.SolbeRio
                                     }
                                     else
                                     {
-                                        S1 = strFalconDir + strHome + Strings.Mid(tmpStr, I + 1, tmpStr.Length) + @"\";
+                                        S1 = strFalconDir + strHome + S1;
                                     }
                                     // NB: THIS DOES MEAN KOREA HAS UI ARTDIR PATHS NOT OFFERED BY A USER!
                                     arrTheaters[x].artdir = S1;
@@ -391,6 +391,7 @@ namespace IxleVik.SolbeRio
                 if (Operators.CompareString(CurTheater, "Korea KTO", false) == 0)
                 {
                     CurTheater = "Korea";
+                    Theater = CurTheater;
                 }
                 else
                 {

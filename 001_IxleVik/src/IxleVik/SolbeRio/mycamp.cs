@@ -38,6 +38,8 @@ namespace IxleVik.SolbeRio
                         int VecPos = Line.IndexOf(" ");
                         Line = Strings.Mid(Line, VecPos + 2, Line.Length);
                         VecPos = Line.IndexOf(" ");
+                        if (VecPos < 0)
+                            VecPos = Line.Length;
                         Array.Resize(ref UnitsIrc, UnitsIrc.Length + 1);
                         UnitsIrc[UnitsIrc.Length - 1].Name = Strings.Mid(Line, 1, VecPos);
                         Line = Strings.Mid(Line, VecPos + 2, Line.Length);
@@ -399,6 +401,10 @@ namespace IxleVik.SolbeRio
                 str = "Every entity should have a unique CampID.\r\n\r\n"
                       + str
                       + "\r\nThe CampIDs for the Units have been changed to a different Nr.\r\nMission needs to be save to take effect.";
+                if (showMessage)
+                {
+                    MessageBox.Show(str, "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                }
             }
         }
 
@@ -410,7 +416,7 @@ namespace IxleVik.SolbeRio
             this.MissionSqTexComment = "";
             if (this.FalconVer == FalconType.BMS && File.Exists(fName))
             {
-                FileStream fsi = new FileStream(fName, FileMode.Open);
+                using FileStream fsi = new FileStream(fName, FileMode.Open);
                 StreamReader srdr = new StreamReader(fsi);
                 try
                 {
@@ -435,7 +441,7 @@ namespace IxleVik.SolbeRio
                 Array.Resize<SqTexSet>(ref this.MissionSqTexSets, this.NrOfMissionSqTexSets);
                 int j = 0;
                 int in1 = arrLines.Length - 1;
-                for (int i = 1; i <= in1 && j <= this.NrOfMissionSqTexSets; i++)
+                for (int i = 1; i <= in1 && j < this.NrOfMissionSqTexSets; i++)
                 {
                     string type = "";
                     string subType = "";

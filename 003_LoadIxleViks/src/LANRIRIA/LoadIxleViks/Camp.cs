@@ -24,7 +24,7 @@ namespace LoadIxleViks
 
             if (File.Exists(fName))
             {
-                var fStream = new FileStream(fName, FileMode.Open);
+                using var fStream = new FileStream(fName, FileMode.Open);
                 var theSr = new StreamReader(fStream);
                 char separator = '\t';
                 char rep = ' ';
@@ -262,7 +262,7 @@ namespace LoadIxleViks
                                     }
                                     else
                                     {
-                                        strValue = strFalconDir + Db + Strings.Mid(readLiNe, s + 1, readLiNe.Length) + @"\";
+                                        strValue = strFalconDir + Db + strValue;
                                     }
 
                                     arrTheaters[tI].artdir = strValue;

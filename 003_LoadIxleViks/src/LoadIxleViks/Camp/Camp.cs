@@ -45,7 +45,7 @@ namespace LoadIxleViks
                 double result2 = 0.0;
                 for (int j = 0; j <= num2; j = checked(j + 1))
                 {
-                    if (Strings.InStr(Strings.LCase(PPT[j].Name), Strings.LCase(text), CompareMethod.Binary) != 0)
+                    if (text != "" && Strings.InStr(Strings.LCase(PPT[j].Name), Strings.LCase(text), CompareMethod.Binary) != 0)
                     {
                         result2 = (double)PPT[j].Range;
                         break;

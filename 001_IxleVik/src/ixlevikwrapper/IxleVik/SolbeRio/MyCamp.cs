@@ -437,11 +437,11 @@ namespace IxleVik.SolbeRio
                     var spec = classTableEntries[CT].vuClassData.classInfo_[3];
                     var Team = ((CampaignBase)UnitTable[i]).owner;
                     var dataType = (int)classTableEntries[CT].dataType;
-                    var DataType = UnitDataEntries[dataType].VehicleType[0];
-                    var DataCount = (int)classTableEntries[DataType].dataType;
+                    var DataType = dataType >= 0 & dataType < UnitDataEntries.Length ? UnitDataEntries[dataType].VehicleType[0] : -1;
+                    var DataCount = DataType >= 0 & DataType < classTableEntries.Length ? (int)classTableEntries[DataType].dataType : -1;
 
                     string VName1;
-                    if (DataCount >= 0)
+                    if (DataCount >= 0 & DataCount < VehicleDataEntries.Length)
                         VName1 = L.FixName(new string(VehicleDataEntries[DataCount].Name));
                     else
                         VName1 = "Error";
@@ -489,7 +489,7 @@ namespace IxleVik.SolbeRio
                 double rng = 0d;
                 for (var p = 0; p <= loopto1; p = checked(p + 1))
                 {
-                    if (Strings.InStr(Strings.LCase(PPT[p].Name), Strings.LCase(VId)) != 0)
+                    if (Operators.CompareString(VId, "", false) != 0 && Strings.InStr(Strings.LCase(PPT[p].Name), Strings.LCase(VId)) != 0)
                     {
                         rng = PPT[p].Range;
                         break;
@@ -524,7 +524,7 @@ namespace IxleVik.SolbeRio
             var loopto1 = checked(PPT.Length - 1);
             for (var p = 0; p <= loopto1; p = checked(p + 1))
             {
-                if (Strings.InStr(Strings.LCase(PPT[p].Name), Strings.LCase(VId)) != 0)
+                if (Operators.CompareString(VId, "", false) != 0 && Strings.InStr(Strings.LCase(PPT[p].Name), Strings.LCase(VId)) != 0)
                 {
                     return PPT[p].Code;
                 }
@@ -804,7 +804,7 @@ namespace IxleVik.SolbeRio
             {
                 try
                 {
-                    var fss = new FileStream(fName, FileMode.Open);
+                    using var fss = new FileStream(fName, FileMode.Open);
                     var sr = new StreamReader(fss);
                     var vbTab = Conversions.ToChar(Constants.vbTab);
                     var vbSpace = Conversions.ToChar(" ");
@@ -890,6 +890,8 @@ namespace IxleVik.SolbeRio
                     if (Operators.CompareString(txt, "", false) != 0 && !SH.IsComment(txt))
                     {
                         int P = txt.IndexOf(" ");
+                        if (P < 0)
+                            P = txt.Length;
                         Array.Resize(ref TextIds, checked(TextIds.Length + 1));
                         TextIds[checked(TextIds.Length - 1)].Name = Strings.Mid(txt, 1, P);
                         txt = Strings.Mid(txt, checked(P + 2), txt.Length);
