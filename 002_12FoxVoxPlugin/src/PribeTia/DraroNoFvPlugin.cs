@@ -207,8 +207,7 @@ namespace PribeTia
                 return null;
             }
 
-            Dictionary<string, string> dic = PribeTia.setup.FvDict.GenerateFoxVoxDictionary(false, "all");
-            return dic;
+            return FvDict.GenerateFoxVoxDictionary(false, "all");
         }
 
         void CancelOp(object state) //this method will be invoked when FoxVox cancels the operation of this plugin

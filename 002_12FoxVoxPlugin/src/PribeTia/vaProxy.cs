@@ -264,7 +264,7 @@ namespace PribeTia
         {
             if (_vaProxyIntDict.TryGetValue(varName, out var val))
             {
-                return (int)val;
+                return val;
             }
             else
             {
@@ -281,7 +281,7 @@ namespace PribeTia
         {
             if (_vaProxyDecDict.TryGetValue(varName, out var val))
             {
-                return (decimal)val;
+                return val;
             }
             else
             {

@@ -20,34 +20,25 @@ namespace PribeTia.VaWrapper {
     using phraseFilters = System.Collections.Generic.Dictionary<string, string>;
 
     using commRadio = DraroNoBMS_VaPlugin.commands.radio.RadioCommand;
-    using commSim = DraroNoBMS_VaPlugin.commands.sim.IcpCmd;
-    using commSimSim = DraroNoBMS_VaPlugin.commands.sim.SimCmd;
+    using commIcp = DraroNoBMS_VaPlugin.commands.sim.IcpCmd;
+    using commSim = DraroNoBMS_VaPlugin.commands.sim.SimCmd;
 
     internal class CommandGenFvToVa {
         public static void GenCommandsForVa() {
             vaSess  SessState       = (vaSess)vaMyGlobals.SessionState;
-            var     IcpCommands     = SessState["IcpCommands"];
-            var     CommCommands    = SessState["CommCommands"];
-            var     SimCommands     = SessState["SimCommands"];
-            var     PhraseFilters   = SessState["PhraseFilters"];
 
-            var v_IcpCommands   = (Dictionary<string, commSim>)IcpCommands;
-            var v_CommCommands  = (Dictionary<string, commRadio>)CommCommands;
-            var v_SimCommands   = (Dictionary<string, commSimSim>)SimCommands;
-            var v_PhraseFilters = (List<string>)PhraseFilters;
+            var v_IcpCommands   = (Dictionary<string, commIcp>)SessState["IcpCommands"];
+            var v_CommCommands  = (Dictionary<string, commRadio>)SessState["CommCommands"];
+            var v_SimCommands   = (Dictionary<string, commSim>)SessState["SimCommands"];
+            var v_PhraseFilters = (List<string>)SessState["PhraseFilters"];
 
             var searchComPrePhrase = new List<string> {
                 "search document for",
                 "add search term"
             };
 
-            var searchComm = v_SimCommands
+            var simComm = v_SimCommands
                 .Where(kvp => !searchComPrePhrase
-                .Any(prefix => kvp.Key.StartsWith(prefix)))
-                .ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
-            
-            var v_SimSimSearch = v_SimCommands
-                .Where(kvp => searchComPrePhrase
                 .Any(prefix => kvp.Key.StartsWith(prefix)))
                 .ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
 
@@ -62,7 +53,7 @@ namespace PribeTia.VaWrapper {
                 vaNewDict.IcpPrefixLookup.Add(e.Key, e.Value);
             foreach ( var e in v_CommCommands )
                 vaNewDict.RadioPrefixLookup.Add(e.Key, e.Value);
-            foreach ( var e in searchComm ) {
+            foreach ( var e in simComm ) {
                 vaNewDict.SimPrefixLookup.Add(e.Key, e.Value);
 
             }
@@ -75,8 +66,7 @@ namespace PribeTia.VaWrapper {
             
             if ( results.ContainsKey("Context") ) {
                 vaMyGlobals.vaProxy.Context       = results["Context"];
-                string stripped                   = results["Context"];
-                return (true, stripped, "", "");
+                return (true, results["Context"], "", "");
             } else {
                  var Sp = new FvSpeechRecognitionResult(results, usePhrase);
                 string Sp_Group   = Sp.Sp_Group;
@@ -244,7 +234,7 @@ namespace PribeTia.VaWrapper {
             switch ( cmdType ) {
                 case "IcpComm":
                     var icpComms   = (vaSess)vaMyGlobals.SessionState;
-                    var v_IcpComms = (Dictionary<string, commSim>)icpComms["IcpCommands"];
+                    var v_IcpComms = (Dictionary<string, commIcp>)icpComms["IcpCommands"];
                     var cIcp       = v_IcpComms[cmdPhrase];
                     p = vaPhrases.ParseIcp(cIcp, spPhrase);
                     break;
@@ -256,7 +246,7 @@ namespace PribeTia.VaWrapper {
                     break;
                 case "SimComm":
                     var simComms   = (vaSess)vaMyGlobals.SessionState;
-                    var v_SimComms = (Dictionary<string, commSimSim>)simComms["SimCommands"];
+                    var v_SimComms = (Dictionary<string, commSim>)simComms["SimCommands"];
                     var cs         = v_SimComms[cmdPhrase];
                     p = vaPhrases.Parse(cs.VaPhrase, spPhrase);
                     break;

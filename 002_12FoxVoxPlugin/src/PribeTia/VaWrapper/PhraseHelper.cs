@@ -14,7 +14,7 @@ namespace PribeTia.VaWrapper
                 return string.Empty;
 
             // 1) Remove apostrophes
-            string step1 = input.Replace("'", "");
+            string phrase = input.Replace("'", "");
 
             // 2) Remove certain leading words/phrases
             var leadingRemovals = new List<string>
@@ -27,18 +27,18 @@ namespace PribeTia.VaWrapper
 
             foreach (string removal in leadingRemovals)
             {
-                if (step1.StartsWith(removal, StringComparison.OrdinalIgnoreCase))
+                if (phrase.StartsWith(removal, StringComparison.OrdinalIgnoreCase))
                 {
-                    step1 = step1.Substring(removal.Length);
+                    phrase = phrase.Substring(removal.Length);
                     break;
                 }
             }
 
             // 3) Collapse multiple spaces
-            step1 = Regex.Replace(step1, @"\s+", " ");
+            phrase = Regex.Replace(phrase, @"\s+", " ");
 
             // 4) Replace words with digits + merge adjacent digits
-            string result = ReplaceWordsWithDigitsMerged(step1);
+            string result = ReplaceWordsWithDigitsMerged(phrase);
 
             return result.Trim();
         }

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Reflection;
 
 namespace PribeTia.setup
@@ -9,7 +8,6 @@ namespace PribeTia.setup
         {
             Assembly assembly = typeof(DraroNoFvPlugin).Assembly;
             AssemblyName name = assembly.GetName();
-            var fileVersion = FileVersionInfo.GetVersionInfo(typeof(DraroNoBMS_VaPlugin.VoiceAttackPlugin).Assembly.Location).FileVersion;
             return $"{name.Version}";
         }
         
@@ -19,9 +17,7 @@ namespace PribeTia.setup
             AssemblyName name = assembly.GetName();
 
             var version = name.Version;
-            var myVersionShort = $"{version.Major}.{version.Minor}.{version.Build}";
-            
-            return myVersionShort;
+            return $"{version.Major}.{version.Minor}.{version.Build}";
         }
     }
 }
