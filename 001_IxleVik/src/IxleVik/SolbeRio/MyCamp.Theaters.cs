@@ -155,15 +155,15 @@ namespace IxleVik.SolbeRio
                 string strHome;
                 if (File.Exists(TDF))
                 {
-                    var mydelegate = new FileStream(TDF, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                    var r1 = new StreamReader(mydelegate);
+                    var fileStream = new FileStream(TDF, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                    var reader = new StreamReader(fileStream);
                     Array.Resize(ref arrTdf, 1);
                     try
                     {
                         int tmpindex = 0;
-                        while (r1.EndOfStream != true)
+                        while (reader.EndOfStream != true)
                         {
-                            arrTdf[tmpindex] = r1.ReadLine();
+                            arrTdf[tmpindex] = reader.ReadLine();
                             tmpindex += 1;
                             Array.Resize(ref arrTdf, arrTdf.Length + 1);
                         }
@@ -172,8 +172,8 @@ namespace IxleVik.SolbeRio
                     {
                         MessageBox.Show("An error has occurred with reading the TDF file! Error: " + ex.Message, "Open System", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     }
-                    mydelegate.Flush();
-                    mydelegate.Close();
+                    fileStream.Flush();
+                    fileStream.Close();
                 }
                 else
                 {
@@ -208,13 +208,13 @@ namespace IxleVik.SolbeRio
                         arrTheaters[arrTheaters.Length - 1].cockpitdir = strFalconDir + strHome + @"Art\ckptart\";
                         arrTheaters[arrTheaters.Length - 1].simdatadir = strFalconDir + strHome + @"Sim\";
                         x += 1;
-                        var mydelegate = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                        var r1 = new StreamReader(mydelegate);
+                        var fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        var reader = new StreamReader(fileStream);
                         try
                         {
-                            while ((r1.EndOfStream != true))
+                            while ((reader.EndOfStream != true))
                             {
-                                string tmpStr = r1.ReadLine();
+                                string tmpStr = reader.ReadLine();
                                 int I = 0;
                                 string inStr;
                                 if (tmpStr.Length > 1)
@@ -316,8 +316,8 @@ namespace IxleVik.SolbeRio
                             MessageBox.Show("An error has occurred with reading the TDF file! Error: " + ex.Message, "Open System", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         }
 
-                        mydelegate.Flush();
-                        mydelegate.Close();
+                        fileStream.Flush();
+                        fileStream.Close();
                     }
                     // Exists
                 }
@@ -479,14 +479,14 @@ namespace IxleVik.SolbeRio
                 }
                 else
                 {
-                    var mydelegate = new FileStream(file, FileMode.Open);
-                    var r1 = new StreamReader(mydelegate);
+                    var fileStream = new FileStream(file, FileMode.Open);
+                    var reader = new StreamReader(fileStream);
                     try
                     {
-                        while (r1.EndOfStream != true)
+                        while (reader.EndOfStream != true)
                         {
 
-                            aLines[aLines.Length - 1] = r1.ReadLine();
+                            aLines[aLines.Length - 1] = reader.ReadLine();
                             Array.Resize(ref aLines, aLines.Length + 1);
                         }
                     }
@@ -495,8 +495,8 @@ namespace IxleVik.SolbeRio
                         MessageBox.Show("An error has occurred with reading file:" + "\r\n" + file + "\r\nError: " + ex.Message, "Open File", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         return;
                     }
-                    mydelegate.Flush();
-                    mydelegate.Close();
+                    fileStream.Flush();
+                    fileStream.Close();
                     NrOfSqTexSets = Conversions.ToInteger(aLines[0]);
                     if (NrOfSqTexSets > 256)
                     {
@@ -730,10 +730,10 @@ namespace IxleVik.SolbeRio
             // ---------------------
             // Read idx file
             // ---------------------
-            var mydelegate = new FileStream(StringIdxFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            byte[] byteArray = new byte[(int)(mydelegate.Length + 1L)];
-            mydelegate.Read(byteArray, 0, (int)mydelegate.Length);
-            mydelegate.Close();
+            var fileStream = new FileStream(StringIdxFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            byte[] byteArray = new byte[(int)(fileStream.Length + 1L)];
+            fileStream.Read(byteArray, 0, (int)fileStream.Length);
+            fileStream.Close();
             ushort NrOfStrings = BitConverter.ToUInt16(byteArray, 0);
             int index = 2;
             Array.Resize(ref StringIndex, NrOfStrings + 1);
@@ -790,8 +790,8 @@ namespace IxleVik.SolbeRio
         {
             string GetBriFullNameRet = default;
             int ent = BrigadeTable[BriNr].entityType - 100;
-            int tionType = classTableEntries[ent].dataType;
-            string MyName = L.FixName(new string(UnitDataEntries[tionType].Name));
+            int dataType = classTableEntries[ent].dataType;
+            string MyName = L.FixName(new string(UnitDataEntries[dataType].Name));
             int MyID = BrigadeTable[BriNr].name_id;
             GetBriFullNameRet = Conversions.ToString(MyID) + L.GetNumExt(MyID) + " " + MyName;
             return GetBriFullNameRet;
@@ -799,17 +799,17 @@ namespace IxleVik.SolbeRio
 
         private void ReadObjectCountry()
         {
-            string tdfFile = ProgramPath + "\\ObjectsCountry.txt";
-            if (File.Exists(tdfFile))
+            string countryFile = ProgramPath + "\\ObjectsCountry.txt";
+            if (File.Exists(countryFile))
             {
-                var mydelegate = new FileStream(tdfFile, FileMode.Open);
-                var r1 = new StreamReader(mydelegate);
+                var fileStream = new FileStream(countryFile, FileMode.Open);
+                var reader = new StreamReader(fileStream);
                 Array.Resize(ref ObjectCountry, 0);
                 try
                 {
-                    while (r1.EndOfStream != true)
+                    while (reader.EndOfStream != true)
                     {
-                        string tmpStr = r1.ReadLine();
+                        string tmpStr = reader.ReadLine();
                         if (Operators.CompareString(Strings.Mid(tmpStr, 1, 1), "#", false) != 0)
                         {
                             Array.Resize(ref ObjectCountry, ObjectCountry.Length + 1);
@@ -817,15 +817,15 @@ namespace IxleVik.SolbeRio
                         }
                     }
 
-                    mydelegate.Close();
+                    fileStream.Close();
                 }
                 catch (Exception ex)
                 {
                     MessageBox.Show("An error has occurred with reading the file " + ex.Message, "Open", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                    mydelegate.Close();
+                    fileStream.Close();
                 }
-                mydelegate.Close();
-                mydelegate.Dispose();
+                fileStream.Close();
+                fileStream.Dispose();
             } // End If File Exist
         }
     }
