@@ -44,7 +44,7 @@ namespace IxleVik.SolbeRio
                 int maxnr = Math.Min(BitConverter.ToInt32(ReadFile, pntr), 12);
                 pntr += 4;
 
-                byte[] CompressedBuffer = null;
+                byte[] campData = null;
                 for (I = 0; I <= maxnr - 1; I++)
                 {
                     if (pntr >= ReadFile.Length)
@@ -92,19 +92,19 @@ namespace IxleVik.SolbeRio
                         CheckSectionRange(ReadFile, intPointer, intBuffer);
                         byte[] CampBuffer = new byte[intBuffer + 1];
                         Array.Copy(ReadFile, intPointer, CampBuffer, 0, intBuffer);
-                        CompressedBuffer = MyLzz.Decompress(CampBuffer, intUncomplen);
+                        campData = MyLzz.Decompress(CampBuffer, intUncomplen);
 
                         try
                         {
-                            if (CompressedBuffer.Length != intUncomplen)
+                            if (campData.Length != intUncomplen)
                             {
                                 MessageBox.Show("Error uncompressing Campaing data");
                             }
-                            ReadCampaign(CompressedBuffer, intFileVer);
+                            ReadCampaign(campData, intFileVer);
                         }
                         catch (Exception)
                         {
-                            ReadCampaign(CompressedBuffer, 100);
+                            ReadCampaign(campData, 100);
                             MessageBox.Show("Could not read Campaign data\r\nYour mission might be corrupted", "Caution", MessageBoxButtons.OK);
                         }
                         SetTheater(false);
@@ -452,7 +452,7 @@ namespace IxleVik.SolbeRio
                 int maxnr = Math.Min(BitConverter.ToInt32(ReadFile, pntr), 12);
                 pntr += 4;
 
-                byte[] CompressedBuffer = null;
+                byte[] campData = null;
                 for (I = 0; I <= maxnr - 1; I++)
                 {
                     if (pntr >= ReadFile.Length)
@@ -500,15 +500,15 @@ namespace IxleVik.SolbeRio
                         CheckSectionRange(ReadFile, intPointer, intBuffer);
                         byte[] CampBuffer = new byte[intBuffer + 1];
                         Array.Copy(ReadFile, intPointer, CampBuffer, 0, intBuffer);
-                        CompressedBuffer = MyLzz.Decompress(CampBuffer, intUncomplen);
+                        campData = MyLzz.Decompress(CampBuffer, intUncomplen);
 
                         try
                         {
-                            ReadCampaign(CompressedBuffer, intFileVer);
+                            ReadCampaign(campData, intFileVer);
                         }
                         catch (Exception)
                         {
-                            ReadCampaign(CompressedBuffer, 100);
+                            ReadCampaign(campData, 100);
                         }
 
                         SetTheater(false);
