@@ -14,9 +14,9 @@ namespace IxleVik.SolbeRio
         // ----------------------------------------
         // The embedded files' readers: the parsing is the data library's
         // ----------------------------------------
-        private void ReadObjFile(byte[] contents, int version, int SubVer)
+        private void ReadObjFile(byte[] contents, int version, int offset)
         {
-            foreach (Objective objective in new ObjFile(contents, version, ref SubVer).objectives)
+            foreach (Objective objective in new ObjFile(contents, version, ref offset).objectives)
             {
                 ObjectiveTable[ObjNr] = objective;
                 ObjNr++;
