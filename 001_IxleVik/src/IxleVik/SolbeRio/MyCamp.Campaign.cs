@@ -362,13 +362,13 @@ namespace IxleVik.SolbeRio
                 {
                     ObjNr = 0;
                     int num5 = checked((int)index2);
-                    int VERSION = BitConverter.ToInt16(objFile, num5);
+                    int objectiveCount = BitConverter.ToInt16(objFile, num5);
                     int pos1 = num5 + 2;
                     int num8 = BitConverter.ToInt32(objFile, pos1);
                     int pos2 = pos1 + 4;
                     int size = BitConverter.ToInt32(objFile, pos2);
                     int pos3 = pos2 + 4;
-                    Array.Resize(ref ObjectiveTable, VERSION);
+                    Array.Resize(ref ObjectiveTable, objectiveCount);
                     var buffer = new byte[checked(size + 10 + 1)];
                     Array.Copy(objFile, index2, buffer, 0L, (long)checked(size + 10));
                     int pos4 = 0;
