@@ -16,7 +16,7 @@ namespace IxleVik.SolbeRio
         {
             var bit_0 = ((Unit)TaskForceTable[TaskNr]).roster;
             var myBit_array = new BitArray(new int[] { bit_0 });
-            var der_Ships = 0;
+            var totalShips = 0;
             var nr_Ships = 0;
             var i = 0;
 
@@ -164,13 +164,13 @@ namespace IxleVik.SolbeRio
                     }
                 }
 
-                der_Ships = checked(der_Ships + nr_Ships);
+                totalShips = checked(totalShips + nr_Ships);
                 i = checked(i + 1);
                 if (i > 15)
                     break;
             }
 
-            return der_Ships;
+            return totalShips;
         }
 
         public int GetFltComm(string Callsign)
@@ -207,7 +207,7 @@ namespace IxleVik.SolbeRio
 
             var myBit_array = new BitArray(new int[] { bit_0 });
 
-            var der_Vehic = 0;
+            var totalVehicles = 0;
             double nr_Vehic;
             var i = 0;
 
@@ -359,25 +359,25 @@ namespace IxleVik.SolbeRio
                     }
                 }
 
-                der_Vehic = checked((int)Math.Round(unchecked(der_Vehic + nr_Vehic)));
+                totalVehicles = checked((int)Math.Round(unchecked(totalVehicles + nr_Vehic)));
                 i = checked(i + 1);
                 if (i > 15)
                     break;
             }
 
-            return der_Vehic;
+            return totalVehicles;
         }
 
         private string FirstWord(string Line)
         {
-            var Vehicle = "";
+            var word = "";
             var a = FirstSpace(Line);
             if (a >= 0)
             {
-                Vehicle = Strings.Trim(Strings.Mid(Line, 1, a));
+                word = Strings.Trim(Strings.Mid(Line, 1, a));
             }
 
-            return Vehicle;
+            return word;
         }
 
         public int FirstSpace(string Line)
@@ -431,21 +431,21 @@ namespace IxleVik.SolbeRio
                 }
                 else
                 {
-                    int cat = classTableEntries[CT].vuClassData.classInfo_[0];
-                    var dom = classTableEntries[CT].vuClassData.classInfo_[1];
-                    var CId = classTableEntries[CT].vuClassData.classInfo_[2];
-                    var spec = classTableEntries[CT].vuClassData.classInfo_[3];
+                    int domain = classTableEntries[CT].vuClassData.classInfo_[0];
+                    var eClass = classTableEntries[CT].vuClassData.classInfo_[1];
+                    var type = classTableEntries[CT].vuClassData.classInfo_[2];
+                    var subType = classTableEntries[CT].vuClassData.classInfo_[3];
                     var Team = ((CampaignBase)UnitTable[i]).owner;
                     var dataType = (int)classTableEntries[CT].dataType;
                     var DataType = dataType >= 0 & dataType < UnitDataEntries.Length ? UnitDataEntries[dataType].VehicleType[0] : -1;
-                    var DataCount = DataType >= 0 & DataType < classTableEntries.Length ? (int)classTableEntries[DataType].dataType : -1;
+                    var vehicleDataNr = DataType >= 0 & DataType < classTableEntries.Length ? (int)classTableEntries[DataType].dataType : -1;
 
                     string VName1;
-                    if (DataCount >= 0 & DataCount < VehicleDataEntries.Length)
-                        VName1 = L.FixName(new string(VehicleDataEntries[DataCount].Name));
+                    if (vehicleDataNr >= 0 & vehicleDataNr < VehicleDataEntries.Length)
+                        VName1 = L.FixName(new string(VehicleDataEntries[vehicleDataNr].Name));
                     else
                         VName1 = "Error";
-                    if ((cat == 3) & (dom == 6) & (CId == 1) & (spec == 1) & Team < AirDefList.Length)
+                    if ((domain == 3) & (eClass == 6) & (type == 1) & (subType == 1) & Team < AirDefList.Length)
                     {
                         int iTmp;
                         if (AirDefList[Team].PPT == null)
