@@ -197,7 +197,7 @@ namespace IxleVik.SolbeRio
                 }
 
                 Array.Resize(ref ValidPlanes, 0);
-                int Tmp_Val = 0;
+                int listedCount = 0;
                 if (File.Exists(fName))
                 {
                     using var FS = new FileStream(fName, FileMode.Open);
@@ -229,9 +229,9 @@ namespace IxleVik.SolbeRio
                                         Splt[unchecked(Splt.Length) - 1] = tmpsplit[i];
                                     }
                                 }
-                                if (Splt.Length == 1 && Tmp_Val == 0)
+                                if (Splt.Length == 1 && listedCount == 0)
                                 {
-                                    Tmp_Val = Conversions.ToInteger(Splt[0]);
+                                    listedCount = Conversions.ToInteger(Splt[0]);
                                 }
                                 else
                                 {
@@ -301,13 +301,13 @@ namespace IxleVik.SolbeRio
                     _ = MessageBox.Show("Could not find file: " + fName, "Warning");
                 }
 
-                if (ValidPlanes.Length > Tmp_Val)
+                if (ValidPlanes.Length > listedCount)
                 {
-                    _ = MessageBox.Show("ValidAC.act has MORE entries than listed on the top!\r\nNr on top: " + Conversions.ToString(Tmp_Val) + ", Items: " + Conversions.ToString(ValidPlanes.Length), "Caution", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    _ = MessageBox.Show("ValidAC.act has MORE entries than listed on the top!\r\nNr on top: " + Conversions.ToString(listedCount) + ", Items: " + Conversions.ToString(ValidPlanes.Length), "Caution", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
-                else if (ValidPlanes.Length < Tmp_Val)
+                else if (ValidPlanes.Length < listedCount)
                 {
-                    _ = MessageBox.Show("ValidAC.act has LESS entries than listed on the top!\r\nNr on top: " + Conversions.ToString(Tmp_Val) + ", Items: " + Conversions.ToString(ValidPlanes.Length), "Caution", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    _ = MessageBox.Show("ValidAC.act has LESS entries than listed on the top!\r\nNr on top: " + Conversions.ToString(listedCount) + ", Items: " + Conversions.ToString(ValidPlanes.Length), "Caution", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
 
                 int tmpStop = unchecked(ValidPlanes.Length) - 1;
@@ -336,7 +336,7 @@ namespace IxleVik.SolbeRio
             private string GetValidAcVehicle(int CT)
             {
                 string ret = "";
-                int E, Cnt;
+                int vehicleCt, vehicleDataNr;
                 int dataType;
                 if (IsNothing(UnitDataEntries))
                 {
@@ -351,18 +351,18 @@ namespace IxleVik.SolbeRio
 
                     if (dataType < UnitDataEntries.Length)
                     {
-                        E = UnitDataEntries[dataType].VehicleType[0];
-                        if (E >= 0 & E < classTableEntries.Length)
+                        vehicleCt = UnitDataEntries[dataType].VehicleType[0];
+                        if (vehicleCt >= 0 & vehicleCt < classTableEntries.Length)
                         {
-                            Cnt = classTableEntries[E].dataType;
-                            if (Cnt == -1)
+                            vehicleDataNr = classTableEntries[vehicleCt].dataType;
+                            if (vehicleDataNr == -1)
                             {
-                                _ = MessageBox.Show("Unit Squadron with CT: " + Conversions.ToString(CT) + "\r\nhas pointer to Vehicle CT: " + Conversions.ToString(E) + "\r\nwhich has a bad pointer to the Vehicle itself.\r\nThe aircraft name can not be retrieved.", "Caution", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                                _ = MessageBox.Show("Unit Squadron with CT: " + Conversions.ToString(CT) + "\r\nhas pointer to Vehicle CT: " + Conversions.ToString(vehicleCt) + "\r\nwhich has a bad pointer to the Vehicle itself.\r\nThe aircraft name can not be retrieved.", "Caution", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             }
 
-                            if (Cnt >= 0 & Cnt < VehicleDataEntries.Length)
+                            if (vehicleDataNr >= 0 & vehicleDataNr < VehicleDataEntries.Length)
                             {
-                                ret = L.FixName(new string(VehicleDataEntries[Cnt].Name));
+                                ret = L.FixName(new string(VehicleDataEntries[vehicleDataNr].Name));
                             }
                         }
                     }
