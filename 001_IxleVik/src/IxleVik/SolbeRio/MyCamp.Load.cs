@@ -170,8 +170,7 @@ namespace IxleVik.SolbeRio
         private int FreeUnitCampId(int Type)
         {
             var usedId = new int[] { };
-            int RetRef1;
-            int OI = FirstObjCampId();
+            int freeId = FirstObjCampId();
             int loopTo = ObjectiveTable.Length - 1;
             int i;
             for (i = 0; i <= loopTo; i++)
@@ -192,22 +191,19 @@ namespace IxleVik.SolbeRio
             if (usedId.Length != 0)
             {
                 int loopTo2 = usedId.Length - 1;
-                int ketel;
-                for (ketel = 0; ketel <= loopTo2; ketel++)
+                int k;
+                for (k = 0; k <= loopTo2; k++)
                 {
-                    if (OI == usedId[ketel])
-                        OI += 1;
+                    if (freeId == usedId[k])
+                        freeId += 1;
                 }
-
-                RetRef1 = OI;
             }
             else
             {
-                OI = LastObjCampId() + 1;
-                RetRef1 = OI;
+                freeId = LastObjCampId() + 1;
             }
 
-            return RetRef1;
+            return freeId;
         }
 
         public int GetPackageNrByName(int Name)
