@@ -144,7 +144,7 @@ public class MyUnit
 
     private double PosToDecimal(string nsEw, string pos)
     {
-        int direction;
+        int degrees;
         string cropPos;
         switch (nsEw)
         {
@@ -152,7 +152,7 @@ public class MyUnit
             case "n":
             case "S":
             case "s":
-                direction = int.Parse(pos.Substring(0, 2));
+                degrees = int.Parse(pos.Substring(0, 2));
                 cropPos = pos.Substring(3, 6);
                 break;
             case "W":
@@ -160,13 +160,13 @@ public class MyUnit
             case "E":
             case "e":
             default:
-                direction = int.Parse(pos.Substring(0, 3));
+                degrees = int.Parse(pos.Substring(0, 3));
                 cropPos = pos.Substring(4, 6);
                 break;
         }
 
         var vedMinuten = double.Parse(cropPos);
-        var result = direction + vedMinuten / 60;
+        var result = degrees + vedMinuten / 60;
         return result > 999 ? 1 : result;
     }
 
@@ -199,12 +199,12 @@ public class Priority
 {
     public Dictionary<string, double> AirThreatPriority()
     {
-        var patterns = new Dictionary<string, double>
+        var priorities = new Dictionary<string, double>
         {
             { "MiG-21", 5 },
             { "Rafale", 6 },
             { "F-16", 7 }
         };
-        return patterns;
+        return priorities;
     }
 }
