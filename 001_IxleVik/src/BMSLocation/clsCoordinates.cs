@@ -51,7 +51,7 @@ namespace BMSLocation
     public static class Location
     {
         // great-circle distance in km between two positions in decimal degrees
-        public static double DistanceBetweenPos1(double lat1, double long1, double lat2, double long2)
+        public static double DistanceBetween(double lat1, double long1, double lat2, double long2)
         {
             double dLat = (lat2 - lat1) * Math.PI / 180.0;
             double dLong = (long2 - long1) * Math.PI / 180.0;

@@ -177,7 +177,7 @@ public class MyUnit
 
     public void SetDistance(double ownLat, double ownLong)
     {
-        DistanceToOwn = Location.DistanceBetweenPos1(ownLat, ownLong, LatDec, LongDec);
+        DistanceToOwn = Location.DistanceBetween(ownLat, ownLong, LatDec, LongDec);
         Console.WriteLine($@"{DistanceToOwn}");
     }
 }
