@@ -254,10 +254,10 @@ namespace BMSUtils
 
             int Loc = 0;
 
-            Array briefCnt = BitConverter.GetBytes(RCD.Length);
+            Array recordCount = BitConverter.GetBytes(RCD.Length);
 
             Array.Resize(ref outByt, 2);
-            Array.Copy(briefCnt, 0, outByt, Loc, 2);
+            Array.Copy(recordCount, 0, outByt, Loc, 2);
 
             Loc += 2;
 
@@ -391,8 +391,8 @@ namespace BMSUtils
             F4Structs.RadarDataType[] RCD = new F4Structs.RadarDataType[0];
             
             float D2R = 0.01745329F;
-            float WnumConv = 0.592474F;
-            float AltConv = 6076.211F;
+            float FpsToKnots = 0.592474F;
+            float NmToFt = 6076.211F;
 
             using (XmlReader xmlInp = XmlReader.Create(RadarTableFilePath))
             {
@@ -492,7 +492,7 @@ namespace BMSUtils
                                             if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
                                             {
                                                 // In Feet
-                                                PropVal = Conversions.ToString(Conversions.ToDouble(PropVal) * AltConv);
+                                                PropVal = Conversions.ToString(Conversions.ToDouble(PropVal) * NmToFt);
                                                 RCD[N - 1].NominalRange = Conversions.ToSingle(PropVal);
                                             }
 
@@ -574,7 +574,7 @@ namespace BMSUtils
                                         {
                                             if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
                                             {
-                                                RCD[N - 1].NotchSpeed = (float)(Conversions.ToDouble(PropVal) / WnumConv);
+                                                RCD[N - 1].NotchSpeed = (float)(Conversions.ToDouble(PropVal) / FpsToKnots);
                                             }
 
                                             break;
@@ -621,8 +621,8 @@ namespace BMSUtils
             string xmlFN = System.IO.Path.GetDirectoryName(fName) + @"\" + System.IO.Path.GetFileNameWithoutExtension(fName) + "_Temp.xml";
 
             float R2D = 360f / (2.0f * 3.1415927F);
-            float NmMi = 0.0001646F;
-            float WnumConv = 0.592474F;
+            float FtToNm = 0.0001646F;
+            float FpsToKnots = 0.592474F;
 
             File.Delete(xmlFN); // a temp file an earlier save left is not reused
             if (!File.Exists(xmlFN))
@@ -673,7 +673,7 @@ namespace BMSUtils
                     fctr = Math.Pow(10.0, nbrFmt.NumberDecimalDigits);   ;
                     val = RadarDataTable[N].NominalRange;
                     {
-                        val *= NmMi;
+                        val *= FtToNm;
                         val *= fctr;
                     }
                     val = Math.Round(val, MidpointRounding.AwayFromZero);
@@ -750,7 +750,7 @@ namespace BMSUtils
                     fctr = Math.Pow(10.0, nbrFmt.NumberDecimalDigits);   ;
                     val = RadarDataTable[N].NotchSpeed;
                     {
-                        val *= WnumConv;
+                        val *= FpsToKnots;
                         val *= fctr;
                     }
                     val = Math.Round(val, MidpointRounding.AwayFromZero);
