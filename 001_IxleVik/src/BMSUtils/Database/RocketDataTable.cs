@@ -124,13 +124,13 @@ namespace BMSUtils
             }
             
             FileStream inFile = new FileStream(RocketTableFilePath, FileMode.Open, FileAccess.Read);
-            byte[] tempBln = new byte[((int)inFile.Length) + 1];
+            byte[] fileBytes = new byte[((int)inFile.Length) + 1];
             
-            inFile.Read(tempBln, 0, (int)inFile.Length);
+            inFile.Read(fileBytes, 0, (int)inFile.Length);
             inFile.Close();
 
             int startPoint = 0;
-            short numRecords =  BitConverter.ToInt16(tempBln, startPoint);
+            short numRecords =  BitConverter.ToInt16(fileBytes, startPoint);
 
             startPoint += 2;
 
@@ -139,13 +139,13 @@ namespace BMSUtils
             {
                 RocketClassDataType tmpRocketClassDataType = new RocketClassDataType();
 
-                tmpRocketClassDataType.weaponId = BitConverter.ToInt16(tempBln, startPoint);
+                tmpRocketClassDataType.weaponId = BitConverter.ToInt16(fileBytes, startPoint);
                 startPoint += 2;
 
-                tmpRocketClassDataType.nweaponId = BitConverter.ToInt16(tempBln, startPoint);
+                tmpRocketClassDataType.nweaponId = BitConverter.ToInt16(fileBytes, startPoint);
                 startPoint += 2;
 
-                tmpRocketClassDataType.weaponCount = BitConverter.ToInt16(tempBln, startPoint);
+                tmpRocketClassDataType.weaponCount = BitConverter.ToInt16(fileBytes, startPoint);
                 startPoint += 2;
 
                 rRocketDefTable[i] = tmpRocketClassDataType;

@@ -129,13 +129,13 @@ namespace BMSUtils
             }
             
             FileStream inFile = new FileStream(RwrTableFilePath, FileMode.Open, FileAccess.Read);
-            byte[] tempBln = new byte[((int)inFile.Length) + 1];
+            byte[] fileBytes = new byte[((int)inFile.Length) + 1];
             
-            inFile.Read(tempBln, 0, (int)inFile.Length);
+            inFile.Read(fileBytes, 0, (int)inFile.Length);
             inFile.Close();
 
             int startPoint = 0;
-            short numRecords =  BitConverter.ToInt16(tempBln, startPoint);
+            short numRecords =  BitConverter.ToInt16(fileBytes, startPoint);
 
             startPoint += 2;
 
@@ -144,22 +144,22 @@ namespace BMSUtils
             {
                 RwrDataType tmpRwrDataType = new RwrDataType();
 
-                tmpRwrDataType.nominalRange = BitConverter.ToSingle(tempBln, startPoint);
+                tmpRwrDataType.nominalRange = BitConverter.ToSingle(fileBytes, startPoint);
                 startPoint += 4;
 
-                tmpRwrDataType.top = BitConverter.ToSingle(tempBln, startPoint);
+                tmpRwrDataType.top = BitConverter.ToSingle(fileBytes, startPoint);
                 startPoint += 4;
 
-                tmpRwrDataType.bottom = BitConverter.ToSingle(tempBln, startPoint);
+                tmpRwrDataType.bottom = BitConverter.ToSingle(fileBytes, startPoint);
                 startPoint += 4;
 
-                tmpRwrDataType.left = BitConverter.ToSingle(tempBln, startPoint);
+                tmpRwrDataType.left = BitConverter.ToSingle(fileBytes, startPoint);
                 startPoint += 4;
 
-                tmpRwrDataType.right = BitConverter.ToSingle(tempBln, startPoint);
+                tmpRwrDataType.right = BitConverter.ToSingle(fileBytes, startPoint);
                 startPoint += 4;
 
-                tmpRwrDataType.flag = BitConverter.ToInt16(tempBln, startPoint);
+                tmpRwrDataType.flag = BitConverter.ToInt16(fileBytes, startPoint);
                 startPoint += 2;
 
                 rRwrTable[i] = tmpRwrDataType;
@@ -305,7 +305,7 @@ namespace BMSUtils
             
             string tempPath = Path.GetDirectoryName(fName) + "\\" + Path.GetFileNameWithoutExtension(fName) + "_Temp.xml";
 
-            float oneDegInRad = 57.2957795F;
+            float oneRadInDeg = 57.2957795F;
             File.Delete(tempPath); // a temp file an earlier save left is not reused
             if (!File.Exists(tempPath))
             {
@@ -334,7 +334,7 @@ namespace BMSUtils
 
                     fOffset = Math.Pow(10, tmpNumberInfo.NumberDecimalDigits);
                     tempData = RwrDataTable[i].top;
-                    tempData *= oneDegInRad;
+                    tempData *= oneRadInDeg;
                     tempData *= fOffset;
                     tempData = Math.Round(tempData, MidpointRounding.AwayFromZero);
 
@@ -344,7 +344,7 @@ namespace BMSUtils
 
                     fOffset = Math.Pow(10, tmpNumberInfo.NumberDecimalDigits);
                     tempData = RwrDataTable[i].bottom;
-                    tempData *= oneDegInRad;
+                    tempData *= oneRadInDeg;
                     tempData *= fOffset;
                     tempData = Math.Round(tempData, MidpointRounding.AwayFromZero);
 
@@ -354,7 +354,7 @@ namespace BMSUtils
 
                     fOffset = Math.Pow(10, tmpNumberInfo.NumberDecimalDigits);
                     tempData = RwrDataTable[i].left;
-                    tempData *= oneDegInRad;
+                    tempData *= oneRadInDeg;
                     tempData *= fOffset;
                     tempData = Math.Round(tempData, MidpointRounding.AwayFromZero);
 
@@ -364,7 +364,7 @@ namespace BMSUtils
 
                     fOffset = Math.Pow(10, tmpNumberInfo.NumberDecimalDigits);
                     tempData = RwrDataTable[i].right;
-                    tempData *= oneDegInRad;
+                    tempData *= oneRadInDeg;
                     tempData *= fOffset;
                     tempData = Math.Round(tempData, MidpointRounding.AwayFromZero);
 
