@@ -306,14 +306,14 @@ namespace PribeTia.Tests
         public void Lzss_data_is_expanded()
         {
             // literals a and b, then 4 bytes from window position 1
-            Assert.Equal(Encoding.ASCII.GetBytes("ababab"), MyLzz.Decompress(new byte[] { 0x03, (byte)'a', (byte)'b', 0x20, 0x01 }, 6));
+            Assert.Equal(Encoding.ASCII.GetBytes("ababab"), IxleVik.SolbeRio.Lzss.Decompress(new byte[] { 0x03, (byte)'a', (byte)'b', 0x20, 0x01 }, 6));
 
             var random = new Random(5);
             byte[] data = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Range(0, 60).Select(i => "flight " + i % 7 + " of package " + i * 37 % 11 + "; ")))
                 .Concat(new byte[40]).Concat(Enumerable.Range(0, 64).Select(i => (byte)random.Next(256))).ToArray();
             byte[] packed = Lzss(data);
             Assert.True(packed.Length < data.Length / 2);
-            Assert.Equal(data, MyLzz.Decompress(packed, data.Length));
+            Assert.Equal(data, IxleVik.SolbeRio.Lzss.Decompress(packed, data.Length));
         }
     }
 }

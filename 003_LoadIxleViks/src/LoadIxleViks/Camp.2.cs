@@ -83,7 +83,7 @@ namespace LoadIxleViks
 						arrayindex += 4;
 						byte[] ToDeCompress = new byte[ompressedSize + 1];
 						Array.Copy(FileData, arrayindex, ToDeCompress, 0, ompressedSize);
-						campdata = IxleVik.SolbeRio.MyLzz.Decompress(ToDeCompress, uncompressedSize);
+						campdata = IxleVik.SolbeRio.Lzss.Decompress(ToDeCompress, uncompressedSize);
 						try
 						{
 							this.ReadCampaign(campdata, this.intFileVer);

@@ -170,7 +170,7 @@ namespace BMSUtils
 
             byte[] compressed = new byte[bytes.Length - offset];
             Array.Copy(bytes, offset, compressed, 0, compressed.Length);
-            return IxleVik.SolbeRio.MyLzz.Decompress(compressed, size);
+            return IxleVik.SolbeRio.Lzss.Decompress(compressed, size);
         }
 
         // a block whose records do not end where its data does was read with the wrong version or is corrupt

@@ -92,7 +92,7 @@ namespace IxleVik.SolbeRio
                         CheckSectionRange(ReadFile, intPointer, intBuffer);
                         byte[] CampBuffer = new byte[intBuffer + 1];
                         Array.Copy(ReadFile, intPointer, CampBuffer, 0, intBuffer);
-                        campData = MyLzz.Decompress(CampBuffer, intUncomplen);
+                        campData = Lzss.Decompress(CampBuffer, intUncomplen);
 
                         try
                         {
@@ -500,7 +500,7 @@ namespace IxleVik.SolbeRio
                         CheckSectionRange(ReadFile, intPointer, intBuffer);
                         byte[] CampBuffer = new byte[intBuffer + 1];
                         Array.Copy(ReadFile, intPointer, CampBuffer, 0, intBuffer);
-                        campData = MyLzz.Decompress(CampBuffer, intUncomplen);
+                        campData = Lzss.Decompress(CampBuffer, intUncomplen);
 
                         try
                         {

@@ -3,12 +3,12 @@ using BMSUtils;
 
 namespace IxleVik.SolbeRio
 {
-    public class MyLzz
+    public class Lzss
     {
-        public static byte[] Decompress(byte[] array_in, int num)
+        public static byte[] Decompress(byte[] compressed, int size)
         {
-            byte[] array = new byte[num];
-            LZSS_Expand(array_in, array, num);
+            byte[] array = new byte[size];
+            LZSS_Expand(compressed, array, size);
             return array;
         }
 
