@@ -73,7 +73,7 @@ namespace IxleVik.SolbeRio
                 FS.Close();
                 ushort nMax_Bms_Objects = BitConverter.ToUInt16(Bytes, 0);
                 z = 2;
-                Array.Resize(ref ObjectsIndex, Conversions.ToInteger(unchecked(nMax_Bms_Objects + 1)));
+                Array.Resize(ref ObjectsIndex, unchecked(nMax_Bms_Objects + 1));
                 Array.Clear(ObjectsIndex, 0, ObjectsIndex.Length);
                 w = Conversions.ToInteger(nMax_Bms_Objects);
                 {
@@ -202,7 +202,7 @@ namespace IxleVik.SolbeRio
                 {
                     using var FS = new FileStream(fName, FileMode.Open);
                     var sr = new StreamReader(FS);
-                    char TabChr = Convert.ToChar('\t');
+                    char TabChr = '\t';
                     char WsChr = ' ';
                     var Splt = new string[0];
                     while (!sr.EndOfStream)
