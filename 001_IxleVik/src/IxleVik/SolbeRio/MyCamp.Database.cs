@@ -118,8 +118,7 @@ namespace IxleVik.SolbeRio
                         Cnt = 0;
                     try
                     {
-                        string TmpStr = Encoding.Default.GetString(Bytes, ObjectsIndex[i - 1], Cnt);
-                        ObjectsText[z] = TmpStr;
+                        ObjectsText[z] = Encoding.Default.GetString(Bytes, ObjectsIndex[i - 1], Cnt);
                     }
                     catch (Exception)
                     {
@@ -373,8 +372,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadUCDFile()
         {
-            var q = new UnitTable();
-            UnitTable z = q;
+            var z = new UnitTable();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_UCD.xml";
             bool argreadFromXml = true;
@@ -384,8 +382,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadVCDFile()
         {
-            var q = new VehicleTable();
-            VehicleTable z = q;
+            var z = new VehicleTable();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_VCD.xml";
             bool argreadFromXml = true;
@@ -395,8 +392,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadWCDFile()
         {
-            var q = new WeaponTable();
-            WeaponTable z = q;
+            var z = new WeaponTable();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_WCD.xml";
             bool argreadFromXml = true;
@@ -406,8 +402,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadCTFile()
         {
-            var q = new ClassTable();
-            ClassTable z = q;
+            var z = new ClassTable();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_CT.xml";
             bool argreadFromXml = true;
@@ -417,8 +412,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadSSDFile()
         {
-            var q = new SquadronStoresTable() { MinorPart = (int)(MinorPart), Build = Build, };
-            SquadronStoresTable z = q;
+            var z = new SquadronStoresTable() { MinorPart = MinorPart, Build = Build, };
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_SSD.xml";
             bool argreadFromXml = true;
@@ -428,8 +422,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadFCDFile()
         {
-            var q = new FeatureTable();
-            FeatureTable z = q;
+            var z = new FeatureTable();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_FCD.xml";
             bool argreadFromXml = true;
@@ -439,8 +432,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadFEDFile()
         {
-            var q = new FeatureEntryDataTable();
-            FeatureEntryDataTable z = q;
+            var z = new FeatureEntryDataTable();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_FED.xml";
             bool argreadFromXml = true;
@@ -450,8 +442,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadOCDFile()
         {
-            var q = new ObjectTable();
-            ObjectTable z = q;
+            var z = new ObjectTable();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_OCD.xml";
             bool argreadFromXml = true;
@@ -461,8 +452,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadPDXFile()
         {
-            var q = new PtDataTable();
-            PtDataTable z = q;
+            var z = new PtDataTable();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_PDX.xml";
             bool argreadFromXml = true;
@@ -472,8 +462,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadPHDFile()
         {
-            var q = new PtHeaderDataTable();
-            PtHeaderDataTable z = q;
+            var z = new PtHeaderDataTable();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_PHD.xml";
             bool argreadFromXml = true;
@@ -483,8 +472,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadSWDFile()
         {
-            var q = new SimWeaponTable();
-            SimWeaponTable z = q;
+            var z = new SimWeaponTable();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_SWD.xml";
             bool argreadFromXml = true;
@@ -494,8 +482,7 @@ namespace IxleVik.SolbeRio
 
         private void bgwLoadWLDFile()
         {
-            var q = new WeaponListData();
-            WeaponListData z = q;
+            var z = new WeaponListData();
             string w = DefaultObjectdir;
             string val = objectdir + "FALCON4_WLD.xml";
             bool argreadFromXml = true;
