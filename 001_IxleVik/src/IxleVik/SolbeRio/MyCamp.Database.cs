@@ -1,4 +1,5 @@
 using BMSUtils;
+using BMSLocation;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;
@@ -575,7 +576,7 @@ namespace IxleVik.SolbeRio
                         bgwLoadWCDFile();
                         bgwLoadWLDFile();
 
-                        if (g_nObjectiveDataReadMode == 0)
+                        if (g_nObjectiveDataReadMode == (int)ObjectiveDataReadModeEnum.TDFS_INSTALLATION)
                         {
                             // Read ObjectiveRelatedData
                             string TmpPath = objectdir + @"\ObjectiveRelatedData";
