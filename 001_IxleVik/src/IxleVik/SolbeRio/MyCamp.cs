@@ -481,7 +481,7 @@ namespace IxleVik.SolbeRio {
         }
 
         public string GetUnitVehName(int UnitNr) {
-            if (UnitNr >= (int)this.UnitDataEntries.Length) {
+            if (UnitNr >= this.UnitDataEntries.Length) {
                 var errorMsg = "Error UnitNr to high";
                 return errorMsg;
             } else {
@@ -732,7 +732,7 @@ namespace IxleVik.SolbeRio {
             string str = "Nowhere";
             int length = this.OffMapAbList.Length - 1;
             for (int index = 0; index <= length; ++index) {
-                if (X == (int)this.OffMapAbList[index].X && Y == (int)this.OffMapAbList[index].Y) {
+                if (X == this.OffMapAbList[index].X && Y == this.OffMapAbList[index].Y) {
                     str = this.OffMapAbList[index].Name;
                     break;
                 }
@@ -971,12 +971,12 @@ namespace IxleVik.SolbeRio {
             if (fltComm != -1 && (long)fltComm < (long)this.FltRadio.Length) {
                 if (Versioned.IsNumeric(this.FltRadio[fltComm].Uhf)) {
                     float num = (float)(Conversions.ToDouble(this.FltRadio[fltComm].Uhf) / 1000.0);
-                    FltUhf = Strings.Format((object)num, "#.000");
+                    FltUhf = Strings.Format(num, "#.000");
                 } else
                     FltUhf = this.FltRadio[fltComm].Uhf;
                 if (Versioned.IsNumeric(this.FltRadio[fltComm].Vhf)) {
                     float num = (float)(Conversions.ToDouble(this.FltRadio[fltComm].Vhf) / 1000.0);
-                    FltVhf = Strings.Format((object)num, "#.000");
+                    FltVhf = Strings.Format(num, "#.000");
                 } else
                     FltVhf = this.FltRadio[fltComm].Vhf;
             }
