@@ -487,11 +487,9 @@ namespace IxleVik.SolbeRio {
             } else {
                 var vt = this.UnitDataEntries[UnitNr].VehicleType[0];
                 var dataType = (int)this.classTableEntries[vt].dataType;
-                var r = dataType >= 0 && dataType < this.VehicleDataEntries.Length ?
+                return dataType >= 0 && dataType < this.VehicleDataEntries.Length ?
     this.L.FixName(new string(this.VehicleDataEntries[dataType].Name)) :
     "Error Bad Name";
-
-                return r;
             }
         }
 
