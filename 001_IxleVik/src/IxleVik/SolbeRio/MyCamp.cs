@@ -165,7 +165,7 @@ namespace IxleVik.SolbeRio {
         public byte[] PakMap = null;
         public FontFamily FF;
 
-        public bool DisableTerrain = false; // Var-3 To disable Terrain while doing preview
+        public bool DisableTerrain = false; // To disable Terrain while doing preview
 
         public bool terrainLoaded = false;
 
