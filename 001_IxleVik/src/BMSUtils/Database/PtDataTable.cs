@@ -541,10 +541,10 @@ namespace BMSUtils
                 recPTDataEntry.maxheight = BitConverter.ToSingle(aryPtBytes, i); i = i + 4;
                 recPTDataEntry.maxwidth = BitConverter.ToSingle(aryPtBytes, i); i = i + 4;
                 recPTDataEntry.maxlength = BitConverter.ToSingle(aryPtBytes, i); i = i + 4;
-                recPTDataEntry.type = System.Convert.ToByte(aryPtBytes[i]); i = i + 1;
-                recPTDataEntry.flags = System.Convert.ToByte(aryPtBytes[i]); i = i + 1;
-                recPTDataEntry.rootIdx = System.Convert.ToByte(aryPtBytes[i]); i = i + 1;
-                recPTDataEntry.branchIdx = System.Convert.ToByte(aryPtBytes[i]); i = i + 1;
+                recPTDataEntry.type = aryPtBytes[i]; i = i + 1;
+                recPTDataEntry.flags = aryPtBytes[i]; i = i + 1;
+                recPTDataEntry.rootIdx = aryPtBytes[i]; i = i + 1;
+                recPTDataEntry.branchIdx = aryPtBytes[i]; i = i + 1;
 
                 aryPtDataEntries[x] = recPTDataEntry;
             }

@@ -137,7 +137,7 @@ namespace BMSUtils
             WLDData_File.Close();
 
             int src_idx = 0;
-            var WLD_Count = (short)ToInt16(WLDArray, src_idx);
+            var WLD_Count = ToInt16(WLDArray, src_idx);
             src_idx += 2;
             WeaponListDataType[] WLDRecords = new WeaponListDataType[WLD_Count];
             WeaponListDataType newWLD;
@@ -204,7 +204,7 @@ namespace BMSUtils
             for (var ndx = 0; ndx <= (L.MAX_WEAPONS_IN_LIST - 1); ndx++)
             {
                 Array.Resize(ref WLDR, WLDR.Length + 1);
-                WLDR[src_idx] = ToByte(WLD.Quantity[ndx]);
+                WLDR[src_idx] = WLD.Quantity[ndx];
                 src_idx += 1;
             }
             return WLDR;
