@@ -439,7 +439,7 @@ namespace BMSUtils
 
                                     case "RwrSound":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].RWRsound = Conversions.ToInteger(PropVal);
                                             }
@@ -449,7 +449,7 @@ namespace BMSUtils
 
                                     case "RwrSymbol":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].RWRsymbol = Conversions.ToShort(PropVal);
                                             }
@@ -459,7 +459,7 @@ namespace BMSUtils
 
                                     case "RadarDatIdx":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].RDRDataInd = Conversions.ToShort(PropVal);
                                             }
@@ -469,7 +469,7 @@ namespace BMSUtils
 
                                     case "HighAltLethality":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].Lethality[0] = Conversions.ToSingle(PropVal);
                                             }
@@ -479,7 +479,7 @@ namespace BMSUtils
 
                                     case "LowAltLethality":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].Lethality[1] = Conversions.ToSingle(PropVal);
                                             }
@@ -489,7 +489,7 @@ namespace BMSUtils
 
                                     case "DetectionRange":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 // In Feet
                                                 PropVal = Conversions.ToString(Conversions.ToDouble(PropVal) * NmToFt);
@@ -501,7 +501,7 @@ namespace BMSUtils
 
                                     case "BeamWidth":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].BeamHalfAngle = (float)(Conversions.ToDouble(PropVal) / 2.0 * D2R);        // Half angle, converted to radians
                                             }
@@ -511,7 +511,7 @@ namespace BMSUtils
 
                                     case "ScanWidth":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].ScanHalfAngle = (float)(Conversions.ToDouble(PropVal) / 2.0 * D2R);        // Half angle, converted to radians
                                             }
@@ -521,7 +521,7 @@ namespace BMSUtils
 
                                     case "SweepRate":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].SweepRate = Conversions.ToSingle(PropVal);                           // In each 1/4 notch, per second, every 60 degrees
                                             }
@@ -531,7 +531,7 @@ namespace BMSUtils
 
                                     case "CoastTime":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 PropVal = Conversions.ToString(Conversions.ToDouble(PropVal) * 1000d);
                                                 RCD[N - 1].CoastTime = Conversions.ToUInteger(PropVal);
@@ -542,7 +542,7 @@ namespace BMSUtils
 
                                     case "LookDownPenalty":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].LookDownPenalty = Conversions.ToSingle(PropVal);
                                             }
@@ -552,7 +552,7 @@ namespace BMSUtils
 
                                     case "JammingPenalty":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].JammingPenalty = Conversions.ToSingle(PropVal);
                                             }
@@ -562,7 +562,7 @@ namespace BMSUtils
 
                                     case "NotchPenalty":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].NotchPenalty = Conversions.ToSingle(PropVal);
                                             }
@@ -572,7 +572,7 @@ namespace BMSUtils
 
                                     case "NotchSpeed":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].NotchSpeed = (float)(Conversions.ToDouble(PropVal) / FpsToKnots);
                                             }
@@ -582,7 +582,7 @@ namespace BMSUtils
 
                                     case "ChaffChance":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].ChaffChance = (float)(Conversions.ToDouble(PropVal) / 100.0);       // To a percentage
                                             }
@@ -592,7 +592,7 @@ namespace BMSUtils
 
                                     case "Flags":
                                         {
-                                            if (Conversions.ToBoolean(Microsoft.VisualBasic.Information.IsNumeric(PropVal)))
+                                            if (Microsoft.VisualBasic.Information.IsNumeric(PropVal))
                                             {
                                                 RCD[N - 1].flag = Conversions.ToShort(PropVal);
                                             }
