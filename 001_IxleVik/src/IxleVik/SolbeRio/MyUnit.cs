@@ -172,7 +172,7 @@ public class MyUnit
 
     public void SetDistanceXY(double ownX, double ownY)
     {
-        DistanceToOwn = Math.Sqrt(Math.Pow(Convert.ToDouble(ownX - X), 2) + Math.Pow(Convert.ToDouble(ownY - Y), 2));
+        DistanceToOwn = Math.Sqrt(Math.Pow(ownX - X, 2) + Math.Pow(ownY - Y, 2));
     }
 
     public void SetDistance(double ownLat, double ownLong)
