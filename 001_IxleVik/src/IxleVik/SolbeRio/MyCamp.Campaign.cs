@@ -304,7 +304,7 @@ namespace IxleVik.SolbeRio
             int loopTo9 = unchecked(ObjectiveTable.Length) - 1;
             for (int i = 0; i <= loopTo9; i++)
             {
-                int index = ((CampaignBase)ObjectiveTable[i]).entityType - 100;
+                int index = ObjectiveTable[i].entityType - 100;
                 if (index >= 0 & index < classTableEntries.Length)
                 {
                     int power = classTableEntries[index].vuClassData.classInfo_[2];

@@ -14,7 +14,7 @@ namespace IxleVik.SolbeRio
     {
         public int GetNrOfShips(int TaskNr)
         {
-            var bit_0 = ((Unit)TaskForceTable[TaskNr]).roster;
+            var bit_0 = TaskForceTable[TaskNr].roster;
             var myBit_array = new BitArray(new int[] { bit_0 });
             var totalShips = 0;
             var nr_Ships = 0;
@@ -202,7 +202,7 @@ namespace IxleVik.SolbeRio
 
         public int GetNrOfBatVeh(int BattNr)
         {
-            var bit_0 = ((Unit)BattalionTable[BattNr]).roster;
+            var bit_0 = BattalionTable[BattNr].roster;
 
 
             var myBit_array = new BitArray(new int[] { bit_0 });
@@ -424,7 +424,7 @@ namespace IxleVik.SolbeRio
             var loop_to = checked(UnitTable.Length - 1);
             for (var i = 0; i <= loop_to; i = checked(i + 1))
             {
-                var CT = checked(((CampaignBase)UnitTable[i]).entityType - 100);
+                var CT = checked(UnitTable[i].entityType - 100);
                 if (CT < 0 | CT >= classTableEntries.Length)
                 {
                     VehName = VehName + Conversions.ToString(CT) + ", ";
@@ -435,7 +435,7 @@ namespace IxleVik.SolbeRio
                     var eClass = classTableEntries[CT].vuClassData.classInfo_[1];
                     var type = classTableEntries[CT].vuClassData.classInfo_[2];
                     var subType = classTableEntries[CT].vuClassData.classInfo_[3];
-                    var Team = ((CampaignBase)UnitTable[i]).owner;
+                    var Team = UnitTable[i].owner;
                     var dataType = (int)classTableEntries[CT].dataType;
                     var DataType = dataType >= 0 & dataType < UnitDataEntries.Length ? UnitDataEntries[dataType].VehicleType[0] : -1;
                     var vehicleDataNr = DataType >= 0 & DataType < classTableEntries.Length ? (int)classTableEntries[DataType].dataType : -1;
@@ -453,13 +453,13 @@ namespace IxleVik.SolbeRio
                         else
                             iTmp = AirDefList[Team].PPT.Length;
                         Array.Resize(ref AirDefList[Team].PPT, checked(iTmp + 1));
-                        AirDefList[Team].PPT[iTmp].CampId = ((CampaignBase)UnitTable[i]).campId;
+                        AirDefList[Team].PPT[iTmp].CampId = UnitTable[i].campId;
                         AirDefList[Team].PPT[iTmp].Name = VName1;
                         AirDefList[Team].PPT[iTmp].SamOrAAA = UnitIsSamOrAaa(CT);
                         AirDefList[Team].PPT[iTmp].Code = GetSAMCode(VName1);
                         AirDefList[Team].PPT[iTmp].FalconRNG = (float)GetSAMRng(VName1);
-                        AirDefList[Team].PPT[iTmp].FalconX = (((CampaignBase)UnitTable[i]).y + 0.5f) * L.FEET_PER_KM;
-                        AirDefList[Team].PPT[iTmp].FalconY = (((CampaignBase)UnitTable[i]).x + 0.5f) * L.FEET_PER_KM;
+                        AirDefList[Team].PPT[iTmp].FalconX = (UnitTable[i].y + 0.5f) * L.FEET_PER_KM;
+                        AirDefList[Team].PPT[iTmp].FalconY = (UnitTable[i].x + 0.5f) * L.FEET_PER_KM;
                     }
                 }
             }
@@ -664,7 +664,7 @@ namespace IxleVik.SolbeRio
                 var loopto = checked(ObjectiveTable.Length - 1);
                 for (var i = 0; i <= loopto; i = checked(i + 1))
                 {
-                    ObjData[i].CampId = ((CampaignBase)ObjectiveTable[i]).campId;
+                    ObjData[i].CampId = ObjectiveTable[i].campId;
                     ObjData[i].PositionX = -1d;
                     ObjData[i].PositionY = -1d;
                     ObjData[i].PositionZ = -1f;
@@ -727,13 +727,13 @@ namespace IxleVik.SolbeRio
                 var loopto = checked(ObjectiveTable.Length - 1);
                 for (var i = 0; i <= loopto; i = checked(i + 1))
                 {
-                    ObjData[i].CampId = ((CampaignBase)ObjectiveTable[i]).campId;
+                    ObjData[i].CampId = ObjectiveTable[i].campId;
                     ObjData[i].CampName = new string(ObjectiveTable[i].CampName);
                     ObjData[i].PositionX = ObjectiveTable[i].simPostion.x;
                     ObjData[i].PositionY = ObjectiveTable[i].simPostion.y;
                     ObjData[i].PositionZ = (float)ObjectiveTable[i].simPostion.z;
                     ObjData[i].Heading = ObjectiveTable[i].simHeaing;
-                    var OcdD = checked(((CampaignBase)ObjectiveTable[i]).entityType - 100);
+                    var OcdD = checked(ObjectiveTable[i].entityType - 100);
                     if (OcdD > 0 & OcdD < classTableEntries.Length)
                     {
                         var OcdI = (int)classTableEntries[OcdD].dataType;
