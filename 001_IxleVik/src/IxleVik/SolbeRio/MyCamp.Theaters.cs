@@ -780,21 +780,18 @@ namespace IxleVik.SolbeRio
                     Bytes2Cpy = 0;
                 }
 
-                string TmpStr = System.Text.Encoding.Default.GetString(dBfile, StringIndex[s - 1], Bytes2Cpy);
-                StringText[Num] = TmpStr;
+                StringText[Num] = System.Text.Encoding.Default.GetString(dBfile, StringIndex[s - 1], Bytes2Cpy);
                 Num += 1;
             }
         }
 
         public string GetBriFullName(int BriNr)
         {
-            string GetBriFullNameRet = default;
             int ent = BrigadeTable[BriNr].entityType - 100;
             int dataType = classTableEntries[ent].dataType;
             string MyName = L.FixName(new string(UnitDataEntries[dataType].Name));
             int MyID = BrigadeTable[BriNr].name_id;
-            GetBriFullNameRet = Conversions.ToString(MyID) + L.GetNumExt(MyID) + " " + MyName;
-            return GetBriFullNameRet;
+            return Conversions.ToString(MyID) + L.GetNumExt(MyID) + " " + MyName;
         }
 
         private void ReadObjectCountry()
