@@ -622,9 +622,8 @@ namespace BMSUtils
                     var writerSetting = new XmlWriterSettings() { Indent = true, IndentChars = "    " };
                     using var writer = XmlWriter.Create(xmlPath, writerSetting);
                     var fmt = new CultureInfo("en-US", false).NumberFormat;
-                    var localWriter = writer;
-                    localWriter.WriteStartDocument();
-                    localWriter.WriteStartElement("SWDRecords");
+                    writer.WriteStartDocument();
+                    writer.WriteStartElement("SWDRecords");
                     int loopTo = checked(unchecked(SimWeaponDataEntries.Length) - 1);
 
                     for (int i = 0; i <= loopTo; i = checked(i + 1))
@@ -638,55 +637,55 @@ namespace BMSUtils
                             rstrMnemonic = " ";
                         }
 
-                        localWriter.WriteStartElement("SWD");
-                        localWriter.WriteAttributeString("Num", Conversions.ToString(i));
-                        localWriter.WriteElementString("Flags", SimWeaponDataEntries[i].flags.ToString());
+                        writer.WriteStartElement("SWD");
+                        writer.WriteAttributeString("Num", Conversions.ToString(i));
+                        writer.WriteElementString("Flags", SimWeaponDataEntries[i].flags.ToString());
                         fmt.NumberDecimalDigits = 3;
                         double th = Math.Pow(10.0d, fmt.NumberDecimalDigits);
                         double vv = SimWeaponDataEntries[i].cd;
                         vv *= th;
                         vv = Math.Round(vv, MidpointRounding.AwayFromZero);
-                        localWriter.WriteElementString("Drag", (vv / th).ToString("F", fmt));
+                        writer.WriteElementString("Drag", (vv / th).ToString("F", fmt));
                         fmt.NumberDecimalDigits = 3;
                         th = Math.Pow(10.0d, fmt.NumberDecimalDigits);
                         vv = SimWeaponDataEntries[i].weight;
                         vv *= th;
                         vv = Math.Round(vv, MidpointRounding.AwayFromZero);
-                        localWriter.WriteElementString("Weight", (vv / th).ToString("F", fmt));
+                        writer.WriteElementString("Weight", (vv / th).ToString("F", fmt));
                         fmt.NumberDecimalDigits = 3;
                         th = Math.Pow(10.0d, fmt.NumberDecimalDigits);
                         vv = SimWeaponDataEntries[i].area;
                         vv *= th;
                         vv = Math.Round(vv, MidpointRounding.AwayFromZero);
-                        localWriter.WriteElementString("Area", (vv / th).ToString("F", fmt));
+                        writer.WriteElementString("Area", (vv / th).ToString("F", fmt));
                         fmt.NumberDecimalDigits = 3;
                         th = Math.Pow(10.0d, fmt.NumberDecimalDigits);
                         vv = SimWeaponDataEntries[i].xEjection;
                         vv *= th;
                         vv = Math.Round(vv, MidpointRounding.AwayFromZero);
-                        localWriter.WriteElementString("EjectX", (vv / th).ToString("F", fmt));
+                        writer.WriteElementString("EjectX", (vv / th).ToString("F", fmt));
                         fmt.NumberDecimalDigits = 3;
                         th = Math.Pow(10.0d, fmt.NumberDecimalDigits);
                         vv = SimWeaponDataEntries[i].yEjection;
                         vv *= th;
                         vv = Math.Round(vv, MidpointRounding.AwayFromZero);
-                        localWriter.WriteElementString("EjectY", (vv / th).ToString("F", fmt));
+                        writer.WriteElementString("EjectY", (vv / th).ToString("F", fmt));
                         fmt.NumberDecimalDigits = 3;
                         th = Math.Pow(10.0d, fmt.NumberDecimalDigits);
                         vv = SimWeaponDataEntries[i].zEjection;
                         vv *= th;
                         vv = Math.Round(vv, MidpointRounding.AwayFromZero);
-                        localWriter.WriteElementString("EjectZ", (vv / th).ToString("F", fmt));
-                        localWriter.WriteElementString("WpnName", rstrMnemonic);
-                        localWriter.WriteElementString("WpnClass", SimWeaponDataEntries[i].weaponClass.ToString());
-                        localWriter.WriteElementString("Domain", SimWeaponDataEntries[i].domain.ToString());
-                        localWriter.WriteElementString("WpnType", SimWeaponDataEntries[i].weaponType.ToString());
-                        localWriter.WriteElementString("WpnDatIdx", SimWeaponDataEntries[i].dataIdx.ToString());
-                        localWriter.WriteEndElement();
+                        writer.WriteElementString("EjectZ", (vv / th).ToString("F", fmt));
+                        writer.WriteElementString("WpnName", rstrMnemonic);
+                        writer.WriteElementString("WpnClass", SimWeaponDataEntries[i].weaponClass.ToString());
+                        writer.WriteElementString("Domain", SimWeaponDataEntries[i].domain.ToString());
+                        writer.WriteElementString("WpnType", SimWeaponDataEntries[i].weaponType.ToString());
+                        writer.WriteElementString("WpnDatIdx", SimWeaponDataEntries[i].dataIdx.ToString());
+                        writer.WriteEndElement();
                     }
 
-                    localWriter.WriteEndDocument();
-                    localWriter.Close();
+                    writer.WriteEndDocument();
+                    writer.Close();
 
                     using (var fileWrite = File.AppendText(xmlPath))
                     {
