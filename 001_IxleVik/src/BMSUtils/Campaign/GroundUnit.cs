@@ -16,18 +16,14 @@ public class GroundUnit : Unit
     public GroundUnit(byte[] bytes, ref int offset, int version)
         : base(bytes, ref offset, version)
     {
-        int num = offset;
-        orders = bytes[num];
+        orders = bytes[offset];
         offset += 1;
-        num = offset;
-        division = BitConverter.ToInt16(bytes, num);
+        division = BitConverter.ToInt16(bytes, offset);
         offset += 2;
         aobj = default(F4Structs.VU_ID);
-        num = offset;
-        aobj.num_ = BitConverter.ToUInt32(bytes, num);
+        aobj.num_ = BitConverter.ToUInt32(bytes, offset);
         offset += 4;
-        num = offset;
-        aobj.creator_ = BitConverter.ToUInt32(bytes, num);
+        aobj.creator_ = BitConverter.ToUInt32(bytes, offset);
         offset += 4;
     }
 }
