@@ -4301,7 +4301,6 @@ namespace BMSUtils
 
 		public object GetBearingFeet(float BeginN, float BeginE, float EndN, float EndE)
 		{
-			float radToDeg = 57.29578f;
 			double dNorth = (double)EndN - (double)BeginN;
 			double dEast = (double)EndE - (double)BeginE;
 			bool south = dNorth <= 0.0;
@@ -4311,23 +4310,23 @@ namespace BMSUtils
 			{
 				if (west)
 				{
-					result = (float)(Math.Atan(Math.Abs(dEast) / Math.Abs(dNorth)) * (double)radToDeg);
+					result = (float)(Math.Atan(Math.Abs(dEast) / Math.Abs(dNorth)) * (double)RTD);
 					result += 180f;
 				}
 				else
 				{
-					result = (float)(Math.Atan(Math.Abs(dNorth / dEast)) * (double)radToDeg);
+					result = (float)(Math.Atan(Math.Abs(dNorth / dEast)) * (double)RTD);
 					result += 90f;
 				}
 			}
 			else if (west)
 			{
-				result = (float)(Math.Atan(Math.Abs(dNorth / dEast)) * (double)radToDeg);
+				result = (float)(Math.Atan(Math.Abs(dNorth / dEast)) * (double)RTD);
 				result += 270f;
 			}
 			else
 			{
-				result = (float)(Math.Atan(Math.Abs(dEast / dNorth)) * (double)radToDeg);
+				result = (float)(Math.Atan(Math.Abs(dEast / dNorth)) * (double)RTD);
 			}
 			return result;
 		}
