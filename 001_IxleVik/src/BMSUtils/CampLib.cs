@@ -3730,7 +3730,7 @@ namespace BMSUtils
 			int maxMission;
 			if (MinorPart >= 35 & Build >= 20088)
 			{
-				result = 50;
+				result = (int)F4Structs.MissionTypeEnum.AMIS_OTHER;
 				maxMission = 50;
 			}
 			else
