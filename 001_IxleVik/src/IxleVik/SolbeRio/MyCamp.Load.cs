@@ -711,12 +711,12 @@ namespace IxleVik.SolbeRio
 
         private void SetSquadron()
         {
-            SelUnit = 2;
+            SelUnit = (int)SelUnitType.Squadron;
         }
 
         private void SetAllUnits()
         {
-            SelUnit = 0;
+            SelUnit = (int)SelUnitType.AllUnits;
         }
 
         public bool IsComment(string Line)
