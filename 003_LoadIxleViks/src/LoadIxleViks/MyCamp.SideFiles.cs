@@ -64,119 +64,119 @@ namespace LoadIxleViks
                             }
 
                             // Type, SubType and Specific
-                            string Tempo1 = "";
-                            string Tempo2 = "";
-                            string Tempo3 = "";
-                            string teutTemp = TextArray[i];
-                            if (teutTemp == null || Operators.CompareString(teutTemp, "", false) == 0)
+                            string strType = "";
+                            string strSubType = "";
+                            string strSpecific = "";
+                            string strLine = TextArray[i];
+                            if (strLine == null || Operators.CompareString(strLine, "", false) == 0)
                             {
                                 // skip line
                                 continue;
                             }
 
                             // Split Line by spaces: Team Sq Tex [Type] [SubType] [Specific]
-                            int cFirst = FirstSpace(teutTemp);
-                            string StrTemp1 = Strings.Mid(teutTemp, 1, cFirst - 1);
-                            if (!Versioned.IsNumeric(StrTemp1))
+                            int cFirst = FirstSpace(strLine);
+                            string team = Strings.Mid(strLine, 1, cFirst - 1);
+                            if (!Versioned.IsNumeric(team))
                             {
                                 continue;
                             }
 
-                            teutTemp = Strings.Mid(teutTemp, cFirst, teutTemp.Length);
-                            teutTemp = Strings.Trim(teutTemp);
-                            if (Operators.CompareString(teutTemp, "", false) == 0)
+                            strLine = Strings.Mid(strLine, cFirst, strLine.Length);
+                            strLine = Strings.Trim(strLine);
+                            if (Operators.CompareString(strLine, "", false) == 0)
                             {
                                 continue;
                             }
 
-                            cFirst = FirstSpace(teutTemp);
-                            string StrTemp2 = Strings.Mid(teutTemp, 1, cFirst - 1);
-                            if (!Versioned.IsNumeric(StrTemp2))
+                            cFirst = FirstSpace(strLine);
+                            string sq = Strings.Mid(strLine, 1, cFirst - 1);
+                            if (!Versioned.IsNumeric(sq))
                             {
                                 continue;
                             }
 
-                            teutTemp = Strings.Mid(teutTemp, cFirst, teutTemp.Length);
-                            teutTemp = Strings.Trim(teutTemp);
-                            if (Operators.CompareString(teutTemp, "", false) == 0)
+                            strLine = Strings.Mid(strLine, cFirst, strLine.Length);
+                            strLine = Strings.Trim(strLine);
+                            if (Operators.CompareString(strLine, "", false) == 0)
                             {
                                 continue;
                             }
 
-                            string StrTemp3;
+                            string tex;
                             if (Conversions.ToDouble(MinorPart) >= 34d & Build >= 17716)
                             {
-                                cFirst = FirstSpace(teutTemp);
-                                StrTemp3 = Strings.Mid(teutTemp, 1, cFirst - 1);
+                                cFirst = FirstSpace(strLine);
+                                tex = Strings.Mid(strLine, 1, cFirst - 1);
                                 if (Conversions.ToDouble(MinorPart) >= 34d & Build >= 17875)
                                 {
-                                    teutTemp = Strings.Mid(teutTemp, cFirst, teutTemp.Length);
-                                    teutTemp = Strings.Trim(teutTemp);
-                                    if (Operators.CompareString(teutTemp, "", false) == 0)
+                                    strLine = Strings.Mid(strLine, cFirst, strLine.Length);
+                                    strLine = Strings.Trim(strLine);
+                                    if (Operators.CompareString(strLine, "", false) == 0)
                                     {
                                         continue;
                                     }
 
-                                    cFirst = FirstSpace(teutTemp);
-                                    Tempo1 = Strings.Mid(teutTemp, 1, cFirst - 1);
+                                    cFirst = FirstSpace(strLine);
+                                    strType = Strings.Mid(strLine, 1, cFirst - 1);
                                 }
                                 else
                                 {
                                     // Type is not in the file for older builds
-                                    Tempo1 = Conversions.ToString(1);
+                                    strType = Conversions.ToString(1);
                                 }
 
-                                teutTemp = Strings.Mid(teutTemp, cFirst, teutTemp.Length);
-                                teutTemp = Strings.Trim(teutTemp);
-                                if (Operators.CompareString(teutTemp, "", false) == 0)
+                                strLine = Strings.Mid(strLine, cFirst, strLine.Length);
+                                strLine = Strings.Trim(strLine);
+                                if (Operators.CompareString(strLine, "", false) == 0)
                                 {
                                     continue;
                                 }
 
-                                cFirst = FirstSpace(teutTemp);
-                                Tempo2 = Strings.Mid(teutTemp, 1, cFirst - 1);
-                                teutTemp = Strings.Mid(teutTemp, cFirst, teutTemp.Length);
-                                teutTemp = Strings.Trim(teutTemp);
-                                if (Operators.CompareString(teutTemp, "", false) == 0)
+                                cFirst = FirstSpace(strLine);
+                                strSubType = Strings.Mid(strLine, 1, cFirst - 1);
+                                strLine = Strings.Mid(strLine, cFirst, strLine.Length);
+                                strLine = Strings.Trim(strLine);
+                                if (Operators.CompareString(strLine, "", false) == 0)
                                 {
                                     continue;
                                 }
 
-                                Tempo3 = Strings.Mid(teutTemp, 1, teutTemp.Length);
+                                strSpecific = Strings.Mid(strLine, 1, strLine.Length);
                             }
                             else
                             {
-                                StrTemp3 = Strings.Mid(teutTemp, 1, teutTemp.Length);
+                                tex = Strings.Mid(strLine, 1, strLine.Length);
                             }
 
-                            if (Versioned.IsNumeric(StrTemp1))
+                            if (Versioned.IsNumeric(team))
                             {
-                                MissionSqTexSets[j].team = Conversions.ToInteger(StrTemp1);
+                                MissionSqTexSets[j].team = Conversions.ToInteger(team);
                             }
 
-                            if (Versioned.IsNumeric(StrTemp2))
+                            if (Versioned.IsNumeric(sq))
                             {
-                                MissionSqTexSets[j].sq = Conversions.ToInteger(StrTemp2);
+                                MissionSqTexSets[j].sq = Conversions.ToInteger(sq);
                             }
 
-                            if (Versioned.IsNumeric(StrTemp3))
+                            if (Versioned.IsNumeric(tex))
                             {
-                                MissionSqTexSets[j].tex = Conversions.ToInteger(StrTemp3);
+                                MissionSqTexSets[j].tex = Conversions.ToInteger(tex);
                             }
 
-                            if (Versioned.IsNumeric(Tempo1))
+                            if (Versioned.IsNumeric(strType))
                             {
-                                MissionSqTexSets[j].type = Conversions.ToInteger(Tempo1);
+                                MissionSqTexSets[j].type = Conversions.ToInteger(strType);
                             }
 
-                            if (Versioned.IsNumeric(Tempo2))
+                            if (Versioned.IsNumeric(strSubType))
                             {
-                                MissionSqTexSets[j].SubType = Conversions.ToInteger(Tempo2);
+                                MissionSqTexSets[j].SubType = Conversions.ToInteger(strSubType);
                             }
 
-                            if (Versioned.IsNumeric(Tempo3))
+                            if (Versioned.IsNumeric(strSpecific))
                             {
-                                MissionSqTexSets[j].Specific = Conversions.ToInteger(Tempo3);
+                                MissionSqTexSets[j].Specific = Conversions.ToInteger(strSpecific);
                             }
 
                             j = checked(j + 1);
