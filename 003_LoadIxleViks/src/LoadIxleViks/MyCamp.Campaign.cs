@@ -495,13 +495,13 @@ namespace LoadIxleViks
                 {
                     ObjNr = 0;
                     int indptr = checked((int)offset);
-                    int ptrsize = BitConverter.ToInt16(objfile, indptr);
+                    int objectiveCount = BitConverter.ToInt16(objfile, indptr);
                     indptr = indptr + 2;
-                    int buildnr = BitConverter.ToInt32(objfile, indptr);
+                    int uncompressedSize = BitConverter.ToInt32(objfile, indptr);
                     indptr = indptr + 4;
                     int snsize = BitConverter.ToInt32(objfile, indptr);
                     indptr = checked(indptr + 4);
-                    Array.Resize<Objective>(ref ObjectiveTable, ptrsize);
+                    Array.Resize<Objective>(ref ObjectiveTable, objectiveCount);
                     byte[] sn = new byte[(checked(snsize + 10 + 1))];
                     Array.Copy(objfile, (long)offset, sn, 0L, checked(snsize + 10));
                     int startIndex = 0;

@@ -102,7 +102,7 @@ namespace LoadIxleViks
 						int arrayindex2 = checked((int)OffsetToSave);
 						short count = BitConverter.ToInt16(FileData, arrayindex2);
 						arrayindex2 = checked(arrayindex2 + 2);
-						int fileVer = BitConverter.ToInt32(FileData, arrayindex2);
+						int uncompressedSize = BitConverter.ToInt32(FileData, arrayindex2);
 						arrayindex2 = checked(arrayindex2 + 4);
 						int size = BitConverter.ToInt32(FileData, arrayindex2);
 						arrayindex2 = checked(arrayindex2 + 4);
@@ -129,7 +129,7 @@ namespace LoadIxleViks
 					{
 						this.ObdNr = 0;
 						int arrayindex4 = checked((int)OffsetToSave);
-						int fileVer2 = BitConverter.ToInt32(FileData, arrayindex4);
+						int compressedSize = BitConverter.ToInt32(FileData, arrayindex4);
 						arrayindex4 = checked(arrayindex4 + 4);
 						short count2 = BitConverter.ToInt16(FileData, arrayindex4);
 						arrayindex4 = checked(arrayindex4 + 2);
@@ -138,7 +138,7 @@ namespace LoadIxleViks
 						int fno = this.GetEmbNr(".obd");
 						int ObdSize = checked((int)this.EmbeddedFileInfoTabel[fno].FileSizeBytes);
 						Array.Resize<BMSUtils.ObjectiveDeltas>(ref this.ObjectiveDeltaTable, (int)count2);
-						byte[] ToDeCompress = new byte[fileVer2 + 10 + 1];
+						byte[] ToDeCompress = new byte[compressedSize + 10 + 1];
 						Array.Copy(FileData, OffsetToSave, ToDeCompress, 0L, ObdSize);
 						try
 						{
@@ -322,8 +322,8 @@ namespace LoadIxleViks
 					{
 						extension = ".tac";
 					}
-					string PathToTheaterFolder = this.campaigndir + this.CampaignTable[0].Scenario + extension;
-					this.ReadObjectives(PathToTheaterFolder);
+					string scenarioFile = this.campaigndir + this.CampaignTable[0].Scenario + extension;
+					this.ReadObjectives(scenarioFile);
 				}
 				this.RebuildPowerStationList();
 				this.BuildDivisionData();

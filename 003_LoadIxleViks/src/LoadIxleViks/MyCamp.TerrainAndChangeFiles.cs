@@ -17,7 +17,7 @@ namespace LoadIxleViks
         {
             TheaterDotMapFileReader theaterDotMapFileReader = new TheaterDotMapFileReader();
             TheaterDotLxFileReader theaterDotLxFileReader = new TheaterDotLxFileReader();
-            string b = "";
+            string l2File = "";
 
             try
             {
@@ -67,27 +67,27 @@ namespace LoadIxleViks
                     tileSet = tileSet.Replace("\"", "");
                     if (Operators.CompareString(tileSet, "", false) != 0)
                     {
-                        b = Path.GetDirectoryName(PathName) + Conversions.ToString(Path.DirectorySeparatorChar) + "theater_" + tileSet + ".L2";
+                        l2File = Path.GetDirectoryName(PathName) + Conversions.ToString(Path.DirectorySeparatorChar) + "theater_" + tileSet + ".L2";
                     }
                     else
                     {
-                        b = Path.GetDirectoryName(PathName) + Conversions.ToString(Path.DirectorySeparatorChar) + "theater.L2";
+                        l2File = Path.GetDirectoryName(PathName) + Conversions.ToString(Path.DirectorySeparatorChar) + "theater.L2";
                     }
                 }
-                if (!File.Exists(b))
+                if (!File.Exists(l2File))
                 {
                     if (Operators.CompareString(g_sTileSet, "", false) != 0)
                     {
                         tileSet = g_sTileSet;
-                        b = Path.GetDirectoryName(PathName) + Conversions.ToString(Path.DirectorySeparatorChar) + "theater_" + tileSet + ".L2";
+                        l2File = Path.GetDirectoryName(PathName) + Conversions.ToString(Path.DirectorySeparatorChar) + "theater_" + tileSet + ".L2";
                     }
-                    if (!File.Exists(b))
+                    if (!File.Exists(l2File))
                     {
                         tileSet = "";
-                        b = Path.GetDirectoryName(PathName) + Conversions.ToString(Path.DirectorySeparatorChar) + "theater.L2";
+                        l2File = Path.GetDirectoryName(PathName) + Conversions.ToString(Path.DirectorySeparatorChar) + "theater.L2";
                     }
                 }
-                if (File.Exists(b))
+                if (File.Exists(l2File))
                 {
                     Array.Resize<TheaterDotLxFileInfo>(ref terrainDB.TheaterDotLxFiles, checked((int)terrainDB.TheaterDotMap.NumLODs));
                     int num2 = checked((int)(terrainDB.TheaterDotMap.NumLODs - 1UL));
@@ -356,9 +356,9 @@ namespace LoadIxleViks
             return result;
         }
 
-        private void ReadObjFile(byte[] contents, int version, int SubVer)
+        private void ReadObjFile(byte[] contents, int version, int offset)
         {
-            Objective[] objectives = (Objective[])NewLateBinding.LateGet(new ObjFile(contents, version, ref SubVer), null, "objectives", new object[0], null, null, null);
+            Objective[] objectives = (Objective[])NewLateBinding.LateGet(new ObjFile(contents, version, ref offset), null, "objectives", new object[0], null, null, null);
             if (objectives != null)
             {
                 foreach (Objective objective in objectives)

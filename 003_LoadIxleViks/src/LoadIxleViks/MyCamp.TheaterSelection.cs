@@ -225,11 +225,11 @@ namespace LoadIxleViks
                 return -1;
             }
             BMSUtils.F4Structs.EmbeddedFileInfo[] EmbFiles = new BMSUtils.F4Structs.EmbeddedFileInfo[21];
-            int NrFiles = BitConverter.ToInt32(file, 0);
-            int NrFilesVer = BitConverter.ToInt32(file, NrFiles);
-            int Position = checked(NrFiles + 4);
-            Array.Resize(ref EmbFiles, NrFilesVer);
-            int IterationsEnd = checked(NrFilesVer - 1);
+            int dirOffset = BitConverter.ToInt32(file, 0);
+            int fileCount = BitConverter.ToInt32(file, dirOffset);
+            int Position = checked(dirOffset + 4);
+            Array.Resize(ref EmbFiles, fileCount);
+            int IterationsEnd = checked(fileCount - 1);
             for (int i = 0; i <= IterationsEnd; i++)
             {
                 if (Position < file.Length)
@@ -247,7 +247,7 @@ namespace LoadIxleViks
             }
 
             int i1 = -1;
-            int IterationsEnd1 = checked(NrFilesVer - 1);
+            int IterationsEnd1 = checked(fileCount - 1);
             for (int i = 0; i <= IterationsEnd1; i++)
             {
                 if (String.Compare(EmbFiles[i].Ext, ".ver", false) == 0)

@@ -267,17 +267,17 @@ namespace LoadIxleViks
 
                                     arrTheaters[tI].artdir = strValue;
                                     string campMapIdx = arrTheaters[tI].artdir + @"resource\campmap.idx";
-                                    string Aw = "";
+                                    string artdirEnd = "";
                                     if (arrTheaters[tI].artdir.Length > 4)
                                     {
-                                        Aw = Strings.Mid(arrTheaters[tI].artdir, arrTheaters[tI].artdir.Length - 3, 4);
+                                        artdirEnd = Strings.Mid(arrTheaters[tI].artdir, arrTheaters[tI].artdir.Length - 3, 4);
                                     }
                                     else if (arrTheaters[tI].artdir.Length > 4 == false)
                                     {
-                                        Aw = Strings.Mid(arrTheaters[tI].artdir, arrTheaters[tI].artdir.Length - 3, 3);
+                                        artdirEnd = Strings.Mid(arrTheaters[tI].artdir, arrTheaters[tI].artdir.Length - 3, 3);
                                     }
 
-                                    if (!File.Exists(campMapIdx) && arrTheaters[tI].artdir.Length > 4 && Operators.CompareString(Aw, @"art\", false) != 0)
+                                    if (!File.Exists(campMapIdx) && arrTheaters[tI].artdir.Length > 4 && Operators.CompareString(artdirEnd, @"art\", false) != 0)
                                     {
                                         arrTheaters[tI].artdir += @"art\";
                                     }

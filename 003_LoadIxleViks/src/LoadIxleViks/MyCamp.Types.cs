@@ -35,8 +35,8 @@ namespace LoadIxleViks
 			{
 				for (int i = 0; i <= num; i++)
 				{
-					int unitNAm = this.GetUnitNrinUnitTable(BattalionTable[i].id);
-					if ((int)BattalionTable[i].division == div && this.isParent(unitNAm))
+					int unitNr = this.GetUnitNrinUnitTable(BattalionTable[i].id);
+					if ((int)BattalionTable[i].division == div && this.isParent(unitNr))
 					{
 						Array.Resize<int>(ref l, l.Length + 1);
 						int num2 = BattalionTable[i].entityType - 100;
@@ -49,8 +49,8 @@ namespace LoadIxleViks
 				int num3 = BrigadeTable.Length - 1;
 				for (int i = 0; i <= num3; i++)
 				{
-					int unitNAm2 = this.GetUnitNrinUnitTable(BrigadeTable[i].id);
-					if ((int)BrigadeTable[i].division == div && this.isParent(unitNAm2))
+					int unitNr2 = this.GetUnitNrinUnitTable(BrigadeTable[i].id);
+					if ((int)BrigadeTable[i].division == div && this.isParent(unitNr2))
 					{
 						Array.Resize<int>(ref l, l.Length + 1);
 						int num4 = BrigadeTable[i].entityType - 100;
