@@ -17,10 +17,9 @@ namespace LoadIxleViks
 		{
 			if (string.Compare(this.CampaignTable[0].TheaterName, "Israel", false) == 0)
 			{
-				int loopStart = this.TeamBasicInfoTable.Length - 1;
-				int Num = loopStart;
+				int lastIndex = this.TeamBasicInfoTable.Length - 1;
 
-				for (int i = 0; i <= Num; i++)
+				for (int i = 0; i <= lastIndex; i++)
 				{
 					if (string.Compare(Strings.Trim(this.TeamBasicInfoTable[i].teamName), "ATO", false) == 0 | Conversions.ToBoolean(Strings.Trim(Conversions.ToString(string.Compare(this.TeamBasicInfoTable[i].teamName, "ATO l", false) == 0))))
 					{
@@ -34,10 +33,9 @@ namespace LoadIxleViks
 		{
 			if (string.Compare(this.CampaignTable[0].TheaterName, "Israel", false) == 0)
 			{
-				int loopStart = this.TeamTable.Length - 1;
-				int Num = loopStart;
+				int lastIndex = this.TeamTable.Length - 1;
 
-				for (int i = 0; i <= Num; i++)
+				for (int i = 0; i <= lastIndex; i++)
 				{
 					if (string.Compare(Strings.Trim(this.TeamTable[i].name), "ATO", false) == 0 | Conversions.ToBoolean(Strings.Trim(Conversions.ToString(string.Compare(this.TeamTable[i].name, "ATO l", false) == 0))))
 					{
@@ -51,9 +49,9 @@ namespace LoadIxleViks
 		{
 			Array.Resize(ref this.DivisionTable, 0);
 
-			int loopStart = this.UnitTable.Length - 1;
+			int lastIndex = this.UnitTable.Length - 1;
 
-			for (int i = 0; i <= loopStart; i++)
+			for (int i = 0; i <= lastIndex; i++)
 			{
 				if (isParent(i))
 				{

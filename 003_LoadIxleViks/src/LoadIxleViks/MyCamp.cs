@@ -283,8 +283,8 @@ namespace LoadIxleViks
 
         private string GetSAMCode(string VehName)
         {
-            string Left = "";
-            string str = "";
+            string code = "";
+            string pptName = "";
 
             checked
             {
@@ -293,7 +293,7 @@ namespace LoadIxleViks
                 {
                     if (Operators.CompareString(this.VehToPPT[index].VehName, VehName, false) == 0)
                     {
-                        str = this.VehToPPT[index].PptName;
+                        pptName = this.VehToPPT[index].PptName;
                         break;
                     }
                 }
@@ -301,15 +301,15 @@ namespace LoadIxleViks
                 int upperBound2 = this.PPT.Length - 1;
                 for (int index2 = 0; index2 <= upperBound2; ++index2)
                 {
-                    if (Operators.CompareString(str, "", false) != 0 && Strings.InStr(Strings.LCase(this.PPT[index2].Name), Strings.LCase(str), CompareMethod.Binary) != 0)
+                    if (Operators.CompareString(pptName, "", false) != 0 && Strings.InStr(Strings.LCase(this.PPT[index2].Name), Strings.LCase(pptName), CompareMethod.Binary) != 0)
                         return this.PPT[index2].Code;
                 }
 
-                if (Operators.CompareString(str, "Search", false) == 0 & Operators.CompareString(Left, "", false) == 0)
-                    Left = "S";
+                if (Operators.CompareString(pptName, "Search", false) == 0 & Operators.CompareString(code, "", false) == 0)
+                    code = "S";
             }
 
-            return Left;
+            return code;
         }
 
         public int UnitIsSamOrAaa(int CT)
@@ -354,7 +354,7 @@ namespace LoadIxleViks
             }
         }
         
-        ///Reads the Tla archive into the classes
+        ///Reads the campaign save's directory of embedded files into the classes
         private void ReadFile(string mFile)
         {
             if (File.Exists(mFile))
