@@ -15,12 +15,6 @@ namespace LoadIxleViks
 {
     public partial class MyCamp
     {
-        #region InitVars
-        #region Variables and Tables
-        #endregion Variables and Tables
-        #endregion
-        #region Constr
-        #region Create AirDef
 
         private double GetSAMRng(string VehName)
         {
@@ -59,10 +53,6 @@ namespace LoadIxleViks
             }
             return result;
         }
-        #endregion
-        #endregion Constr
-        #region ReadFile
-        #endregion ReadFile
         #region ReadCampObjData
 
         public void LoadCampObjData()
@@ -194,7 +184,5 @@ namespace LoadIxleViks
             }
         }
         #endregion Load TE
-        #region Unique Camp-IDs
-        #endregion Unique Camp-IDs
     }
 }

@@ -11,7 +11,6 @@ namespace LoadIxleViks
 {
     public partial class MyCamp
     {
-        // Camp
         private void ReadTePlanes(string fName)
         {
             int[] IDs;
@@ -119,7 +118,6 @@ namespace LoadIxleViks
             }
         }
 
-        // Camp
         public void ReadTdf(string TDF)
         {
             if (blnFalconFound)
@@ -301,7 +299,6 @@ namespace LoadIxleViks
             }
         }
 
-        // Camp
         /// <param name="CT">ClassPointer</param>
         public string GetBatVehName(int CT)
         {
