@@ -437,7 +437,7 @@ namespace LoadIxleViks
                     int nType = classTableEntries[nClass].vuClassData.classInfo_[2];
                     if (nType == 17 || nType == 20)
                     {
-                        Array.Resize<Objective>(ref PowerStationList, checked(unchecked(PowerStationList.Length) + 1));
+                        Array.Resize<Objective>(ref PowerStationList, checked(PowerStationList.Length + 1));
                         PowerStationList[unchecked(PowerStationList.Length) - 1] = this.ObjectiveCopy(i);
                     }
                 }

@@ -293,7 +293,7 @@ namespace LoadIxleViks
 				}
 				if (Conversions.ToDouble(this.MinorPart) >= 35.0 & this.intFileVer >= 102 && this.CampaignTable[0].SquadInfo.Length != 0)
 				{
-					int num3 = checked(checked(this.SquadronTable.Length) - 1);
+					int num3 = checked(this.SquadronTable.Length - 1);
 					int j = 0;
 					while (j <= num3)
 					{

@@ -814,7 +814,7 @@ namespace LoadIxleViks
                 cl = (int)(classTableEntries[vt]).dataType;
                 if (((cl >= 0 & cl < VehicleDataEntries.Length)))
                 {
-                    retval = ((string)(L.FixName(new string(VehicleDataEntries[cl].Name))));
+                    retval = L.FixName(new string(VehicleDataEntries[cl].Name));
                 }
                 else
                 {
@@ -1166,7 +1166,7 @@ namespace LoadIxleViks
                     int objNum = TaskForceTable[i].entityType - 100;
                     if (((objNum > 0) & (objNum < classTableEntries.Length)))
                     {
-                        retval = ((string)(nm + " " + L.FixName(new string(UnitDataEntries[(int)classTableEntries[objNum].dataType].Name))));
+                        retval = nm + " " + L.FixName(new string(UnitDataEntries[(int)classTableEntries[objNum].dataType].Name));
                     }
                 }
             }

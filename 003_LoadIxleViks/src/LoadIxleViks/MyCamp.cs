@@ -53,7 +53,7 @@ namespace LoadIxleViks
         /// <param name="BattNr">Battalion number</param>
         public int GetNrOfBatVeh(int BattNr)
         {
-            int[] numArray = new int[1] { ((BMSUtils.Unit)BattalionTable[BattNr]).roster };
+            int[] numArray = new int[1] { BattalionTable[BattNr].roster };
 
             BitArray objBit = new BitArray(numArray);
             int Count1 = 0;
@@ -230,7 +230,7 @@ namespace LoadIxleViks
             int num2 = UnitTable.Length - 1;
             for (int index1 = 0; index1 <= num2; ++index1)
             {
-                int Type = checked((((Unit)UnitTable[index1]).entityType) - 100);
+                int Type = checked(UnitTable[index1].entityType - 100);
                 if (Type < 0 | Type >= this.classTableEntries.Length)
                 {
                     strMissingNrs = strMissingNrs + Conversions.ToString(Type) + ", ";
@@ -242,7 +242,7 @@ namespace LoadIxleViks
                     int class2 = (int)this.classTableEntries[Type].vuClassData.classInfo_[2];
                     int class3 = (int)this.classTableEntries[Type].vuClassData.classInfo_[3];
                     int dataType1 = this.classTableEntries[Type].dataType;
-                    int owner = ((Unit)UnitTable[index1]).owner;
+                    int owner = UnitTable[index1].owner;
                     int dataType2 = (int)this.classTableEntries[Type].dataType;
                     int VehicleType = dataType2 >= 0 & dataType2 < this.UnitDataEntries.Length ? (int)this.UnitDataEntries[dataType2].VehicleType[0] : -1;
                     int dataType3 = VehicleType >= 0 & VehicleType < this.classTableEntries.Length ? (int)this.classTableEntries[VehicleType].dataType : -1;
@@ -269,13 +269,13 @@ namespace LoadIxleViks
                         }
 
                         System.Array.Resize<PPTs>(ref AirDefList[owner].PPT, checked((index2) + 1));
-                        AirDefList[owner].PPT[index2].CampId = ((Unit)UnitTable[index1]).campId;
+                        AirDefList[owner].PPT[index2].CampId = UnitTable[index1].campId;
                         AirDefList[owner].PPT[index2].Name = name;
                         AirDefList[owner].PPT[index2].SamOrAAA = this.UnitIsSamOrAaa(Type);
                         AirDefList[owner].PPT[index2].Code = this.GetSAMCode(name);
                         AirDefList[owner].PPT[index2].FalconRNG = (float)this.GetSAMRng(name);
-                        AirDefList[owner].PPT[index2].FalconX = (((Unit)UnitTable[index1]).y + 0.5f) * this.L.FEET_PER_KM;
-                        AirDefList[owner].PPT[index2].FalconY = (((Unit)UnitTable[index1]).x + 0.5f) * this.L.FEET_PER_KM;
+                        AirDefList[owner].PPT[index2].FalconX = (UnitTable[index1].y + 0.5f) * this.L.FEET_PER_KM;
+                        AirDefList[owner].PPT[index2].FalconY = (UnitTable[index1].x + 0.5f) * this.L.FEET_PER_KM;
                     }
                 }
             }
@@ -387,8 +387,8 @@ namespace LoadIxleViks
                         return;
                     }
 
-                    this.DirectorOffset = Convert.ToUInt32(BitConverter.ToUInt32(objBytes, 0));
-                    if ((ulong)this.DirectorOffset + 4UL > (ulong)FileSize)
+                    this.DirectorOffset = BitConverter.ToUInt32(objBytes, 0);
+                    if (this.DirectorOffset + 4UL > (ulong)FileSize)
                     {
                         this.numEmbeddedFiles = 0;
                         Array.Resize<F4Structs.EmbeddedFileInfo>(ref this.EmbeddedFileInfoTabel, 0);
@@ -403,7 +403,7 @@ namespace LoadIxleViks
                     {
                         if (index < objBytes.Length)
                         {
-                            int Count = Buffer.GetByte((Array)objBytes, index);
+                            int Count = Buffer.GetByte(objBytes, index);
                             index = checked(index + 1);
                             if ((long)index + Count + 8L > objBytes.Length)
                             {
@@ -464,7 +464,7 @@ namespace LoadIxleViks
                 int index = 0;
                 while (index <= unchecked(this.ObjectiveTable.Length - 1))
                 {
-                    ObjCampId = Math.Min((int)((CampaignBase)ObjectiveTable[index]).campId, ObjCampId);
+                    ObjCampId = Math.Min((int)ObjectiveTable[index].campId, ObjCampId);
                     ++index;
                 }
 
@@ -485,14 +485,14 @@ namespace LoadIxleViks
                 for (int index = 0; index <= UBound1; ++index)
                 {
                     Array.Resize<int>(ref campIdArray, campIdArray.Length + 1);
-                    campIdArray[campIdArray.Length - 1] = (int)((CampaignBase)ObjectiveTable[index]).campId;
+                    campIdArray[campIdArray.Length - 1] = (int)ObjectiveTable[index].campId;
                 }
 
                 int UBound2 = UnitTable.Length - 1;
                 for (int index = 0; index <= UBound2; ++index)
                 {
                     Array.Resize<int>(ref campIdArray, campIdArray.Length + 1);
-                    campIdArray[campIdArray.Length - 1] = (int)((CampaignBase)UnitTable[index]).campId;
+                    campIdArray[campIdArray.Length - 1] = (int)UnitTable[index].campId;
                 }
 
                 Array.Sort<int>(campIdArray);
@@ -529,12 +529,12 @@ namespace LoadIxleViks
                 {
                     if (Conversions.ToDouble(MinorPart) < 33.0)
                     {
-                        if (Name == ((CampaignBase)PackageTable[Nr]).campId)
+                        if (Name == PackageTable[Nr].campId)
                         {
                             return Nr;
                         }
                     }
-                    else if (Name == ((BMSUtils.Unit)PackageTable[Nr]).name_id)
+                    else if (Name == PackageTable[Nr].name_id)
                     {
                         return Nr;
                     }
@@ -552,7 +552,7 @@ namespace LoadIxleViks
                 int index = 0;
                 while (index <= unchecked(ObjectiveTable.Length - 1))
                 {
-                    ObjCampId = Math.Max((int)((CampaignBase)ObjectiveTable[index]).campId, ObjCampId);
+                    ObjCampId = Math.Max((int)ObjectiveTable[index].campId, ObjCampId);
                     ++index;
                 }
 
@@ -574,11 +574,11 @@ namespace LoadIxleViks
                 int num1 = ObjectiveTable.Length - 1;
                 for (int ObjNr = 0; ObjNr <= num1; ++ObjNr)
                 {
-                    int campId = (int)((CampaignBase)ObjectiveTable[ObjNr]).campId;
+                    int campId = (int)ObjectiveTable[ObjNr].campId;
                     int num2 = ObjectiveTable.Length - 1;
                     for (int ObjNrTwo = 0; ObjNrTwo <= num2; ++ObjNrTwo)
                     {
-                        if (ObjNrTwo != ObjNr && campId == (int)((CampaignBase)ObjectiveTable[ObjNrTwo]).campId)
+                        if (ObjNrTwo != ObjNr && campId == (int)ObjectiveTable[ObjNrTwo].campId)
                         {
                             Array.Resize<int>(ref CampIdError, CampIdError.Length + 1);
                             CampIdError[CampIdError.Length - 1] = campId;
@@ -589,48 +589,48 @@ namespace LoadIxleViks
                     int num3 = UnitTable.Length - 1;
                     for (int UnitNr = 0; UnitNr <= num3; ++UnitNr)
                     {
-                        if (campId == (int)((CampaignBase)UnitTable[UnitNr]).campId)
+                        if (campId == (int)UnitTable[UnitNr].campId)
                         {
-                            int Nr = GetSquadNr(((Unit)UnitTable[UnitNr]).id);
+                            int Nr = GetSquadNr(UnitTable[UnitNr].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(3));
-                                ((CampaignBase)SquadronTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                                UnitTable[UnitNr].campId = Convert.ToInt16(FreeUnitCampId(3));
+                                SquadronTable[Nr].campId = UnitTable[UnitNr].campId;
                             }
 
-                            Nr = GetFlightNr(((Unit)UnitTable[UnitNr]).id);
+                            Nr = GetFlightNr(UnitTable[UnitNr].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(1));
-                                ((CampaignBase)FlightTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                                UnitTable[UnitNr].campId = Convert.ToInt16(FreeUnitCampId(1));
+                                FlightTable[Nr].campId = UnitTable[UnitNr].campId;
                             }
 
-                            Nr = GetPackageNr(((Unit)UnitTable[UnitNr]).id);
+                            Nr = GetPackageNr(UnitTable[UnitNr].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(2));
-                                ((CampaignBase)PackageTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                                UnitTable[UnitNr].campId = Convert.ToInt16(FreeUnitCampId(2));
+                                PackageTable[Nr].campId = UnitTable[UnitNr].campId;
                             }
 
-                            Nr = GetBattalionNr(((Unit)UnitTable[UnitNr]).id);
+                            Nr = GetBattalionNr(UnitTable[UnitNr].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(1));
-                                ((CampaignBase)BattalionTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                                UnitTable[UnitNr].campId = Convert.ToInt16(FreeUnitCampId(1));
+                                BattalionTable[Nr].campId = UnitTable[UnitNr].campId;
                             }
 
-                            Nr = GetBrigadeNr(((Unit)UnitTable[UnitNr]).id);
+                            Nr = GetBrigadeNr(UnitTable[UnitNr].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(2));
-                                ((CampaignBase)BrigadeTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                                UnitTable[UnitNr].campId = Convert.ToInt16(FreeUnitCampId(2));
+                                BrigadeTable[Nr].campId = UnitTable[UnitNr].campId;
                             }
 
-                            Nr = GetTaskForceNr(((Unit)UnitTable[UnitNr]).id);
+                            Nr = GetTaskForceNr(UnitTable[UnitNr].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNr]).campId = Convert.ToInt16(FreeUnitCampId(1));
-                                ((CampaignBase)TaskForceTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNr]).campId;
+                                UnitTable[UnitNr].campId = Convert.ToInt16(FreeUnitCampId(1));
+                                TaskForceTable[Nr].campId = UnitTable[UnitNr].campId;
                             }
 
                             Array.Resize<int>(ref CampIdError, CampIdError.Length + 1);
@@ -643,52 +643,52 @@ namespace LoadIxleViks
                 int num4 = UnitTable.Length - 1;
                 for (int UnitNr = 0; UnitNr <= num4; ++UnitNr)
                 {
-                    int campId = (int)((CampaignBase)UnitTable[UnitNr]).campId;
+                    int campId = (int)UnitTable[UnitNr].campId;
                     int num2 = UnitTable.Length - 1;
                     for (int UnitNrTwo = 0; UnitNrTwo <= num2; ++UnitNrTwo)
                     {
-                        if (UnitNrTwo != UnitNr && campId == (int)((CampaignBase)UnitTable[UnitNrTwo]).campId)
+                        if (UnitNrTwo != UnitNr && campId == (int)UnitTable[UnitNrTwo].campId)
                         {
-                            int Nr = GetSquadNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            int Nr = GetSquadNr(UnitTable[UnitNrTwo].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(3));
-                                ((CampaignBase)SquadronTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                                UnitTable[UnitNrTwo].campId = Convert.ToInt16(FreeUnitCampId(3));
+                                SquadronTable[Nr].campId = UnitTable[UnitNrTwo].campId;
                             }
 
-                            Nr = GetFlightNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            Nr = GetFlightNr(UnitTable[UnitNrTwo].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(1));
-                                ((CampaignBase)FlightTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                                UnitTable[UnitNrTwo].campId = Convert.ToInt16(FreeUnitCampId(1));
+                                FlightTable[Nr].campId = UnitTable[UnitNrTwo].campId;
                             }
 
-                            Nr = GetPackageNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            Nr = GetPackageNr(UnitTable[UnitNrTwo].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(2));
-                                ((CampaignBase)PackageTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                                UnitTable[UnitNrTwo].campId = Convert.ToInt16(FreeUnitCampId(2));
+                                PackageTable[Nr].campId = UnitTable[UnitNrTwo].campId;
                             }
 
-                            Nr = GetBattalionNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            Nr = GetBattalionNr(UnitTable[UnitNrTwo].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(1));
-                                ((CampaignBase)BattalionTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                                UnitTable[UnitNrTwo].campId = Convert.ToInt16(FreeUnitCampId(1));
+                                BattalionTable[Nr].campId = UnitTable[UnitNrTwo].campId;
                             }
 
-                            Nr = GetBrigadeNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            Nr = GetBrigadeNr(UnitTable[UnitNrTwo].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(2));
-                                ((CampaignBase)BrigadeTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                                UnitTable[UnitNrTwo].campId = Convert.ToInt16(FreeUnitCampId(2));
+                                BrigadeTable[Nr].campId = UnitTable[UnitNrTwo].campId;
                             }
 
-                            Nr = GetTaskForceNr(((Unit)UnitTable[UnitNrTwo]).id);
+                            Nr = GetTaskForceNr(UnitTable[UnitNrTwo].id);
                             if (Nr != -1)
                             {
-                                ((CampaignBase)UnitTable[UnitNrTwo]).campId = Convert.ToInt16(FreeUnitCampId(1));
-                                ((CampaignBase)TaskForceTable[Nr]).campId = ((CampaignBase)UnitTable[UnitNrTwo]).campId;
+                                UnitTable[UnitNrTwo].campId = Convert.ToInt16(FreeUnitCampId(1));
+                                TaskForceTable[Nr].campId = UnitTable[UnitNrTwo].campId;
                             }
 
                             Array.Resize<int>(ref CampIdError, CampIdError.Length + 1);
