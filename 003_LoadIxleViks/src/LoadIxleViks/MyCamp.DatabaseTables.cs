@@ -14,41 +14,29 @@ namespace LoadIxleViks
         private void bgwLoadUCDFile()
         {
             UnitTable unitTable = new UnitTable();
-            UnitTable unitTable2 = unitTable;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_UCD.xml";
             bool ret = true;
-            UnitDataEntries = unitTable2.LoadUCD(defaultObjectdir, s, ref ret);
+            UnitDataEntries = unitTable.LoadUCD(DefaultObjectdir, objectdir + "FALCON4_UCD.xml", ref ret);
         }
 
         private void bgwLoadVCDFile()
         {
             VehicleTable vehicleTable = new VehicleTable();
-            VehicleTable vehicleTable2 = vehicleTable;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_VCD.xml";
             bool ret = true;
-            VehicleDataEntries = vehicleTable2.LoadVCD(defaultObjectdir, s, ref ret);
+            VehicleDataEntries = vehicleTable.LoadVCD(DefaultObjectdir, objectdir + "FALCON4_VCD.xml", ref ret);
         }
 
         private void bgwLoadWCDFile()
         {
             WeaponTable weaponTable = new WeaponTable();
-            WeaponTable weaponTable2 = weaponTable;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_WCD.xml";
             bool ret = true;
-            WeaponDataEntries = weaponTable2.LoadWCD(defaultObjectdir, s, ref ret);
+            WeaponDataEntries = weaponTable.LoadWCD(DefaultObjectdir, objectdir + "FALCON4_WCD.xml", ref ret);
         }
 
         private void bgwLoadCTFile()
         {
             ClassTable classTable = new ClassTable();
-            ClassTable classTable2 = classTable;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_CT.xml";
             bool ret = true;
-            classTableEntries = classTable2.LoadCT(defaultObjectdir, s, ref ret);
+            classTableEntries = classTable.LoadCT(DefaultObjectdir, objectdir + "FALCON4_CT.xml", ref ret);
         }
 
         private void bgwLoadSSDFile()
@@ -58,80 +46,57 @@ namespace LoadIxleViks
                 MinorPart = Conversions.ToInteger(MinorPart),
                 Build = Build
             };
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_SSD.xml";
             bool ret = true;
-            SquadronStoresDataTable = squadronStoresTable.LoadSSD(defaultObjectdir, s, ref ret);
+            SquadronStoresDataTable = squadronStoresTable.LoadSSD(DefaultObjectdir, objectdir + "FALCON4_SSD.xml", ref ret);
         }
 
         private void bgwLoadFCDFile()
         {
             FeatureTable featureTable = new FeatureTable();
-            FeatureTable featureTable2 = featureTable;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_FCD.xml";
             bool ret = true;
-            FeatureDataEntries = featureTable2.LoadFCD(defaultObjectdir, s, ref ret);
+            FeatureDataEntries = featureTable.LoadFCD(DefaultObjectdir, objectdir + "FALCON4_FCD.xml", ref ret);
         }
 
         private void bgwLoadFEDFile()
         {
             FeatureEntryDataTable featureEntryDataTable = new FeatureEntryDataTable();
-            FeatureEntryDataTable featureEntryDataTable2 = featureEntryDataTable;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_FED.xml";
             bool ret = true;
-            FeatureEntryDataTable = featureEntryDataTable2.LoadFED(defaultObjectdir, s, ref ret);
+            FeatureEntryDataTable = featureEntryDataTable.LoadFED(DefaultObjectdir, objectdir + "FALCON4_FED.xml", ref ret);
         }
 
         private void bgwLoadOCDFile()
         {
             ObjectTable objectTable = new ObjectTable();
-            ObjectTable objectTable2 = objectTable;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_OCD.xml";
             bool ret = true;
-            ObjectDataEntries = objectTable2.LoadOCD(defaultObjectdir, s, ref ret);
+            ObjectDataEntries = objectTable.LoadOCD(DefaultObjectdir, objectdir + "FALCON4_OCD.xml", ref ret);
         }
 
         private void bgwLoadPDXFile()
         {
             PtDataTable ptDataTable = new PtDataTable();
-            PtDataTable ptDataTable2 = ptDataTable;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_PDX.xml";
             bool ret = true;
-            PtDataEntriesExtended = ptDataTable2.LoadPDX(defaultObjectdir, s, ref ret);
+            PtDataEntriesExtended = ptDataTable.LoadPDX(DefaultObjectdir, objectdir + "FALCON4_PDX.xml", ref ret);
         }
 
         private void bgwLoadPHDFile()
         {
             PtHeaderDataTable ptHeaderDataTable = new PtHeaderDataTable();
-            PtHeaderDataTable ptHeaderDataTable2 = ptHeaderDataTable;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_PHD.xml";
             bool ret = true;
-            PtHeaderDataEntries = ptHeaderDataTable2.LoadPHD(defaultObjectdir, s, ref ret);
+            PtHeaderDataEntries = ptHeaderDataTable.LoadPHD(DefaultObjectdir, objectdir + "FALCON4_PHD.xml", ref ret);
         }
 
         private void bgwLoadSWDFile()
         {
             SimWeaponTable simWeaponTable = new SimWeaponTable();
-            SimWeaponTable simWeaponTable2 = simWeaponTable;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_SWD.xml";
             bool ret = true;
-            SimWeaponDataEntries = simWeaponTable2.LoadSWD(defaultObjectdir, s, ref ret);
+            SimWeaponDataEntries = simWeaponTable.LoadSWD(DefaultObjectdir, objectdir + "FALCON4_SWD.xml", ref ret);
         }
 
         private void bgwLoadWLDFile()
         {
             WeaponListData weaponListData = new WeaponListData();
-            WeaponListData weaponListData2 = weaponListData;
-            string defaultObjectdir = DefaultObjectdir;
-            string s = objectdir + "FALCON4_WLD.xml";
             bool ret = true;
-            WeaponListDataTable = weaponListData2.LoadWLD(defaultObjectdir, s, ref ret);
+            WeaponListDataTable = weaponListData.LoadWLD(DefaultObjectdir, objectdir + "FALCON4_WLD.xml", ref ret);
         }
 
         private void ReadThr()
