@@ -178,12 +178,12 @@ namespace LoadIxleViks
 
         private void SetSquadron()
         {
-            this.SelUnit = 2;
+            this.SelUnit = (int)SelUnitType.Squadron;
         }
 
         private void SetAllUnits()
         {
-            this.SelUnit = 0;
+            this.SelUnit = (int)SelUnitType.AllUnits;
         }
 
         public bool IsComment(string Line)
