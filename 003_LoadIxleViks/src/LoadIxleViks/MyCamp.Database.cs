@@ -534,19 +534,19 @@ namespace LoadIxleViks
             if (blnReadFromXml)
             {
                 bool blnLegacy = blnReadFromXml;
-                bgwLoadUCDFile();
-                bgwLoadCTFile();
-                bgwLoadSSDFile();
-                bgwLoadFCDFile();
-                bgwLoadFEDFile();
-                bgwLoadOCDFile();
-                bgwLoadPDXFile();
-                bgwLoadPHDFile();
-                bgwLoadFEDFile();
-                bgwLoadSWDFile();
-                bgwLoadVCDFile();
-                bgwLoadWCDFile();
-                bgwLoadWLDFile();
+                LoadUCDFile();
+                LoadCTFile();
+                LoadSSDFile();
+                LoadFCDFile();
+                LoadFEDFile();
+                LoadOCDFile();
+                LoadPDXFile();
+                LoadPHDFile();
+                LoadFEDFile();
+                LoadSWDFile();
+                LoadVCDFile();
+                LoadWCDFile();
+                LoadWLDFile();
             }
             else
             {

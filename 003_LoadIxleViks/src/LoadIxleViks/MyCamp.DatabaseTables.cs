@@ -11,35 +11,35 @@ namespace LoadIxleViks
     public partial class MyCamp
     {
 
-        private void bgwLoadUCDFile()
+        private void LoadUCDFile()
         {
             UnitTable unitTable = new UnitTable();
             bool ret = true;
             UnitDataEntries = unitTable.LoadUCD(DefaultObjectdir, objectdir + "FALCON4_UCD.xml", ref ret);
         }
 
-        private void bgwLoadVCDFile()
+        private void LoadVCDFile()
         {
             VehicleTable vehicleTable = new VehicleTable();
             bool ret = true;
             VehicleDataEntries = vehicleTable.LoadVCD(DefaultObjectdir, objectdir + "FALCON4_VCD.xml", ref ret);
         }
 
-        private void bgwLoadWCDFile()
+        private void LoadWCDFile()
         {
             WeaponTable weaponTable = new WeaponTable();
             bool ret = true;
             WeaponDataEntries = weaponTable.LoadWCD(DefaultObjectdir, objectdir + "FALCON4_WCD.xml", ref ret);
         }
 
-        private void bgwLoadCTFile()
+        private void LoadCTFile()
         {
             ClassTable classTable = new ClassTable();
             bool ret = true;
             classTableEntries = classTable.LoadCT(DefaultObjectdir, objectdir + "FALCON4_CT.xml", ref ret);
         }
 
-        private void bgwLoadSSDFile()
+        private void LoadSSDFile()
         {
             SquadronStoresTable squadronStoresTable = new SquadronStoresTable
             {
@@ -50,49 +50,49 @@ namespace LoadIxleViks
             SquadronStoresDataTable = squadronStoresTable.LoadSSD(DefaultObjectdir, objectdir + "FALCON4_SSD.xml", ref ret);
         }
 
-        private void bgwLoadFCDFile()
+        private void LoadFCDFile()
         {
             FeatureTable featureTable = new FeatureTable();
             bool ret = true;
             FeatureDataEntries = featureTable.LoadFCD(DefaultObjectdir, objectdir + "FALCON4_FCD.xml", ref ret);
         }
 
-        private void bgwLoadFEDFile()
+        private void LoadFEDFile()
         {
             FeatureEntryDataTable featureEntryDataTable = new FeatureEntryDataTable();
             bool ret = true;
             FeatureEntryDataTable = featureEntryDataTable.LoadFED(DefaultObjectdir, objectdir + "FALCON4_FED.xml", ref ret);
         }
 
-        private void bgwLoadOCDFile()
+        private void LoadOCDFile()
         {
             ObjectTable objectTable = new ObjectTable();
             bool ret = true;
             ObjectDataEntries = objectTable.LoadOCD(DefaultObjectdir, objectdir + "FALCON4_OCD.xml", ref ret);
         }
 
-        private void bgwLoadPDXFile()
+        private void LoadPDXFile()
         {
             PtDataTable ptDataTable = new PtDataTable();
             bool ret = true;
             PtDataEntriesExtended = ptDataTable.LoadPDX(DefaultObjectdir, objectdir + "FALCON4_PDX.xml", ref ret);
         }
 
-        private void bgwLoadPHDFile()
+        private void LoadPHDFile()
         {
             PtHeaderDataTable ptHeaderDataTable = new PtHeaderDataTable();
             bool ret = true;
             PtHeaderDataEntries = ptHeaderDataTable.LoadPHD(DefaultObjectdir, objectdir + "FALCON4_PHD.xml", ref ret);
         }
 
-        private void bgwLoadSWDFile()
+        private void LoadSWDFile()
         {
             SimWeaponTable simWeaponTable = new SimWeaponTable();
             bool ret = true;
             SimWeaponDataEntries = simWeaponTable.LoadSWD(DefaultObjectdir, objectdir + "FALCON4_SWD.xml", ref ret);
         }
 
-        private void bgwLoadWLDFile()
+        private void LoadWLDFile()
         {
             WeaponListData weaponListData = new WeaponListData();
             bool ret = true;

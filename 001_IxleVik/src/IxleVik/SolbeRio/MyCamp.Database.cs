@@ -371,7 +371,7 @@ namespace IxleVik.SolbeRio
                 return ret;
             }
 
-        private void bgwLoadUCDFile()
+        private void LoadUCDFile()
         {
             var z = new UnitTable();
             string w = DefaultObjectdir;
@@ -381,7 +381,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadVCDFile()
+        private void LoadVCDFile()
         {
             var z = new VehicleTable();
             string w = DefaultObjectdir;
@@ -391,7 +391,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadWCDFile()
+        private void LoadWCDFile()
         {
             var z = new WeaponTable();
             string w = DefaultObjectdir;
@@ -401,7 +401,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadCTFile()
+        private void LoadCTFile()
         {
             var z = new ClassTable();
             string w = DefaultObjectdir;
@@ -411,7 +411,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadSSDFile()
+        private void LoadSSDFile()
         {
             var z = new SquadronStoresTable() { MinorPart = MinorPart, Build = Build, };
             string w = DefaultObjectdir;
@@ -421,7 +421,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadFCDFile()
+        private void LoadFCDFile()
         {
             var z = new FeatureTable();
             string w = DefaultObjectdir;
@@ -431,7 +431,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadFEDFile()
+        private void LoadFEDFile()
         {
             var z = new FeatureEntryDataTable();
             string w = DefaultObjectdir;
@@ -441,7 +441,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadOCDFile()
+        private void LoadOCDFile()
         {
             var z = new ObjectTable();
             string w = DefaultObjectdir;
@@ -451,7 +451,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadPDXFile()
+        private void LoadPDXFile()
         {
             var z = new PtDataTable();
             string w = DefaultObjectdir;
@@ -461,7 +461,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadPHDFile()
+        private void LoadPHDFile()
         {
             var z = new PtHeaderDataTable();
             string w = DefaultObjectdir;
@@ -471,7 +471,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadSWDFile()
+        private void LoadSWDFile()
         {
             var z = new SimWeaponTable();
             string w = DefaultObjectdir;
@@ -481,7 +481,7 @@ namespace IxleVik.SolbeRio
 
         }
 
-        private void bgwLoadWLDFile()
+        private void LoadWLDFile()
         {
             var z = new WeaponListData();
             string w = DefaultObjectdir;
@@ -562,19 +562,19 @@ namespace IxleVik.SolbeRio
                     if (blnReadFromXml)
                     {
                         bool ReadFromXml = blnReadFromXml;
-                        bgwLoadUCDFile();
-                        bgwLoadCTFile();
-                        bgwLoadSSDFile();
-                        bgwLoadFCDFile();
-                        bgwLoadFEDFile();
-                        bgwLoadOCDFile();
-                        bgwLoadPDXFile();
-                        bgwLoadPHDFile();
-                        bgwLoadFEDFile();
-                        bgwLoadSWDFile();
-                        bgwLoadVCDFile();
-                        bgwLoadWCDFile();
-                        bgwLoadWLDFile();
+                        LoadUCDFile();
+                        LoadCTFile();
+                        LoadSSDFile();
+                        LoadFCDFile();
+                        LoadFEDFile();
+                        LoadOCDFile();
+                        LoadPDXFile();
+                        LoadPHDFile();
+                        LoadFEDFile();
+                        LoadSWDFile();
+                        LoadVCDFile();
+                        LoadWCDFile();
+                        LoadWLDFile();
 
                         if (g_nObjectiveDataReadMode == (int)ObjectiveDataReadModeEnum.TDFS_INSTALLATION)
                         {
