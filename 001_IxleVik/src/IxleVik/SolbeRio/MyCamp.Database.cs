@@ -373,121 +373,97 @@ namespace IxleVik.SolbeRio
 
         private void LoadUCDFile()
         {
-            var z = new UnitTable();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_UCD.xml";
+            var table = new UnitTable();
             bool argreadFromXml = true;
-            UnitDataEntries = z.LoadUCD(w, val, ref argreadFromXml);
+            UnitDataEntries = table.LoadUCD(DefaultObjectdir, objectdir + "FALCON4_UCD.xml", ref argreadFromXml);
 
         }
 
         private void LoadVCDFile()
         {
-            var z = new VehicleTable();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_VCD.xml";
+            var table = new VehicleTable();
             bool argreadFromXml = true;
-            VehicleDataEntries = z.LoadVCD(w, val, ref argreadFromXml);
+            VehicleDataEntries = table.LoadVCD(DefaultObjectdir, objectdir + "FALCON4_VCD.xml", ref argreadFromXml);
 
         }
 
         private void LoadWCDFile()
         {
-            var z = new WeaponTable();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_WCD.xml";
+            var table = new WeaponTable();
             bool argreadFromXml = true;
-            WeaponDataEntries = z.LoadWCD(w, val, ref argreadFromXml);
+            WeaponDataEntries = table.LoadWCD(DefaultObjectdir, objectdir + "FALCON4_WCD.xml", ref argreadFromXml);
 
         }
 
         private void LoadCTFile()
         {
-            var z = new ClassTable();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_CT.xml";
+            var table = new ClassTable();
             bool argreadFromXml = true;
-            classTableEntries = z.LoadCT(w, val, ref argreadFromXml);
+            classTableEntries = table.LoadCT(DefaultObjectdir, objectdir + "FALCON4_CT.xml", ref argreadFromXml);
 
         }
 
         private void LoadSSDFile()
         {
-            var z = new SquadronStoresTable() { MinorPart = MinorPart, Build = Build, };
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_SSD.xml";
+            var table = new SquadronStoresTable() { MinorPart = MinorPart, Build = Build, };
             bool argreadFromXml = true;
-            SquadronStoresDataTable = z.LoadSSD(w, val, ref argreadFromXml);
+            SquadronStoresDataTable = table.LoadSSD(DefaultObjectdir, objectdir + "FALCON4_SSD.xml", ref argreadFromXml);
 
         }
 
         private void LoadFCDFile()
         {
-            var z = new FeatureTable();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_FCD.xml";
+            var table = new FeatureTable();
             bool argreadFromXml = true;
-            FeatureDataEntries = z.LoadFCD(w, val, ref argreadFromXml);
+            FeatureDataEntries = table.LoadFCD(DefaultObjectdir, objectdir + "FALCON4_FCD.xml", ref argreadFromXml);
 
         }
 
         private void LoadFEDFile()
         {
-            var z = new FeatureEntryDataTable();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_FED.xml";
+            var table = new FeatureEntryDataTable();
             bool argreadFromXml = true;
-            FeatureEntryDataTable = z.LoadFED(w, val, ref argreadFromXml, g_nObjectiveDataReadMode);
+            FeatureEntryDataTable = table.LoadFED(DefaultObjectdir, objectdir + "FALCON4_FED.xml", ref argreadFromXml, g_nObjectiveDataReadMode);
 
         }
 
         private void LoadOCDFile()
         {
-            var z = new ObjectTable();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_OCD.xml";
+            var table = new ObjectTable();
             bool argreadFromXml = true;
-            ObjectDataEntries = z.LoadOCD(w, val, ref argreadFromXml, g_nObjectiveDataReadMode);
+            ObjectDataEntries = table.LoadOCD(DefaultObjectdir, objectdir + "FALCON4_OCD.xml", ref argreadFromXml, g_nObjectiveDataReadMode);
 
         }
 
         private void LoadPDXFile()
         {
-            var z = new PtDataTable();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_PDX.xml";
+            var table = new PtDataTable();
             bool argreadFromXml = true;
-            PtDataEntriesExtended = z.LoadPDX(w, val, ref argreadFromXml, g_nObjectiveDataReadMode);
+            PtDataEntriesExtended = table.LoadPDX(DefaultObjectdir, objectdir + "FALCON4_PDX.xml", ref argreadFromXml, g_nObjectiveDataReadMode);
 
         }
 
         private void LoadPHDFile()
         {
-            var z = new PtHeaderDataTable();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_PHD.xml";
+            var table = new PtHeaderDataTable();
             bool argreadFromXml = true;
-            PtHeaderDataEntries = z.LoadPHD(w, val, ref argreadFromXml, g_nObjectiveDataReadMode);
+            PtHeaderDataEntries = table.LoadPHD(DefaultObjectdir, objectdir + "FALCON4_PHD.xml", ref argreadFromXml, g_nObjectiveDataReadMode);
 
         }
 
         private void LoadSWDFile()
         {
-            var z = new SimWeaponTable();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_SWD.xml";
+            var table = new SimWeaponTable();
             bool argreadFromXml = true;
-            SimWeaponDataEntries = z.LoadSWD(w, val, ref argreadFromXml);
+            SimWeaponDataEntries = table.LoadSWD(DefaultObjectdir, objectdir + "FALCON4_SWD.xml", ref argreadFromXml);
 
         }
 
         private void LoadWLDFile()
         {
-            var z = new WeaponListData();
-            string w = DefaultObjectdir;
-            string val = objectdir + "FALCON4_WLD.xml";
+            var table = new WeaponListData();
             bool argreadFromXml = true;
-            WeaponListDataTable = z.LoadWLD(w, val, ref argreadFromXml);
+            WeaponListDataTable = table.LoadWLD(DefaultObjectdir, objectdir + "FALCON4_WLD.xml", ref argreadFromXml);
 
         }
 
